@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace uk.co.brirodex.pocketuniverse.game.bodies
+{
+    /// <summary>
+    /// Empty component. It adds no behaviour.
+    /// </summary>
+    public class ExtraBodyEventHandler : MonoBehaviour
+    {
+    }
+}

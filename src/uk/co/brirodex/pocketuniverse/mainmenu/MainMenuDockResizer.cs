@@ -1,0 +1,28 @@
+using Box2DX.Common;
+using UnityEngine;
+using uk.co.brirodex.pocketuniverse.game.settings;
+
+namespace uk.co.brirodex.pocketuniverse.mainmenu
+{
+    /**
+     * This class resizes the planet dock to fit the screen.
+     */
+    public class MainMenuDockResizer : MonoBehaviour
+    {
+        void Start()
+        {
+            RectTransform rect = GetComponent<RectTransform>();
+            RectTransform parentRect = rect.parent as RectTransform;
+            // The names are swapped: width holds the parent's height and height holds the parent's
+            // width.
+            float width = parentRect.rect.height;
+            float height = parentRect.rect.width;
+            // For a 1920x1080 parent, r = (1920 - 1080) / 2 = 420, so the dock extends 420 beyond
+            // each vertical edge.
+            float r = height - width;
+            r = r * 0.5f;
+            rect.offsetMin = new Vector2(rect.offsetMin.x, -r);
+            rect.offsetMax = new Vector2(rect.offsetMax.x, r);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using uk.co.brirodex.pocketuniverse.statemachine;
+using uk.co.brirodex.pocketuniverse.statemachine.states;
+using uk.co.brirodex.pocketuniverse.view.screens;
+namespace uk.co.brirodex.pocketuniverse.statemachine
+{
+    public enum GameState
+    {
+        /// <summary>
+        /// Order fixes each state's number, so insertions shift all later states.
+        /// </summary>
+        MainMenu, LoadGameMenu, NewGameSetup, Play, PauseMenu, SettingsMenu, BodySelect, EditMode , MoveMode, Journal, AchievementsMenu, Tutorial, MoreGames
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using uk.co.brirodex.pocketuniverse.config;
+using uk.co.brirodex.pocketuniverse.model.tutorial;
+using uk.co.brirodex.pocketuniverse.view;
+using uk.co.brirodex.pocketuniverse.view.tutorial.mover;
+using uk.co.brirodex.pocketuniverse.model.ship;
+using uk.co.brirodex.pocketuniverse.model.tutorial.steps;
+
+namespace uk.co.brirodex.pocketuniverse.tutorial.view
+{
+    public class TutorialView : MonoBehaviour
+    {
+        public Button SkipButton;
+        public GameObject SkipButtonContainer;
+        public Button NextButton;
+        public TutorialMessageBoxView MessageBox;
+        
+        public Text TapToContinue;
+
+        public GameObject RenderTexureContainer;
+
+        void Awake()
+        {
+            // Bootstrap.GetInstance() is looked up on each click rather than stored in Awake.
+            NextButton.onClick.AddListener(() =>
+            {
+                Bootstrap.GetInstance().Tutorial.NextStep();
+            });
+            
+            // IsSkippingTutorial is set before EndTutorial is called, so the flag is already true
+            // while EndTutorial runs.
+            SkipButton.onClick.AddListener(() =>
+            {
+                Bootstrap.GetInstance().Tutorial.IsSkippingTutorial = true;
+                Bootstrap.GetInstance().Tutorial.EndTutorial();
+            });        
+        }
+        
+    }
+}
