@@ -73,7 +73,7 @@ public class MoonPlanetMapper {
 		topTexture.wrapMode = TextureWrapMode.Repeat;
 		
 		texturer.Textures.Add(topTexture);
-		int textureSize = texturer.Sphere.SideTextureResolution;
+		int textureSize = ((CubeSphere)texturer.Sphere).SideTextureResolution;
 		foreach (CubeSphereSideTexture side in texturer.Sides) {
 			Texture2D sideTexture = new Texture2D (textureSize, textureSize, TextureFormat.ARGB32, false);
 			sideTexture.wrapMode = TextureWrapMode.Repeat;
@@ -115,7 +115,7 @@ public class MoonPlanetMapper {
 	
 	public static void CreateCrater(CubeSphereTexturer texturer, Vector3 pos, float size) {
 		pos = pos.normalized * 0.5f;
-		int textureSize = texturer.Sphere.SideTextureResolution;
+		int textureSize = ((CubeSphere)texturer.Sphere).SideTextureResolution;
 		foreach( var side in texturer.Sides ) {
 			for(int y = 0; y < textureSize; y++) {
 				for(int x = 0; x < textureSize; x++) {
@@ -157,9 +157,9 @@ public class MoonPlanetMapper {
 	
 	private static void CreateGradient() {
 		var baseCol = new Color(0.5f, 0.5f, 0.5f);
-		Gradient = new CustomOpaqueGradient(
+		Gradient = new CustomOpaqueGradient( new GradientColorKey[] {
 			new GradientColorKey( baseCol.Brighten( 0.5f ), 0 ),
-			new GradientColorKey( baseCol.Brighten( 1.2f ), 1 ) );
+			new GradientColorKey( baseCol.Brighten( 1.2f ), 1 ) } );
 	}
 	
 	private static Color GetTerrainColor( float noise ) {

@@ -75,7 +75,7 @@ public class TerrestrialPlanetMapper {
         Texture2D origin = new Texture2D(tex.Sphere.TextureWidth, tex.Sphere.TextureHeight);
         origin.wrapMode = TextureWrapMode.Clamp;
         tex.Textures.Add(origin);
-        int sideTextureResolution = tex.Sphere.SideTextureResolution;
+        int sideTextureResolution = ((CubeSphere)tex.Sphere).SideTextureResolution;
         // Each side gets two point-filtered, clamped textures. Only the first is written here, but
         // ApplySideTexture takes a side texture index, so the count must stay in step with it.
         foreach (CubeSphereSideTexture n in tex.Sides) {

@@ -28,7 +28,7 @@ namespace uk.co.brirodex.pocketuniverse.game
         {
             if (value >= Lower && value <= Upper && Type == type)
             {
-                if (SubType == subType || SubType == SimpleBody.BodySubType.Any)
+                if (SubType == subType || SubType == SimpleBody.BodySubType.None)
                 {
                     return true;
                 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.util;
 using uk.co.brirodex.pocketuniverse.resources;
 using Random = System.Random;
 

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using BriroDex;
-using BriroDex.UI;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.input;
 using uk.co.brirodex.pocketuniverse.resources;
@@ -10,7 +8,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.util;
 
 namespace uk.co.brirodex.pocketuniverse.game
 {

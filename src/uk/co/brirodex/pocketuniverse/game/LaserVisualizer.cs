@@ -1,4 +1,3 @@
-using uk.co.brirodex.pocketuniverse.util;
 using UnityEngine;
 
 namespace uk.co.brirodex.pocketuniverse.game

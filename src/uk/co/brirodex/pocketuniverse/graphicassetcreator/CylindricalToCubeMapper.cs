@@ -113,7 +113,7 @@ namespace uk.co.brirodex.pocketuniverse.graphicassetcreator {
             Texture2D origin = new Texture2D( tex.Sphere.TextureWidth, tex.Sphere.TextureHeight );
             origin.wrapMode = TextureWrapMode.Clamp;
             tex.Textures.Add( origin );
-            int sideTextureResolution = tex.Sphere.SideTextureResolution;
+            int sideTextureResolution = ((CubeSphere)tex.Sphere).SideTextureResolution;
             foreach( CubeSphereSideTexture n in tex.Sides ) {
                 Texture2D sideTexture = new Texture2D( sideTextureResolution, sideTextureResolution, TextureFormat.ARGB32, false );
                 sideTexture.wrapMode = TextureWrapMode.Clamp;

@@ -3,8 +3,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.settings;
-using uk.co.brirodex.pocketuniverse.ui.views;
-using uk.co.brirodex.pocketuniverse.utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -200,7 +198,7 @@ namespace uk.co.brirodex.pocketuniverse.input {
                 // Handle mouse button press
                 if (Input.GetMouseButtonDown(0) && !isBodyPlaced) {
                     // Only allow body launch in specific cases
-                    if ((activeBodyPrefab != null && activeBodyPrefab.Type == SimpleBody.BodyType.Power) || bs.Game.BodyController.SelectedBody != null || bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView != ExtraBodyListView.Type.None) {
+                    if ((activeBodyPrefab != null && activeBodyPrefab.Type == SimpleBody.BodyType.Power) || bs.Game.BodyController.SelectedBody != null || bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView != game.hud.view.ExtraBodyViewType.None) {
                         if (worldPosition2 != null) {
                             // Don't allow player body to be placed on player body unless adding a power
                             if (input.BodyUnderPointer == null || !input.BodyUnderPointer.IsLaunched || (activeBodyPrefab != null && activeBodyPrefab.Type == SimpleBody.BodyType.Power)) {
@@ -233,7 +231,7 @@ namespace uk.co.brirodex.pocketuniverse.input {
                 } else if (isBodyPlaced) {
                     // Cancels a pending launch once the selection and extra-body list are both
                     // gone, or when the button is released over UI.
-                    if (bc.SelectedBody == null && bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView == ExtraBodyListView.Type.None || (!CanPlaceBody && Input.GetMouseButtonUp(0))) {
+                    if (bc.SelectedBody == null && bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView == game.hud.view.ExtraBodyViewType.None || (!CanPlaceBody && Input.GetMouseButtonUp(0))) {
                         input.BodyUnderPointer = null;
                         isBodyPlaced = false;
                         bc.CancelBodyLaunch();

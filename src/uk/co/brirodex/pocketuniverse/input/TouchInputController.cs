@@ -4,8 +4,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.settings;
-using uk.co.brirodex.pocketuniverse.ui.views;
-using uk.co.brirodex.pocketuniverse.utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -123,7 +121,7 @@ namespace uk.co.brirodex.pocketuniverse.input {
                         if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved) {
                             if (!isBodyPlaced) {
                                 // Only allow body launch in specific cases
-                                if ((activeBodyPrefab != null && activeBodyPrefab.Type == SimpleBody.BodyType.Power) || bs.Game.BodyController.SelectedBody != null || bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView != ExtraBodyListView.Type.None) {
+                                if ((activeBodyPrefab != null && activeBodyPrefab.Type == SimpleBody.BodyType.Power) || bs.Game.BodyController.SelectedBody != null || bs.Game.HeadsUpDisplay.BodySelectionView.ActiveExtraBodyView != game.hud.view.ExtraBodyViewType.None) {
                                     if (worldPosition != null) {
                                         // Don't allow player body to be placed on player body
                                         if (input.BodyUnderPointer == null || !input.BodyUnderPointer.IsLaunched) {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.pages.gamemenu;
 using uk.co.brirodex.pocketuniverse.settings;
 using uk.co.brirodex.pocketuniverse.statemachine;
 

@@ -1,7 +1,5 @@
-using Box2DX.Common;
 using UnityEngine;
 using uk.co.lorririo.components;
-using uk.co.brirodex.pocketuniverse.game.settings;
 using uk.co.brirodex.pocketuniverse.mainmenu.view;
 
 namespace uk.co.brirodex.pocketuniverse.mainmenu

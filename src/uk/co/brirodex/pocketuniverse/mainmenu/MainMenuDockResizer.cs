@@ -1,6 +1,4 @@
-using Box2DX.Common;
 using UnityEngine;
-using uk.co.brirodex.pocketuniverse.game.settings;
 
 namespace uk.co.brirodex.pocketuniverse.mainmenu
 {

@@ -1,5 +1,4 @@
 using System;
-using Box2DX.Common;
 using UnityEngine;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;

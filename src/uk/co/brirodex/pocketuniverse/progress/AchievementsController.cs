@@ -2,7 +2,6 @@ namespace uk.co.brirodex.pocketuniverse.progress
 {
     using uk.co.lorririo.components.achievements;
     using uk.co.brirodex.pocketuniverse.game.bodies;
-    using uk.co.brirodex.pocketuniverse.game.tools;
     using UnityEngine;
     using UnityEngine.Events;
 

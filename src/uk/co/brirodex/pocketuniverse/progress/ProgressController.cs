@@ -3,7 +3,6 @@ namespace uk.co.brirodex.pocketuniverse.progress
     using System.Collections.Generic;
     using uk.co.brirodex.pocketuniverse.game;
     using uk.co.brirodex.pocketuniverse.game.bodies;
-    using uk.co.brirodex.pocketuniverse.game.tools;
     using UnityEngine;
 
     /// <summary>
@@ -131,7 +130,7 @@ namespace uk.co.brirodex.pocketuniverse.progress
                         if (app.Progress.IsLocked(UnlockableKey.Wormhole))
                         {
                             app.Progress.SetLocked(UnlockableKey.Wormhole, false);
-                            Notifications.Post("Wormhole Unlocked", "Well done! you have unlocked Wormholes.");
+                            Notifications.Post("Wormhole Unlocked", "Well done! you have unlocked Wormholes.", true);
                         }
                     }
                 }
@@ -175,7 +174,7 @@ namespace uk.co.brirodex.pocketuniverse.progress
                 // When all 18 listed bodies are unlocked, every remaining unlockable is unlocked
                 // as well.
                 this.UnlockAll();
-                Notifications.Post("Congratulations!", "You have unlocked all planets in the game.");
+                Notifications.Post("Congratulations!", "You have unlocked all planets in the game.", true);
             }
         }
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using uk.co.brirodex.pocketuniverse.utility;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using UnityEngine;
 using uk.co.brirodex.pocketuniverse;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using uk.co.brirodex.pocketuniverse.utility;
 using UnityEngine;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.lorririo.statemachine;

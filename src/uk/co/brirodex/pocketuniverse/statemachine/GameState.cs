@@ -1,6 +1,4 @@
 using uk.co.brirodex.pocketuniverse.statemachine;
-using uk.co.brirodex.pocketuniverse.statemachine.states;
-using uk.co.brirodex.pocketuniverse.view.screens;
 namespace uk.co.brirodex.pocketuniverse.statemachine
 {
     public enum GameState

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using uk.co.brirodex.pocketuniverse.utility;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using UnityEngine;

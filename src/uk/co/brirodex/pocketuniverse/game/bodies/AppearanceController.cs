@@ -45,7 +45,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
         }
 
         //Lifetime //-------------------
-        public virtual void Initialize(SimpleBody body, int seed)
+        public virtual void Initialize(SimpleBody body, int seed = 0)
         {
             this.body = body;
             this.renderer = base.GetComponent<MeshRenderer>();

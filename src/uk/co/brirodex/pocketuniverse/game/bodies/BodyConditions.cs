@@ -7,7 +7,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies{
 		/// Checks only one collision or more, so callers must count collisions first.
 		/// </summary>
 		public static bool MatchesMoonConditions(SimpleBody body, int collisionCount){
-			return (body.Type == SimpleBody.BodyType.Asteroid && body.Mass > 0.01f && collisionCount >= 1);
+			return (body.Type == SimpleBody.BodyType.Meteor && body.Mass > 0.01f && collisionCount >= 1);
 		}
 		#endregion
 		#region  public static bool MatchesRockyPlanetConditionbs()

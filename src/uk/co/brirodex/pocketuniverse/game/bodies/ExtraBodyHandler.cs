@@ -1,6 +1,5 @@
 using UnityEngine;
 using uk.co.brirodex.pocketuniverse.resources;
-using uk.co.brirodex.pocketuniverse.resources.constants;
 
 namespace uk.co.brirodex.pocketuniverse.game.bodies
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LorriRioUtils.Color;
 using UnityEngine.Events;
 using uk.co.lorririo.components.blender;
 using DG.Tweening;

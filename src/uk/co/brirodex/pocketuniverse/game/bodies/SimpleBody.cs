@@ -6,20 +6,10 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using Vectrosity;
-using uk.co.brirodex.pocketuniverse.achievements.model;
-using uk.co.brirodex.pocketuniverse.db;
 using uk.co.brirodex.pocketuniverse.game;
-using uk.co.brirodex.pocketuniverse.game.collisions;
-using uk.co.brirodex.pocketuniverse.game.color;
-using uk.co.brirodex.pocketuniverse.game.constants;
 using uk.co.brirodex.pocketuniverse.game.physics;
-using uk.co.brirodex.pocketuniverse.game.progression.level;
-using uk.co.brirodex.pocketuniverse.resources.audio;
 using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.ui;
-using uk.co.brirodex.pocketuniverse.resources.texture;
-using uk.co.brirodex.pocketuniverse.ui.console;
-using uk.co.brirodex.pocketuniverse.ui.scenarios.components;
 
 namespace uk.co.brirodex.pocketuniverse.game.bodies {
     public class SimpleBody : MonoBehaviour, IOctreeElement {
@@ -31,6 +21,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             GasGiant,
             Star,
             BlackHole,
+            Launcher = 6,
             Other = 7,
             Satellite,
             WormHole,

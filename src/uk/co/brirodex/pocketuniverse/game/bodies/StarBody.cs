@@ -1,6 +1,5 @@
 namespace uk.co.brirodex.pocketuniverse.game.bodies {
 
-    using gui.util;
 
     using pocketuniverse.resources.prefabs;
     using pocketuniverse.resources.prefabs.bodies;

@@ -3,7 +3,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using uk.co.brirodex.pocketuniverse.game.view.HeadsUpDisplay;
 
 namespace uk.co.brirodex.pocketuniverse.panels.view
 {

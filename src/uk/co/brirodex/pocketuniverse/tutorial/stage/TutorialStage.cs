@@ -1,7 +1,6 @@
 using DG.Tweening;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.tutorial.view;
-using uk.co.brirodex.pocketuniverse.ui;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -117,7 +117,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage {
 		/// </summary>
 		public static SimpleBody CreateMeteor(bool ice, int seed) {
 			// generate a meteor
-			SimpleBody.BodySubType bodySubType = (ice) ? SimpleBody.BodySubType.Ice : SimpleBody.BodySubType.Atmol;
+			SimpleBody.BodySubType bodySubType = (ice) ? SimpleBody.BodySubType.Ice : SimpleBody.BodySubType.RockMeteor;
 			SimpleBody meteor = BodyGeneratorImmediate.GenerateMeteor(DateTime.Now.Ticks, true, "Meteor",
 				SimpleBody.BodyType.Meteor, bodySubType, false, 0.01f, false, false, 1, false, false,
 				false, false, false, 1f, false, false, 0, false, false, null, false,

@@ -6,7 +6,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.statemachine;
 using uk.co.brirodex.pocketuniverse.tutorial.view;
-using uk.co.brirodex.pocketuniverse.view.gui;
 using uk.co.lorririo.components;
 using Vectrosity;
 

@@ -47,7 +47,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 
 			int startingBodySeed = 12345;
 			
-			ComponentContainer container = Bootstrap.GetInstance().Resources;
+			ResourcesContainer container = Bootstrap.GetInstance().Resources;
 			ConstantsContainer constants = container.Constants;
 
 			// Create the planet
@@ -152,8 +152,8 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 				largeBody.Temperature = startTemperature;
 				// Heat influences are zeroed each frame along with the temperature, so the
 				// appearance shows no heating either.
-				largeBody.AppearanceController.HeatPoint1Influence = 0;
-				largeBody.AppearanceController.HeatPoint2Influence = 0;
+				((PlanetAppearanceController)largeBody.AppearanceController).HeatPoint1Influence = 0;
+				((PlanetAppearanceController)largeBody.AppearanceController).HeatPoint2Influence = 0;
 			}
 		}
 

@@ -42,7 +42,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 
 			int startingBodySeed = 12345;
 			
-			ComponentContainer container = Bootstrap.GetInstance().Resources;
+			ResourcesContainer container = Bootstrap.GetInstance().Resources;
 			ConstantsContainer constants = container.Constants;
 
 			// Create the planet
@@ -138,8 +138,8 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 				largeBody.Temperature = startTemperature;
 				// Heat influence is zeroed each frame so the appearance stays unchanged while the
 				// temperature is held.
-				largeBody.AppearanceController.HeatPoint1Influence = 0;
-				largeBody.AppearanceController.HeatPoint2Influence = 0;
+				((PlanetAppearanceController)largeBody.AppearanceController).HeatPoint1Influence = 0;
+				((PlanetAppearanceController)largeBody.AppearanceController).HeatPoint2Influence = 0;
 			}
 		}
 

@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using uk.co.brirodex.pocketuniverse.config;
-using uk.co.brirodex.pocketuniverse.model.tutorial;
-using uk.co.brirodex.pocketuniverse.view;
-using uk.co.brirodex.pocketuniverse.view.tutorial.mover;
-using uk.co.brirodex.pocketuniverse.model.ship;
-using uk.co.brirodex.pocketuniverse.model.tutorial.steps;
 
 namespace uk.co.brirodex.pocketuniverse.tutorial.view
 {

@@ -26,22 +26,22 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 densityModifierEnabled: DensityModifierEnabled, density: Density,
                 densityEditModifierEnabled: DensityEditModifierEnabled,
                 positionLockedModifierEnabled: PositionLockedModifierEnabled,
-                positionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
+                isPositionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
                 spinSpeedModifierEnabled: SpinSpeedModifierEnabled, spinSpeed: SpinSpeed,
                 spinSpeedEditModifierEnabled: SpinSpeedEditModifierEnabled,
                 spinAngleModifierEnabled: SpinAngleModifierEnabled, spinAngle: SpinAngle,
                 spinAngleEditModifierEnabled: SpinAngleEditModifierEnabled,
                 ringColorModifierEnabled: RingColorModifierEnabled, ringColor: RingColor,
                 ringColorEditModifierEnabled: RingColorEditModifierEnabled,
-                colors: Constants.DefaultTerraColors, defaultColor: Constants.DefaultTerraColors[0],
+                colors: Constants.DefaultTerraColors, color: Constants.DefaultTerraColors[0],
                 colorModifierEnabled: ColorModifierEnabled,
-                colorEditModifierEnabled: ColorEditModifierEnabled, landLevel: Random.Range(0.4f, 0.8f),
-                lakeLevel: Random.Range(0.85f, 0.9f),
-                cloudsColor: new Color(1f, 1f, 1f, Random.Range(0.7f, 0.9f)),
+                colorEditModifierEnabled: ColorEditModifierEnabled, seaLevel: Random.Range(0.4f, 0.8f),
+                atmosphereThickness: Random.Range(0.85f, 0.9f),
+                cloudColor: new Color(1f, 1f, 1f, Random.Range(0.7f, 0.9f)),
                 lavaColor: Bootstrap.GetInstance().Resources.Constants.DefaultLavaColor,
                 iceColor: Bootstrap.GetInstance().Resources.Constants.DefaultIceColor,
-                temperature: 150f, water: 5f, luminosity: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
-                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, repulsiveGravityEnabled: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled, callback: callback);
+                temperature: 150f, bumpStrength: 5f, iceCapStrength: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
+                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, isRepulsiveGravity: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled, callback: callback);
         }
 
         /// <summary>
@@ -59,22 +59,22 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 densityModifierEnabled: DensityModifierEnabled, density: Density,
                 densityEditModifierEnabled: DensityEditModifierEnabled,
                 positionLockedModifierEnabled: PositionLockedModifierEnabled,
-                positionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
+                isPositionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
                 spinSpeedModifierEnabled: SpinSpeedModifierEnabled, spinSpeed: SpinSpeed,
                 spinSpeedEditModifierEnabled: SpinSpeedEditModifierEnabled,
                 spinAngleModifierEnabled: SpinAngleModifierEnabled, spinAngle: SpinAngle,
                 spinAngleEditModifierEnabled: SpinAngleEditModifierEnabled,
                 ringColorModifierEnabled: RingColorModifierEnabled, ringColor: RingColor,
                 ringColorEditModifierEnabled: RingColorEditModifierEnabled,
-                colors: Constants.DefaultTerraColors, defaultColor: Constants.DefaultTerraColors[0],
+                colors: Constants.DefaultTerraColors, color: Constants.DefaultTerraColors[0],
                 colorModifierEnabled: ColorModifierEnabled,
-                                colorEditModifierEnabled: ColorEditModifierEnabled,landLevel: Random.Range(0.4f, 0.8f),
-                lakeLevel: Random.Range(0.85f, 0.9f),
-                cloudsColor: new Color(1f, 1f, 1f, Random.Range(0.7f, 0.9f)),
+                                colorEditModifierEnabled: ColorEditModifierEnabled,seaLevel: Random.Range(0.4f, 0.8f),
+                atmosphereThickness: Random.Range(0.85f, 0.9f),
+                cloudColor: new Color(1f, 1f, 1f, Random.Range(0.7f, 0.9f)),
                 lavaColor: Bootstrap.GetInstance().Resources.Constants.DefaultLavaColor,
                 iceColor: Bootstrap.GetInstance().Resources.Constants.DefaultIceColor,
-                temperature: 150f, water: 5f, luminosity: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
-                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, repulsiveGravityEnabled: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled);
+                temperature: 150f, bumpStrength: 5f, iceCapStrength: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
+                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, isRepulsiveGravity: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 densityModifierEnabled:DensityModifierEnabled, density:Density,
                 densityEditModifierEnabled:DensityEditModifierEnabled,
                 positionLockedModifierEnabled:PositionLockedModifierEnabled,
-                positionLocked:PositionLocked, 
+                isPositionLocked:PositionLocked, 
                 positionLockedEditModifierEnabled:PositionLockedEditModifierEnabled,
                 spinSpeedModifierEnabled:SpinSpeedModifierEnabled, spinSpeed:SpinSpeed,
                 spinSpeedEditModifierEnabled:SpinSpeedEditModifierEnabled,
@@ -35,16 +35,16 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 spinAngleEditModifierEnabled:SpinAngleEditModifierEnabled,
                 ringColorModifierEnabled:RingColorModifierEnabled, ringColor:RingColor,
                 ringColorEditModifierEnabled:RingColorEditModifierEnabled,
-                colors:Constants.DefaultTundraColors, defaultColor:Constants.DefaultTundraColors[0],
+                colors:Constants.DefaultTundraColors, color:Constants.DefaultTundraColors[0],
                 colorModifierEnabled:ColorModifierEnabled,
                 colorEditModifierEnabled:ColorEditModifierEnabled,
-                landLevel:Random.Range(0.4f, 0.8f),
-                lakeLevel:Random.Range(0.4f, 0.6f),
-                cloudsColor: new Color(1f, 1f, 1f, Random.Range(0.4f, 0.6f)),
+                seaLevel:Random.Range(0.4f, 0.8f),
+                atmosphereThickness:Random.Range(0.4f, 0.6f),
+                cloudColor: new Color(1f, 1f, 1f, Random.Range(0.4f, 0.6f)),
                 lavaColor:Bootstrap.GetInstance().Resources.Constants.DefaultLavaColor,
                 iceColor:Bootstrap.GetInstance().Resources.Constants.DefaultIceColor,
-                temperature:Random.Range(0f, 100f), water: 5f, luminosity: 1f, seed:Random.Range(Int32.MinValue, Int32.MaxValue)
-                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, repulsiveGravityEnabled: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled, callback: callback);
+                temperature:Random.Range(0f, 100f), bumpStrength: 5f, iceCapStrength: 1f, seed:Random.Range(Int32.MinValue, Int32.MaxValue)
+                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, isRepulsiveGravity: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled, callback: callback);
         }
 
         /// <summary>
@@ -61,22 +61,22 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 densityModifierEnabled: DensityModifierEnabled, density: Density,
                 densityEditModifierEnabled: DensityEditModifierEnabled,
                 positionLockedModifierEnabled: PositionLockedModifierEnabled,
-                positionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
+                isPositionLocked: PositionLocked, positionLockedEditModifierEnabled: PositionLockedEditModifierEnabled,
                 spinSpeedModifierEnabled: SpinSpeedModifierEnabled, spinSpeed: SpinSpeed,
                 spinSpeedEditModifierEnabled: SpinSpeedEditModifierEnabled,
                 spinAngleModifierEnabled: SpinAngleModifierEnabled, spinAngle: SpinAngle,
                 spinAngleEditModifierEnabled: SpinAngleEditModifierEnabled,
                 ringColorModifierEnabled: RingColorModifierEnabled, ringColor: RingColor,
                 ringColorEditModifierEnabled: RingColorEditModifierEnabled,
-                colors: Constants.DefaultTundraColors, defaultColor: Constants.DefaultTundraColors[0],
+                colors: Constants.DefaultTundraColors, color: Constants.DefaultTundraColors[0],
                 colorModifierEnabled: ColorModifierEnabled,
-                colorEditModifierEnabled: ColorEditModifierEnabled,landLevel: Random.Range(0.4f, 0.8f),
-                lakeLevel: Random.Range(0.4f, 0.6f),
-                cloudsColor: new Color(1f, 1f, 1f, Random.Range(0.4f, 0.6f)),
+                colorEditModifierEnabled: ColorEditModifierEnabled,seaLevel: Random.Range(0.4f, 0.8f),
+                atmosphereThickness: Random.Range(0.4f, 0.6f),
+                cloudColor: new Color(1f, 1f, 1f, Random.Range(0.4f, 0.6f)),
                 lavaColor: Bootstrap.GetInstance().Resources.Constants.DefaultLavaColor,
                 iceColor: Bootstrap.GetInstance().Resources.Constants.DefaultIceColor,
-                temperature: Random.Range(0f, 100f), water: 5f, luminosity: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
-                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, repulsiveGravityEnabled: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled);
+                temperature: Random.Range(0f, 100f), bumpStrength: 5f, iceCapStrength: 1f, seed: Random.Range(Int32.MinValue, Int32.MaxValue)
+                , repulsiveGravityModifierEnabled: RepulsiveGravityModifierEnabled, isRepulsiveGravity: RepulsiveGravityEnabled, repulsiveGravityEditModifierEnabled: RepulsiveGravityEditModifierEnabled);
         }
     }
 }

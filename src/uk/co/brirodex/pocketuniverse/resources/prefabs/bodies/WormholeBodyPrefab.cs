@@ -45,8 +45,8 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
             body.SubType = SubType;
             // Type and SubType are set before Initialize so the handlers see the right kind of
             // body.
-            body.Initialize(appearanceController, eventHandler, destructionHandler);
-            destructionHandler.Initialize(body);
+            body.Initialize(appearanceController, eventHandler, destructionHandler, null);
+            destructionHandler.Initialize(body, null, null);
             eventHandler.Initialize(body);
 
             body.Name = Name;
