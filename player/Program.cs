@@ -1,12 +1,16 @@
-// The start: does the engine's part. It builds the main scene from Bootstrap, gives missing art
-// blank placeholders where the code indexes it, activates the scene and runs the player loop on
-// commands typed one a line (see README).
+// The start: does the engine's part and no more. It builds the main scene from Bootstrap, sets what
+// only the scene would hold (blank art where the code indexes it), activates it and runs the player
+// loop on commands typed one a line (see README).
 using System;
+using System.Reflection;
 using uk.co.brirodex.pocketuniverse;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
+    private const int FramesPerCommand = 60;
+
     public static Bootstrap BuildMainScene()
     {
         Bootstrap bootstrap = SceneBuilder.Build<Bootstrap>();
@@ -14,14 +18,109 @@ public static class Program
         for (int i = 0; i < sprites.Length; i++)
             sprites[i] = (Sprite)SceneBuilder.CreateArt(typeof(Sprite));
         bootstrap.Resources.Sprites.AchievementSprites = sprites;
+        // The scene's toggle buttons sit on a Button; the move handles are off until move mode.
+        foreach (ToggleButton toggle in bootstrap.gameObject.GetComponentsInChildren<ToggleButton>(true))
+            if (toggle.GetComponent<Button>() == null) toggle.gameObject.AddComponent<Button>();
+        bootstrap.Game.HeadsUpDisplay.MoveModeController.gameObject.SetActive(false);
         SceneBuilder.Activate(bootstrap);
         return bootstrap;
     }
 
     public static int Main(string[] args)
     {
+        if (args.Length == 2 && args[0] == "--data")
+            Application.persistentDataPath = args[1];
         Bootstrap bootstrap = BuildMainScene();
-        Engine.Step(3);
+        object state = null;
+        Run(bootstrap, 1, ref state);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            try
+            {
+                int frames = Command(bootstrap, words);
+                if (frames < 0) break;
+                Run(bootstrap, frames, ref state);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Cannot do '" + line + "': " + e.Message);
+            }
+        }
         return 0;
+    }
+
+    // Carries out one command and returns the frames to run after it (-1 ends the program).
+    private static int Command(Bootstrap bootstrap, string[] w)
+    {
+        switch (w[0])
+        {
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                return FramesPerCommand;
+            case "tap":
+                Vector3 at = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
+                Input.SetMouse(at, true);
+                Engine.Step();
+                Input.SetMouse(at, false);
+                return FramesPerCommand;
+            case "drag":
+                Vector3 from = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
+                Vector3 to = new Vector3(float.Parse(w[3]), float.Parse(w[4]), 0);
+                Input.SetMouse(from, true);
+                Engine.Step();
+                for (int i = 1; i <= 10; i++)
+                {
+                    Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+                    Engine.Step();
+                }
+                Input.SetMouse(to, false);
+                return FramesPerCommand;
+            case "click":
+                object target = bootstrap;
+                foreach (string name in w[1].Split('.'))
+                    target = Member(target, name);
+                Button button = target as Button ?? ((Component)target).GetComponent<Button>();
+                try { button.onClick.Invoke(); }
+                catch (Exception e) { Debug.LogException(e); }
+                return FramesPerCommand;
+            case "frames":
+                return int.Parse(w[1]);
+            case "screen":
+                Console.WriteLine("State: " + bootstrap.StateMachine.CurrentStateKey);
+                foreach (GameObject go in Engine.AllObjects())
+                {
+                    Text text = go.GetComponent<Text>();
+                    if (go.activeInHierarchy && text != null && text.text != "")
+                        Console.WriteLine("  " + go.name + ": " + text.text);
+                }
+                return 0;
+            case "quit":
+                return -1;
+        }
+        throw new ArgumentException("unknown command");
+    }
+
+    private static object Member(object target, string name)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        FieldInfo field = target.GetType().GetField(name, flags);
+        PropertyInfo property = field == null ? target.GetType().GetProperty(name, flags) : null;
+        object value = field != null ? field.GetValue(target) : property != null ? property.GetValue(target) : null;
+        if (value == null) throw new ArgumentException("no " + name + " in " + target.GetType().Name);
+        return value;
+    }
+
+    private static void Run(Bootstrap bootstrap, int frames, ref object state)
+    {
+        for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+        {
+            Engine.Step();
+            object now = bootstrap.StateMachine.CurrentStateKey;
+            if (!Equals(now, state)) Console.WriteLine("State: " + now);
+            state = now;
+        }
     }
 }

@@ -1,10 +1,6 @@
-using System.IO;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.statemachine;
-using UnityEngine;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
@@ -13,10 +9,7 @@ namespace Game.Tests
         [Fact]
         public void StartEntersMainMenu()
         {
-            Engine.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Bootstrap bootstrap = Program.BuildMainScene();
-            Engine.Step(5);
+            Bootstrap bootstrap = Scene.Start();
             Assert.Equal(GameState.MainMenu, (GameState)bootstrap.StateMachine.CurrentStateKey);
         }
     }

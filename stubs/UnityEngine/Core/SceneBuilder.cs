@@ -63,7 +63,8 @@ namespace UnityEngine
                 if (type == typeof(GameObject)) return NewChild(name, holder).gameObject;
                 if (typeof(Component).IsAssignableFrom(type))
                 {
-                    if (type.IsAbstract || type.ContainsGenericParameters) return null;
+                    if (type.IsAbstract) type = OnlyConcreteSubclass(type);
+                    if (type == null || type.ContainsGenericParameters) return null;
                     Component existing;
                     if (type.Assembly != engine && built.TryGetValue(type, out existing)) return existing;
                     Transform t = NewChild(name, holder);
@@ -89,6 +90,15 @@ namespace UnityEngine
                     return o;
                 }
                 return null;
+            }
+
+            // An abstract field holds the one concrete class of its assembly that derives from it, if only one does.
+            private static Type OnlyConcreteSubclass(Type type)
+            {
+                List<Type> found = new List<Type>();
+                foreach (Type t in type.Assembly.GetTypes())
+                    if (!t.IsAbstract && type.IsAssignableFrom(t)) found.Add(t);
+                return found.Count == 1 ? found[0] : null;
             }
 
             private static Transform NewChild(string name, GameObject holder)
