@@ -11,7 +11,8 @@ public static class Program
 {
     private const int FramesPerCommand = 60;
 
-    public static Bootstrap BuildMainScene()
+    // sceneData, when given, sets what only the scene would hold before the scene is activated.
+    public static Bootstrap BuildMainScene(Action<Bootstrap> sceneData = null)
     {
         Bootstrap bootstrap = SceneBuilder.Build<Bootstrap>();
         Sprite[] sprites = new Sprite[10];
@@ -22,6 +23,7 @@ public static class Program
         foreach (ToggleButton toggle in bootstrap.gameObject.GetComponentsInChildren<ToggleButton>(true))
             if (toggle.GetComponent<Button>() == null) toggle.gameObject.AddComponent<Button>();
         bootstrap.Game.HeadsUpDisplay.MoveModeController.gameObject.SetActive(false);
+        if (sceneData != null) sceneData(bootstrap);
         SceneBuilder.Activate(bootstrap);
         return bootstrap;
     }

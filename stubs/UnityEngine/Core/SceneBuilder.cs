@@ -24,6 +24,20 @@ namespace UnityEngine
             return c;
         }
 
+        // Adds to a built scene, before it is activated, a child of parent holding a component of the given
+        // type, filled like the rest: the scene's instance of a project type is reused (e.g. a prefab in a list).
+        public static T AddChild<T>(Transform parent) where T : Component
+        {
+            Filler filler = new Filler();
+            Transform root = parent;
+            while (root.parent != null) root = root.parent;
+            filler.Seed(root);
+            Transform t = Filler.NewChild(typeof(T).Name, parent.gameObject);
+            T c = (T)t.gameObject.AddComponent(typeof(T));
+            filler.FillObject(t.gameObject);
+            return c;
+        }
+
         // Activates the root: Awake and OnEnable run depth first, as on scene load.
         public static void Activate(Component root) { root.gameObject.SetActive(true); }
 
@@ -32,6 +46,13 @@ namespace UnityEngine
             // The one instance of each project component type in this scene.
             private readonly Dictionary<Type, Component> built = new Dictionary<Type, Component>();
             private readonly Assembly engine = typeof(Object).Assembly;
+
+            internal void Seed(Transform t)
+            {
+                foreach (Component c in t.gameObject.components)
+                    if (c.GetType().Assembly != engine && !built.ContainsKey(c.GetType())) built[c.GetType()] = c;
+                foreach (Transform child in t) Seed(child);
+            }
 
             internal void FillObject(GameObject go)
             {
@@ -101,7 +122,7 @@ namespace UnityEngine
                 return found.Count == 1 ? found[0] : null;
             }
 
-            private static Transform NewChild(string name, GameObject holder)
+            internal static Transform NewChild(string name, GameObject holder)
             {
                 GameObject go = new GameObject(name, true);
                 RectTransform rt = (RectTransform)go.transform;
