@@ -15,10 +15,18 @@ public static class Program
     public static Bootstrap BuildMainScene(Action<Bootstrap> sceneData = null)
     {
         Bootstrap bootstrap = SceneBuilder.Build<Bootstrap>();
-        Sprite[] sprites = new Sprite[10];
-        for (int i = 0; i < sprites.Length; i++)
-            sprites[i] = (Sprite)SceneBuilder.CreateArt(typeof(Sprite));
-        bootstrap.Resources.Sprites.AchievementSprites = sprites;
+        // Art lists that the code indexes get blank art: one each, and the ten achievement sprites.
+        foreach (Component component in bootstrap.gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type art = field.FieldType.GetElementType();
+                if (art == null || !typeof(UnityEngine.Object).IsAssignableFrom(art) || typeof(Component).IsAssignableFrom(art)
+                    || art == typeof(GameObject) || ((Array)field.GetValue(component)).Length > 0) continue;
+                Array blanks = Array.CreateInstance(art, field.Name == "AchievementSprites" ? 10 : 1);
+                for (int i = 0; i < blanks.Length; i++)
+                    blanks.SetValue(SceneBuilder.CreateArt(art), i);
+                field.SetValue(component, blanks);
+            }
         // The scene's toggle buttons sit on a Button; the move handles are off until move mode.
         foreach (ToggleButton toggle in bootstrap.gameObject.GetComponentsInChildren<ToggleButton>(true))
             if (toggle.GetComponent<Button>() == null) toggle.gameObject.AddComponent<Button>();
