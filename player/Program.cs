@@ -4,6 +4,8 @@
 using System;
 using System.Reflection;
 using uk.co.brirodex.pocketuniverse;
+using uk.co.brirodex.pocketuniverse.graphicassetcreator;
+using uk.co.brirodex.pocketuniverse.input;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,11 +38,47 @@ public static class Program
         return bootstrap;
     }
 
+    // The graphic asset creator, a scene of its own with no Bootstrap: the controller with the
+    // creator's other components beside it, and what only that scene would hold.
+    public static GraphicAssetCreatorController BuildCreatorScene(Action<GraphicAssetCreatorController> sceneData = null)
+    {
+        GraphicAssetCreatorController creator = SceneBuilder.Build<GraphicAssetCreatorController>();
+        Transform root = creator.transform;
+        var generator = SceneBuilder.AddChild<GraphicAssetCreatorBodyTextureGenerator>(root);
+        var converter = SceneBuilder.AddChild<GraphicAssetTextureConverter>(root);
+        var planet = SceneBuilder.AddChild<GraphicAssetCreatorPlanetPreview>(root);
+        var gasGiant = SceneBuilder.AddChild<GraphicAssetCreatorGasGiantPreview>(root);
+        var ring = SceneBuilder.AddChild<GraphicAssetCreatorRingPreview>(root);
+        var star = SceneBuilder.AddChild<GraphicAssetCreatorStarPreview>(root);
+        SceneBuilder.AddChild<GraphicAssetCreatorInputController>(root);
+        // One name field; each picker its own spinner; surface and atmosphere materials on the preview
+        // renderers; one ring renderer; a planet's and a moon's settings to generate from.
+        generator.NameInputField = converter.NameInputField = creator.NameInputField;
+        generator.IndexSpinner = SceneBuilder.AddChild<IntegerSpinner>(generator.transform);
+        planet.IndexSpinner = SceneBuilder.AddChild<IntegerSpinner>(planet.transform);
+        gasGiant.IndexSpinner = SceneBuilder.AddChild<IntegerSpinner>(gasGiant.transform);
+        ring.IndexSpinner = SceneBuilder.AddChild<IntegerSpinner>(ring.transform);
+        star.IndexSpinner = SceneBuilder.AddChild<IntegerSpinner>(star.transform);
+        foreach (MeshRenderer renderer in new[] { planet.Renderer, gasGiant.Renderer, star.AppearanceController.MeshRenderer })
+            renderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+        ring.Renderers = new[] { SceneBuilder.AddChild<MeshRenderer>(ring.transform) };
+        PlanetTextureSettings planetSettings = SceneBuilder.AddChild<PlanetTextureSettings>(generator.TextureSettingsContainer);
+        planetSettings.LandSeaRatio = 0.9f;
+        planetSettings.Islands = 1;
+        SceneBuilder.AddChild<MoonTextureSettings>(generator.TextureSettingsContainer);
+        creator.NameInputField.text = "Asset";
+        creator.WidthInputField.text = creator.HeightInputField.text = "512";
+        if (sceneData != null) sceneData(creator);
+        SceneBuilder.Activate(creator);
+        return creator;
+    }
+
     public static int Main(string[] args)
     {
-        if (args.Length == 2 && args[0] == "--data")
-            Application.persistentDataPath = args[1];
-        Bootstrap bootstrap = BuildMainScene();
+        int data = Array.IndexOf(args, "--data");
+        if (data >= 0 && data + 1 < args.Length)
+            Application.persistentDataPath = args[data + 1];
+        Component bootstrap = Array.IndexOf(args, "--creator") >= 0 ? (Component)BuildCreatorScene() : BuildMainScene();
         object state = null;
         Run(bootstrap, 1, ref state);
         string line;
@@ -63,7 +101,7 @@ public static class Program
     }
 
     // Carries out one command and returns the frames to run after it (-1 ends the program).
-    private static int Command(Bootstrap bootstrap, string[] w)
+    private static int Command(Component bootstrap, string[] w)
     {
         switch (w[0])
         {
@@ -99,7 +137,7 @@ public static class Program
             case "frames":
                 return int.Parse(w[1]);
             case "screen":
-                Console.WriteLine("State: " + bootstrap.StateMachine.CurrentStateKey);
+                if (bootstrap is Bootstrap) Console.WriteLine("State: " + ((Bootstrap)bootstrap).StateMachine.CurrentStateKey);
                 foreach (GameObject go in Engine.AllObjects())
                 {
                     Text text = go.GetComponent<Text>();
@@ -119,16 +157,20 @@ public static class Program
         FieldInfo field = target.GetType().GetField(name, flags);
         PropertyInfo property = field == null ? target.GetType().GetProperty(name, flags) : null;
         object value = field != null ? field.GetValue(target) : property != null ? property.GetValue(target) : null;
+        // Else a part of the scene below it, by its class name (the creator's parts sit beside its controller).
+        if (value == null && target is Component)
+            foreach (MonoBehaviour part in ((Component)target).gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+                if (part.GetType().Name == name) { value = part; break; }
         if (value == null) throw new ArgumentException("no " + name + " in " + target.GetType().Name);
         return value;
     }
 
-    private static void Run(Bootstrap bootstrap, int frames, ref object state)
+    private static void Run(Component bootstrap, int frames, ref object state)
     {
         for (int i = 0; i < frames && !Engine.QuitRequested; i++)
         {
             Engine.Step();
-            object now = bootstrap.StateMachine.CurrentStateKey;
+            object now = bootstrap is Bootstrap ? ((Bootstrap)bootstrap).StateMachine.CurrentStateKey : null;
             if (!Equals(now, state)) Console.WriteLine("State: " + now);
             state = now;
         }

@@ -64,7 +64,7 @@ public class CubeSphereTexturer : SphereMeshTexturer {
             switch (i) {
                 case 0: // Top
                     // Then copy the image row left to the padded area
-                    CopyPixels(texture, 2 * cubeSphere.SideTextureResolution + 5 * Padding, Padding,
+                    CopyPixels(texture, 2 * cubeSphere.SideTextureResolution + 5 * Padding, Padding + 1,
                                Padding, 2 * cubeSphere.SideTextureResolution + 3 * Padding,
                                cubeSphere.SideTextureResolution, Padding);
 
@@ -89,7 +89,7 @@ public class CubeSphereTexturer : SphereMeshTexturer {
                     break;
                 case 1: // Left Side
                     // Copy the left column to the right
-                    CopyPixelsRotate(texture, cubeSphere.SideTextureResolution + 1, cubeSphere.SideTextureResolution + 3 * Padding,
+                    CopyPixelsRotate(texture, cubeSphere.SideTextureResolution - 1, cubeSphere.SideTextureResolution + 3 * Padding,
                                      cubeSphere.SideTextureResolution + 3 * Padding, 2 * cubeSphere.SideTextureResolution + 3 * Padding, // Padded Down
                                      cubeSphere.SideTextureResolution, Padding,
                                      true, false);

@@ -65,9 +65,7 @@ public class SimpleSphere : SphereMesh {
 
         #region Triangles
         // Top Cap
-        for (int i = 0; i < nbLong + 1; i++) {
-            // Runs nbLong + 1 times. The last triangle uses index nbLong + 2, which is the first
-            // vertex of the second ring.
+        for (int i = 0; i < nbLong; i++) {
             faces.Add(new TriangleIndices(this, i + 2, i + 1, 0));
         }
 
@@ -86,7 +84,7 @@ public class SimpleSphere : SphereMesh {
 
 
         // Bottom Cap
-        for (int i = 0; i < nbLong + 1; i++) {
+        for (int i = 0; i < nbLong; i++) {
             // Mirror of the top cap, counted back from the south pole at the last index.
             faces.Add(new TriangleIndices(this, vertices.Length - 1, vertices.Length - (i + 2) - 1, vertices.Length - (i + 1) - 1));
         }

@@ -157,7 +157,7 @@ namespace uk.co.lorririo.components {
 
 			this.radius = radius;
 
-			Bootstrap.GetInstance().Game.RecalculateTrailSize();
+			if (Bootstrap.GetInstance() != null) Bootstrap.GetInstance().Game.RecalculateTrailSize();
 		}
 
 		public void Pan(Vector3 delta) {
