@@ -44,9 +44,9 @@ namespace uk.co.brirodex.pocketuniverse.progress
 
         public void CheckOnLaunchAchievments(SimpleBody body)
         {
-            // The Sol check needs exactly 9 children under Universe; counts[0], [1] and [2] are
-            // taken as stars, gas giants and planets, so 1 + 4 + 4 = 9.
-            if (Bootstrap.GetInstance().Game.Universe.childCount == 9)
+            // The Sol check needs exactly 9 bodies; counts[0], [1] and [2] are taken as stars,
+            // gas giants and planets, so 1 + 4 + 4 = 9.
+            if (Bootstrap.GetInstance().Game.Bodies.Count == 9)
             {
                 int[] counts = Bootstrap.GetInstance().Game.Journal.CountBodies();
                 if (counts[0] == 1 && counts[1] == 4 && counts[2] == 4)

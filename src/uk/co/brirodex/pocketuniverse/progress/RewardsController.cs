@@ -37,8 +37,8 @@ namespace uk.co.brirodex.pocketuniverse.progress
             }
             else
             {
-                //Moves on to the next gift once enough days have passed.
-                if (day - lastPlayDate > 1)
+                //Moves on to the next gift on the first launch of a later day.
+                if (day - lastPlayDate >= 1)
                 {
                     currentItem++;
                     PlayerPrefs.SetInt("DailyRewards/CurrentPlays", currentItem);

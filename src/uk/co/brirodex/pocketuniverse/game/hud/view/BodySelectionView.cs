@@ -73,8 +73,8 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
 
         /// <summary>
         /// Rebuilds the child order to match the newly ordered prefab list. It always takes child 0
-        /// because detaching shifts the rest down. Entries with no prefab go to the last slot, so
-        /// only one such placeholder can survive. More than one would overwrite the same slot.
+        /// because detaching shifts the rest down. Entries with no prefab (the extra-body
+        /// placeholders, created after every prefab) keep their slots at the end.
         /// </summary>
         public void ReorderBodyList()
         {
@@ -90,7 +90,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
                 int newIndex = bootstrap.Resources.Prefabs.BodyPrefabs.OrderedList.IndexOf(optionView.Prefab);
                 if (newIndex == -1)
                 {
-                    newIndex = bodyOptions.Length - 1;
+                    newIndex = i;
                 }
                 bodyOptions[newIndex] = optionView;
                 // Parking the detached children under the bootstrap keeps them alive until they

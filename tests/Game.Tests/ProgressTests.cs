@@ -1,0 +1,555 @@
+using System;
+using System.Collections.Generic;
+using uk.co.brirodex.pocketuniverse;
+using uk.co.brirodex.pocketuniverse.game;
+using uk.co.brirodex.pocketuniverse.game.bodies;
+using uk.co.brirodex.pocketuniverse.game.hud;
+using uk.co.brirodex.pocketuniverse.game.hud.view;
+using uk.co.brirodex.pocketuniverse.panels;
+using uk.co.brirodex.pocketuniverse.panels.view;
+using uk.co.brirodex.pocketuniverse.progress;
+using uk.co.brirodex.pocketuniverse.resources;
+using uk.co.brirodex.pocketuniverse.resources.prefabs;
+using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
+using uk.co.brirodex.pocketuniverse.statemachine;
+using uk.co.lorririo.components;
+using uk.co.lorririo.components.achievements;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ProgressTests
+    {
+        // What the main scene holds for these jobs: the panels' screen manager, closed panels and
+        // tutorial, the settings tabs, one switch per setting, the graphics buttons and the planet
+        // size range, and the achievement row and notification prefabs.
+        private static void SceneData(Bootstrap b)
+        {
+            PanelsController p = b.Panels;
+            PocketUniverseScreenManager manager = SceneBuilder.AddChild<PocketUniverseScreenManager>(p.transform);
+            manager.Backdrop = p.Dimmer.gameObject;
+            p.ScreenManager = manager;
+            foreach (Component view in new Component[] { p.SettingsMenuView, p.DialogBoxView, p.AchievementsListView, p.AchievementsDetailsView, b.Tutorial })
+                view.gameObject.SetActive(false);
+            SettingsMenuView s = p.SettingsMenuView;
+            s.TabbedPanel.Tabs = new[] { SceneBuilder.AddChild<Button>(s.TabbedPanel.transform) };
+            s.TabbedPanel.Panels = new[] { (RectTransform)SceneBuilder.AddChild<Image>(s.TabbedPanel.transform).transform };
+            s.VibrationEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
+            s.GridEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
+            s.TrailsEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
+            s.HeatEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
+            s.LabelsEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
+            s.GraphicsButtonGroup.Buttons = new[] { s.GraphicsLowButton, s.GraphicsHighButton };
+            s.PlanetSizeSlider.minValue = 1f;
+            s.PlanetSizeSlider.maxValue = 10f;
+            UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
+            ui.AchievementListItem = SceneBuilder.AddChild<AchievementListItemView>(ui.transform).gameObject;
+            ui.Notification = SceneBuilder.AddChild<NotificationView>(ui.transform).gameObject;
+            ui.Notification.AddComponent<CanvasGroup>();
+            ui.Achievement = SceneBuilder.AddChild<AchievementView>(ui.transform).gameObject;
+            ui.Achievement.AddComponent<CanvasGroup>();
+        }
+
+        // Two body prefabs, Moon (locked at first) then Rocky (opened by the first launch), with
+        // what generating, picking, launching and listing them needs.
+        private static void Bodies(Bootstrap b)
+        {
+            SceneData(b);
+            MoonBodyPrefab moon = Scene.AddBodyPrefab<MoonBodyPrefab>(b);
+            moon.Name = "Moon"; moon.UnlockableKey = UnlockableKey.Moon; moon.Mass = 1; moon.Density = 1;
+            RockyPlanetBodyPrefab rocky = Scene.AddBodyPrefab<RockyPlanetBodyPrefab>(b);
+            rocky.Name = "Rocky"; rocky.UnlockableKey = UnlockableKey.RockyPlanet; rocky.Mass = 10; rocky.Density = 1;
+            ConstantsContainer c = b.Resources.Constants;
+            c.DefaultRockyColors = c.DefaultMoonColors = new[] { new ColorArray { Colors = new[] { Color.white, Color.gray } } };
+            TexturesContainer t = b.Resources.Textures;
+            t.Rocky = t.Moon = t.Craters = t.Detail = new[] { new Texture2D(4, 4) };
+            Transform assets = new GameObject("Assets").transform;
+            assets.gameObject.SetActive(false);
+            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
+            p.PlanetDestructionParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
+            p.SparkleParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
+            p.Trail = SceneBuilder.AddChild<TrailRenderer>(assets).gameObject;
+            p.RocheHandler = SceneBuilder.AddChild<RocheLimitHandler>(assets).gameObject;
+            p.RocheHandler.AddComponent<SphereCollider>().isTrigger = true;
+            UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
+            ui.BodySelectionOption = SceneBuilder.AddChild<BodyOptionView>(ui.transform).gameObject;
+            ui.JournalEntry = SceneBuilder.AddChild<JournalEntryView>(ui.transform).gameObject;
+            b.Resources.Sprites.UniverseSprites = new[] { (Sprite)SceneBuilder.CreateArt(typeof(Sprite)) };
+            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
+            picker.CameraManager.RenderTextures = new[] { new RenderTexture(8, 8, 0), new RenderTexture(8, 8, 0), new RenderTexture(8, 8, 0) };
+            picker.CameraManager.Cameras = new[] { SceneBuilder.AddChild<Camera>(picker.transform), SceneBuilder.AddChild<Camera>(picker.transform), SceneBuilder.AddChild<Camera>(picker.transform) };
+            picker.BodySelectionScroller = SceneBuilder.AddChild<SpringyScrollSnap>(picker.transform);
+            picker.ExtraBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraBodiesView.Grid.transform) };
+            picker.ExtraSpecialBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraSpecialBodiesView.Grid.transform) };
+            new GameObject("Logo").transform.SetParent(b.Panels.ScreenBlackOut.transform, false);
+            b.Panels.PauseMenuView.AchievementsButton.gameObject.AddComponent<CanvasGroup>();
+            b.Panels.PauseMenuView.gameObject.SetActive(false);
+        }
+
+        // A star and a gas giant prefab beside the Moon and Rocky ones, with what generating them
+        // needs.
+        private static void SolarSystem(Bootstrap b)
+        {
+            Bodies(b);
+            StarBodyPrefab star = Scene.AddBodyPrefab<StarBodyPrefab>(b);
+            star.Name = "Star"; star.UnlockableKey = UnlockableKey.YellowStar; star.Mass = 1000; star.Density = 1;
+            star.Type = SimpleBody.BodyType.Star; star.SubType = SimpleBody.BodySubType.YellowStar;
+            GasGiantBodyPrefab giant = Scene.AddBodyPrefab<GasGiantBodyPrefab>(b);
+            giant.Name = "Giant"; giant.UnlockableKey = UnlockableKey.GasGiant; giant.Mass = 300; giant.Density = 1;
+            giant.Type = SimpleBody.BodyType.GasGiant; giant.Layers = 8;
+            ConstantsContainer c = b.Resources.Constants;
+            c.DefaultYellowStarColors = c.DefaultGasGiantColors = c.DefaultRingColors = new[] { new ColorArray { Colors = new[] { Color.yellow, Color.white } } };
+            c.StarTemperatureFromMassMultiplier = 1f;
+            c.DefaultAlienColors = c.DefaultRockyColors;
+            b.Resources.Textures.GasGiant = b.Resources.Textures.Star = b.Resources.Textures.Alien = new[] { new Texture2D(4, 4) };
+            AlienPlanetBodyPrefab alien = Scene.AddBodyPrefab<AlienPlanetBodyPrefab>(b);
+            alien.Name = "Alien"; alien.UnlockableKey = UnlockableKey.AlienPlanet; alien.Mass = 10; alien.Density = 1;
+            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
+            Transform assets = p.Trail.transform.parent;
+            StarAppearanceController model = SceneBuilder.AddChild<StarAppearanceController>(assets);
+            model.gameObject.AddComponent<StarBody>();
+            model.gameObject.AddComponent<BodySpin>();
+            model.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            model.MeshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            p.StarBodyModels = new[] { model.gameObject };
+            p.GasGiantDestructionParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
+            p.GoldilocksZoneVisualizer = SceneBuilder.AddChild<GoldilocksZoneVisualizer>(assets).gameObject;
+            p.GoldilocksZoneVisualizer.AddComponent<MeshRenderer>();
+        }
+
+        // A new game, set up and playing.
+        private static Bootstrap StartGame(Action<Bootstrap> sceneData)
+        {
+            Bootstrap b = Scene.Start(sceneData);
+            b.Game.LoadGame(new GameModel("Journal Test"));
+            Until(() => !NewGameSetupToPlayTransition.GameSetupSequenceActive);
+            return b;
+        }
+
+        // Puts a body of the prefab into the universe the way a star's launch puts its planets in.
+        private static SimpleBody Launch(Bootstrap b, string prefab, Vector3 position)
+        {
+            SimpleBody body = Array.Find(b.Resources.Prefabs.BodyPrefabs.FullList, p => p.Name == prefab).GenerateImmediately();
+            body.transform.SetParent(b.Game.Universe);
+            body.AppearanceController.CalculateSize();
+            body.transform.position = position;
+            body.Position = position;
+            body.gameObject.SetLayerRecursively("Default");
+            b.Game.Bodies.Add(body);
+            body.OnLaunch();
+            return body;
+        }
+
+        private static JournalEntryView[] OpenJournal(Bootstrap b)
+        {
+            b.Game.HeadsUpDisplay.HeadsUpDisplayView.OpenJournal();
+            Engine.Step(2);
+            return b.Game.HeadsUpDisplay.JournalView.JournalEntriesScrollRect.content.GetComponentsInChildren<JournalEntryView>();
+        }
+
+        // The picker's rows, top to bottom: each body's name and whether it shows as locked.
+        private static List<string> PickerRows(Bootstrap b)
+        {
+            List<string> rows = new List<string>();
+            foreach (Transform row in b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect.content)
+            {
+                BodyOptionView option = row.GetComponent<BodyOptionView>();
+                if (option.Prefab != null)
+                    rows.Add(option.Prefab.Name + (option.LockedOverlay.gameObject.activeSelf ? " locked" : ""));
+            }
+            return rows;
+        }
+
+        private static List<string> Names(List<SimpleBodyPrefab> prefabs)
+        {
+            return prefabs.ConvertAll(p => p.Name);
+        }
+
+        // The text of the notifications now on screen.
+        private static List<string> Shown(Bootstrap b)
+        {
+            List<string> shown = new List<string>();
+            foreach (NotificationView view in b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.GetComponentsInChildren<NotificationView>())
+                shown.Add(view is AchievementView ? ((AchievementView)view).TitleText.text : view.MessageText.text);
+            return shown;
+        }
+
+        // Job 2: daily reward
+
+        private static Texture2D moonGift = new Texture2D(1, 1), giantGift = new Texture2D(1, 1);
+
+        private static void Rewards(Bootstrap b)
+        {
+            SceneData(b);
+            Scene.AddBodyPrefab<MoonBodyPrefab>(b).UnlockableKey = UnlockableKey.Moon;
+            Scene.AddBodyPrefab<GasGiantBodyPrefab>(b).UnlockableKey = UnlockableKey.GasGiant;
+            b.Rewards.rewards = new[]
+            {
+                new DailyRewards { Key = UnlockableKey.Moon, Image = moonGift },
+                new DailyRewards { Key = UnlockableKey.GasGiant, Image = giantGift }
+            };
+        }
+
+        private static void DayPasses()
+        {
+            PlayerPrefs.SetInt("DailyRewards/LastPlayDate", PlayerPrefs.GetInt("DailyRewards/LastPlayDate") - 1);
+        }
+
+        [Fact]
+        public void DailyRewardGivesTheFirstGiftAtOnceAndTheNextOnTheNextDay()
+        {
+            Bootstrap b = Scene.Start(Rewards);
+            Assert.False(b.Progress.IsLocked(UnlockableKey.Moon));
+            Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
+            Assert.Same(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+            Assert.True(Until(() => b.MainMenu.MainMenuView.GetComponent<RectTransform>().anchoredPosition.y == 400f));
+
+            DayPasses();
+            b = Scene.Restart(Rewards);
+            Assert.False(b.Progress.IsLocked(UnlockableKey.GasGiant));
+            Assert.Same(giantGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+        }
+
+        [Fact]
+        public void DailyRewardGivesNothingMoreTheSameDayOrOnceTheListIsDone()
+        {
+            Scene.Start(Rewards);
+            Bootstrap b = Scene.Restart(Rewards);
+            Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
+            Assert.NotSame(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+
+            DayPasses();
+            Scene.Restart(Rewards);
+            DayPasses();
+            b = Scene.Restart(Rewards);
+            Assert.Equal(2, PlayerPrefs.GetInt("DailyRewards/CurrentPlays"));
+            Assert.NotSame(giantGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+        }
+
+        // Job 22: unlocking
+
+        [Fact]
+        public void UnlocksSurviveARestartShowInThePickerAndAResetFromTheSettingsLocksThemAgain()
+        {
+            Bootstrap b = Scene.Start(Bodies);
+            Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
+            Assert.False(b.Progress.IsLocked(UnlockableKey.RockyPlanet));
+            Assert.Equal(new[] { "Rocky", "Moon" }, Names(b.Resources.Prefabs.BodyPrefabs.OrderedList));
+            b.StartCoroutine(b.Game.HeadsUpDisplay.BodySelectionView.PopulateBodies());
+            Engine.Step(2);
+            Assert.Equal(new[] { "Rocky", "Moon locked" }, PickerRows(b));
+
+            b.Progress.SetLocked(UnlockableKey.Moon, false);
+            Assert.Equal(new[] { "Moon", "Rocky" }, PickerRows(b));
+
+            b = Scene.Restart(Bodies);
+            Assert.False(b.Progress.IsLocked(UnlockableKey.Moon));
+            Assert.Equal(new[] { "Moon", "Rocky" }, Names(b.Resources.Prefabs.BodyPrefabs.OrderedList));
+
+            b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
+            Engine.Step(2);
+            b.Panels.SettingsMenuView.ResetProgressButton.onClick.Invoke();
+            b.Panels.DialogBoxView.ConfirmButton.onClick.Invoke();
+            Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
+            Assert.False(b.Progress.IsLocked(UnlockableKey.RockyPlanet));
+            b = Scene.Restart(Bodies);
+            Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
+        }
+
+        [Fact]
+        public void AnUnlockReordersThePickerWithBothExtraBodyRowsInIt()
+        {
+            // At Christmas the picker ends with two rows without a body (Christmas and the solar
+            // system); reordering used to drop one of them into the other's slot and throw.
+            Bootstrap b = Scene.Start(Bodies);
+            b.Game.HeadsUpDisplay.BodySelectionView.IsChristmas = true;
+            b.StartCoroutine(b.Game.HeadsUpDisplay.BodySelectionView.PopulateBodies());
+            Engine.Step(2);
+            Transform content = b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect.content;
+            Assert.Equal(4, content.childCount);
+
+            b.Progress.SetLocked(UnlockableKey.Moon, false);
+            Assert.Equal(new[] { "Moon", "Rocky" }, PickerRows(b));
+            Assert.Equal(4, content.childCount);
+            Assert.Same(b.Game.HeadsUpDisplay.BodySelectionView.ExtraBodiesView.BodyOptionView.transform, content.GetChild(3));
+        }
+
+        [Fact]
+        public void APlanetLaunchedFarFromTheCentreBesideAStarTurnsAlienAndUnlocksAlienPlanets()
+        {
+            Bootstrap b = StartGame(SolarSystem);
+            Launch(b, "Star", Vector3.zero);
+            SimpleBody near = Launch(b, "Rocky", new Vector3(300f, 0, 0));
+            Assert.Equal(SimpleBody.BodySubType.Rocky, near.SubType);
+            Assert.True(b.Progress.IsLocked(UnlockableKey.AlienPlanet));
+
+            b.Game.CameraController.Pan(new Vector3(6000f, 0f, 0f));
+            SimpleBody far = Launch(b, "Rocky", new Vector3(6000f, 0, 0));
+            Assert.Equal(SimpleBody.BodySubType.Alien, far.SubType);
+            Assert.False(b.Progress.IsLocked(UnlockableKey.AlienPlanet));
+        }
+
+        // Job 26: settings
+
+        [Fact]
+        public void SettingsAcceptStoresAndAppliesEachValueAndARestartKeepsThem()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
+            Engine.Step(2);
+            SettingsMenuView v = b.Panels.SettingsMenuView;
+            v.MusicVolumeSlider.value = 0.3f;
+            v.SoundFXVolumeSlider.value = 0.6f;
+            v.SensitivitySlider.value = 0.5f;
+            v.GraphicsHighButton.onClick.Invoke();
+            v.VibrationEnabledSwitch.Toggle();
+            v.GridEnabledSwitch.Toggle();
+            v.TrailsEnabledSwitch.Toggle();
+            v.HeatEnabledSwitch.Toggle();
+            v.LabelsEnabledSwitch.Toggle();
+            v.PlanetSizeSlider.value = 4f;
+            v.AcceptButton.onClick.Invoke();
+            Engine.Step(2);
+            Assert.Equal(GameState.MainMenu, (GameState)b.StateMachine.CurrentStateKey);
+
+            b = Scene.Restart(SceneData);
+            v = b.Panels.SettingsMenuView;
+            Assert.Equal(new[] { 0.3f, 0.6f, 0.5f, 4f }, new[] { v.MusicVolumeSlider.value, v.SoundFXVolumeSlider.value, v.SensitivitySlider.value, v.PlanetSizeSlider.value });
+            Assert.Equal(1, v.GraphicsButtonGroup.Value);
+            Assert.All(new[] { v.VibrationEnabledSwitch, v.GridEnabledSwitch, v.TrailsEnabledSwitch, v.HeatEnabledSwitch, v.LabelsEnabledSwitch }, s => Assert.True(s.IsOn));
+            Assert.Equal(0.3f, AudioManager.GetInstance().MusicVolume);
+            Assert.Equal(0.6f, AudioManager.GetInstance().SoundFXVolume);
+            Assert.Equal(0.5f, b.Settings.Sensitivity);
+            Assert.Equal(1, QualitySettings.GetQualityLevel());
+            Assert.Same(b.Resources.Materials.PlanetShader, b.Resources.Materials.ActivePlanetShader);
+            Assert.True(b.Settings.VibrationEnabled);
+            Assert.True(b.Game.Grid.gameObject.activeSelf);
+            Assert.True(b.Settings.TrailsEnabled);
+            Assert.True(b.Settings.TemperatureEnabled);
+            Assert.True(b.Settings.LabelsEnabled);
+            Assert.Equal(4f, b.Settings.PlanetSize);
+        }
+
+        [Fact]
+        public void SettingsCancelPutsBackTheStoredValues()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
+            Engine.Step(2);
+            SettingsMenuView v = b.Panels.SettingsMenuView;
+            v.MusicVolumeSlider.value = 0.3f;
+            v.GridEnabledSwitch.Toggle();
+            Assert.True(b.Game.Grid.gameObject.activeSelf);
+            v.CancelButton.onClick.Invoke();
+            Engine.Step(2);
+
+            Assert.Equal(GameState.MainMenu, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(0f, v.MusicVolumeSlider.value);
+            Assert.Equal(0f, AudioManager.GetInstance().MusicVolume);
+            Assert.False(v.GridEnabledSwitch.IsOn);
+            Assert.False(b.Game.Grid.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SettingsFromThePauseMenuReachTheBodiesInTheUniverse()
+        {
+            Bootstrap b = StartGame(Bodies);
+            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            float size = rocky.transform.localScale.x;
+            b.StateMachine.TransitionToState(GameState.PauseMenu);
+            b.Panels.PauseMenuView.SettingsButton.onClick.Invoke();
+            Engine.Step(2);
+            SettingsMenuView v = b.Panels.SettingsMenuView;
+            v.TrailsEnabledSwitch.Toggle();
+            v.LabelsEnabledSwitch.Toggle();
+            v.PlanetSizeSlider.value = 10f;
+            v.AcceptButton.onClick.Invoke();
+            Engine.Step(2);
+
+            Assert.Equal(GameState.PauseMenu, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.True(rocky.GetComponentInChildren<TrailRenderer>().enabled);
+            Assert.True(rocky.GetComponent<BodyNameOverlay>().Name.gameObject.activeSelf);
+            Assert.True(rocky.transform.localScale.x > size * 2);
+        }
+
+        // Job 21: achievements
+
+        [Fact]
+        public void MovingFarAwayCompletesItsAchievementOnceNotifiesAndTheMenuListsIt()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            b.Game.CameraController.Pan(new Vector3(6000f, 0f, 0f));
+            Engine.Step(3);
+            Assert.Equal(new[] { "A Galaxy Far Far Away" }, Shown(b));
+            Assert.Same(b.Resources.Sprites.AchievementSprites[8], b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.GetComponentInChildren<AchievementView>().Icon.sprite);
+            Assert.Single(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
+
+            b = Scene.Restart(SceneData);
+            b.MainMenu.MainMenuView.AchievementsButton.onClick.Invoke();
+            Engine.Step(2);
+            AchievementListItemView[] rows = b.Panels.AchievementsListView.ScrollRect.content.GetComponentsInChildren<AchievementListItemView>();
+            Assert.Equal(10, rows.Length);
+            AchievementListItemView far = rows[(int)AchievementKeys.MoveFarAway];
+            Assert.Equal("A Galaxy Far Far Away", far.Title.text);
+            Assert.True(far.CheckMark.activeSelf);
+            Assert.Equal("??????????", rows[(int)AchievementKeys.PlaceStar].Title.text);
+            Assert.False(rows[(int)AchievementKeys.PlaceStar].Button.interactable);
+
+            far.Button.onClick.Invoke();
+            Assert.Equal("The center isn't for everyone, some like to go their own way.", b.Panels.AchievementsDetailsView.DetailsText.text);
+        }
+
+        [Fact]
+        public void LaunchingAStarAndThenASolarSystemLikeOursCompletesTheirAchievements()
+        {
+            Bootstrap b = StartGame(SolarSystem);
+            Launch(b, "Star", Vector3.zero);
+            Assert.True(b.Achievements.List[(int)AchievementKeys.PlaceStar].IsComplete);
+            Assert.False(b.Achievements.List[(int)AchievementKeys.CreateSol].IsComplete);
+
+            for (int i = 1; i <= 8; i++)
+                Launch(b, i <= 4 ? "Giant" : "Rocky", new Vector3(i * 1000f, 0, 0));
+            Assert.True(b.Achievements.List[(int)AchievementKeys.CreateSol].IsComplete);
+            Engine.Step(2);
+            Assert.Equal(new[] { "Let There Be Light" }, Shown(b));
+            Assert.Equal("There's No Place Like Home", b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue[1].Title);
+        }
+
+        [Fact]
+        public void AchievementsAreNotTriggeredDuringTheTutorial()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            b.Tutorial.gameObject.SetActive(true);
+            b.Achievements.TriggerAchievement(AchievementKeys.PlaceStar);
+            Assert.False(b.Achievements.List[(int)AchievementKeys.PlaceStar].IsComplete);
+            Assert.Empty(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
+        }
+
+        [Fact]
+        public void CompleteAllIsSilentAndAResetFromTheSettingsClearsEveryAchievement()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            b.Achievements.UnlockAll();
+            Assert.True(b.Achievements.List.TrueForAll(a => a.IsComplete));
+            Assert.Empty(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
+
+            b = Scene.Restart(SceneData);
+            Assert.True(b.Achievements.List.TrueForAll(a => a.IsComplete));
+            b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
+            Engine.Step(2);
+            b.Panels.SettingsMenuView.ResetProgressButton.onClick.Invoke();
+            b.Panels.DialogBoxView.ConfirmButton.onClick.Invoke();
+            Assert.True(b.Achievements.List.TrueForAll(a => !a.IsComplete));
+            b = Scene.Restart(SceneData);
+            Assert.True(b.Achievements.List.TrueForAll(a => !a.IsComplete));
+        }
+
+        // Job 20: notifications
+
+        [Fact]
+        public void NotificationsShowOneAtATimeEachForItsDuration()
+        {
+            Bootstrap b = Scene.Start(SceneData);
+            Notifications.Post("First", 1f);
+            Notifications.Post("Second", 3f);
+            Assert.Equal(new[] { "First" }, Shown(b));
+
+            Seconds(1.9f);
+            Assert.Equal(new[] { "First" }, Shown(b));
+            Seconds(0.2f);
+            Assert.Equal(new[] { "Second" }, Shown(b));
+            Seconds(3.8f);
+            Assert.Equal(new[] { "Second" }, Shown(b));
+            Seconds(0.2f);
+            Assert.Empty(Shown(b));
+            Assert.Empty(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
+        }
+
+        // Job 19: journal
+
+        [Fact]
+        public void TheJournalListsEachBodyWithTheUniverseCountsAndFollowAndEditGoToTheBody()
+        {
+            Bootstrap b = StartGame(Bodies);
+            SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
+            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            JournalEntryView[] rows = OpenJournal(b);
+            JournalView view = b.Game.HeadsUpDisplay.JournalView;
+            Assert.Equal(GameState.Journal, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(new[] { moon.Name, rocky.Name }, Array.ConvertAll(rows, r => r.Title.text));
+            Assert.StartsWith("The Moon " + moon.Name + " is made up of large amounts of space rock", rows[0].Entry.Description);
+            Assert.Equal("Journal Test", view.UniverseJournalEntryTitleText.text);
+            Assert.Equal(new[] { "0", "0", "1", "1", "0", "0" }, new[] { view.UniverseJournalEntryStarCount.text, view.UniverseJournalEntryGasGiantCount.text,
+                view.UniverseJournalEntryPlanetCount.text, view.UniverseJournalEntryMoonCount.text, view.UniverseJournalEntryMeteorCount.text, view.UniverseJournalEntryOtherCount.text });
+
+            rows[1].Button.onClick.Invoke();
+            Assert.Equal(rocky.Name, view.TitleText.text);
+            Assert.Equal(rows[1].Entry.Description, view.DescriptionText.text);
+            view.FollowButton.onClick.Invoke();
+            Engine.Step(2);
+            Assert.Equal(GameState.Play, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Same(rocky.gameObject, b.Game.CameraController.FollowedObject);
+
+            rows = OpenJournal(b);
+            Assert.Equal(2, rows.Length);
+            Assert.Equal(2, b.Game.Journal.Entries.Count);
+            rows[0].Button.onClick.Invoke();
+            view.EditButton.onClick.Invoke();
+            Assert.True(Until(() => (GameState)b.StateMachine.CurrentStateKey == GameState.EditMode));
+            Assert.Same(moon, b.Game.BodyController.EditingBody);
+        }
+
+        [Fact]
+        public void AJournalEntryDescribesTheBodysSubtypeTemperatureAndLife()
+        {
+            Bootstrap b = StartGame(Bodies);
+            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            rocky.Temperature = 600f;
+            BodyTransitions.AddLife(rocky);
+            OpenJournal(b);
+
+            string description = b.Game.Journal.Entries[0].Description;
+            Assert.Contains(rocky.Name + " is rocky, barren and devoid of any sign of life", description);
+            Assert.Contains("Due to the hot temperature the atmosphere is thick and cloudy. ", description);
+            Assert.EndsWith("\n\n" + rocky.Name + " is lucky enough to be in an orbit with the perfect heat range of its star, such that it has developed simple single cell life. ", description);
+            Assert.Equal("1", b.Game.HeadsUpDisplay.JournalView.UniverseStatLifeInstances.text);
+        }
+
+        [Fact]
+        public void TheJournalDropsDestroyedBodiesAndHidesLabelsAndTrailsOnlyWhileOpen()
+        {
+            Bootstrap b = StartGame(Bodies);
+            SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
+            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            b.Settings.LabelsEnabled = true;
+            b.Settings.TrailsEnabled = true;
+            OpenJournal(b);
+            Assert.False(b.Settings.LabelsEnabled);
+            Assert.False(b.Settings.TrailsEnabled);
+            b.Game.HeadsUpDisplay.JournalView.CloseJournalButton.onClick.Invoke();
+            Engine.Step(2);
+            Assert.True(b.Settings.LabelsEnabled);
+            Assert.True(b.Settings.TrailsEnabled);
+
+            moon.DestructionHandler.TriggerDestruction(null);
+            Assert.True(Until(() => moon == null));
+            JournalEntryView[] rows = OpenJournal(b);
+            Assert.Equal(new[] { rocky.Name }, Array.ConvertAll(rows, r => r.Title.text));
+            Assert.Equal("0", b.Game.HeadsUpDisplay.JournalView.UniverseJournalEntryMoonCount.text);
+        }
+
+        private static bool Until(Func<bool> condition, int frames = 600)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+                Engine.Step();
+            return condition();
+        }
+
+        private static void Seconds(float seconds)
+        {
+            Engine.Step(Mathf.RoundToInt(seconds * 60f));
+        }
+    }
+}
