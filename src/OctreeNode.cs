@@ -120,7 +120,7 @@ public class OctreeNode<T> where T : OctreeNodeData, new()
         children[2].Initialize(this, new OctreeRegion(new Vector3(region.Center.x, region.Corner1.y, region.Center.z), new Vector3(region.Corner2.x,region.Center.y,region.Corner2.z)));
         children[3].Initialize(this, new OctreeRegion(new Vector3(region.Corner1.x, region.Corner1.y, region.Center.z), new Vector3(region.Center.x, region.Center.y, region.Corner2.z)));
 
-        children[4].Initialize(this, new OctreeRegion(region.Center,region.Corner2));
+        children[4].Initialize(this, new OctreeRegion(new Vector3(region.Corner1.x, region.Center.y, region.Corner1.z), new Vector3(region.Center.x, region.Corner2.y, region.Center.z)));
         children[5].Initialize(this, new OctreeRegion(new Vector3(region.Center.x, region.Center.y, region.Corner1.z), new Vector3(region.Corner2.x, region.Corner2.y, region.Center.z)));
         children[6].Initialize(this, new OctreeRegion(new Vector3(region.Center.x, region.Center.y, region.Center.z), new Vector3(region.Corner2.x, region.Corner2.y, region.Corner2.z)));
         children[7].Initialize(this, new OctreeRegion(new Vector3(region.Corner1.x, region.Center.y, region.Center.z), new Vector3(region.Center.x, region.Corner2.y, region.Corner2.z)));

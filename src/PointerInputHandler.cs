@@ -180,7 +180,7 @@ public class PointerInputHandler
 			return;
 		}
 
-		if(recognizers.Count >= priority)
+		if(priority >= recognizers.Count)
 		{
 			priority = recognizers.Count - 1;
 		}

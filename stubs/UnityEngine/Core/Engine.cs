@@ -1,6 +1,6 @@
 // Stand-in only (not engine API): the player loop that drives the engine stand-in, frame by frame.
 // One frame: input queue, Time, Start, one FixedUpdate (none while timeScale is 0) with trigger events,
-// Start for new components, Update, coroutines, TweenUpdate, LateUpdate, end of frame (WaitForEndOfFrame,
+// Start for new components, Update, coroutines, TweenUpdate, particles, LateUpdate, end of frame (WaitForEndOfFrame,
 // then pending Destroys). Every callback is wrapped: an exception goes to Debug.LogException.
 using System;
 using System.Collections.Generic;
@@ -57,6 +57,7 @@ namespace UnityEngine
                         try { a(); }
                         catch (Exception e) { Debug.LogException(e); }
                     }
+                AdvanceParticles();
                 Run(Messages.LateUpdate);
                 inEndOfFrame = true;
                 Coroutine.RunEndOfFrame();
@@ -88,6 +89,7 @@ namespace UnityEngine
             Input.Reset();
             Physics.Reset();
             PlayerPrefs.Reset();
+            AndroidJavaObject.Requests.Clear();
             UnityEngine.SceneManagement.SceneManager.Reset();
             quitRequested = false;
             inStep = false;
@@ -97,6 +99,15 @@ namespace UnityEngine
         public static IEnumerable<GameObject> AllObjects()
         {
             return objects.Where(o => !o.destroyed).ToArray();
+        }
+
+        // Particles move and age on active systems that aren't paused, as the engine simulates them.
+        private static void AdvanceParticles()
+        {
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.activeInHierarchy)
+                    foreach (Component c in go.components.ToArray())
+                        if (c is ParticleSystem p && !p.isPaused) p.AdvanceParticles(Time.deltaTime);
         }
 
         private static void RunStarts()

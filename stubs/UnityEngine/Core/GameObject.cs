@@ -171,15 +171,16 @@ namespace UnityEngine
             t.parentField = null;
         }
 
+        // A parent's OnDestroy runs before its children's, so it still finds them under it.
         private static void DestroyTree(GameObject go)
         {
-            foreach (Transform child in go.transformField.children.ToArray()) DestroyTree(child.owner);
             foreach (Component c in go.components.ToArray())
             {
                 if (c.awoken && !c.destroyed) c.EngineDestroy();
                 c.destroyed = true;
                 Engine.Unregister(c);
             }
+            foreach (Transform child in go.transformField.children.ToArray()) DestroyTree(child.owner);
             go.destroyed = true;
             Engine.Unregister(go);
         }

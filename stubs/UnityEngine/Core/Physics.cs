@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collider, SphereCollider, Rigidbody, Physics and RaycastHit (Unity engine):
-// sphere-overlap trigger events each fixed step and ray casts against sphere colliders; no dynamics.
+// sphere-overlap trigger events each fixed step (honouring the layer collision matrix) and ray casts against
+// sphere colliders; no dynamics.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +52,16 @@ namespace UnityEngine
     {
         // Pairs overlapping after the last fixed step, by the two colliders' instance ids.
         private static Dictionary<long, SphereCollider[]> overlapping = new Dictionary<long, SphereCollider[]>();
+        // The project's layer collision matrix (its physics settings): pairs of layers that never meet.
+        private static bool[,] ignored = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1, layer2] = ignore;
+            ignored[layer2, layer1] = ignore;
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
         // Every hit of the ray on an enabled sphere collider of an active object (a ray that starts inside a
         // sphere does not hit it, as in the engine).
@@ -93,6 +104,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < n; j++)
                 {
                     if (!live[i].isTrigger && !live[j].isTrigger) continue;
+                    if (ignored[live[i].gameObject.layer, live[j].gameObject.layer]) continue;
                     float r = radii[i] + radii[j];
                     if ((centers[i] - centers[j]).sqrMagnitude >= r * r) continue;
                     long key = Key(live[i], live[j]);
@@ -131,6 +143,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reset() { overlapping = new Dictionary<long, SphereCollider[]>(); }
+        internal static void Reset() { overlapping = new Dictionary<long, SphereCollider[]>(); ignored = new bool[32, 32]; }
     }
 }

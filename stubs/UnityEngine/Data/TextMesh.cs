@@ -21,6 +21,7 @@ namespace UnityEngine
         LowerRight = 8
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         public string text { get; set; } = "";

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI layout (Unity UI): GridLayoutGroup and LayoutElement hold their values; LayoutRebuilder and LayoutUtility do no layout.
+// Stand-in for UnityEngine.UI layout (Unity UI): GridLayoutGroup and LayoutElement hold their values; LayoutRebuilder does no layout;
+// LayoutUtility measures a Text plainly (10 units a character).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -38,7 +39,11 @@ namespace UnityEngine.UI
 
     public static class LayoutUtility
     {
-        // No text is measured: the preferred width is the rect's width.
-        public static float GetPreferredWidth(RectTransform rect) { return rect.rect.width; }
+        // A Text is measured plainly, 10 units a character; any other rect's preferred width is its width.
+        public static float GetPreferredWidth(RectTransform rect)
+        {
+            Text text = rect.GetComponent<Text>();
+            return text != null ? 10f * text.text.Length : rect.rect.width;
+        }
     }
 }

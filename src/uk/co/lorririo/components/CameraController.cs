@@ -142,8 +142,7 @@ namespace uk.co.lorririo.components {
 		}
 
 		public void Zoom(float amount) {
-			// Positive amounts zoom in. The clamp applies here, but the inertia in MoveCamera
-			// subtracts zoomVelocity without clamping.
+			// Positive amounts zoom in; the inertia in MoveCamera keeps within the same limits.
 			ZoomToRadius(radius - amount);
 			zoomVelocity += amount;
 		}
@@ -274,7 +273,7 @@ namespace uk.co.lorririo.components {
 				focus += velocity;
 				OrbitRotateToAnglesDegrees(zy + angularVelocity.x, xz + angularVelocity.y);
 			}
-			radius -= zoomVelocity;
+			if (zoomVelocity != 0) ZoomToRadius(radius - zoomVelocity);
 
 			// Inertia decays 5% per frame, and zoom faster at 0.76 per frame.
 			float velocityFactor = 0.95f;

@@ -14,8 +14,7 @@ namespace uk.co.lorririo.statemachine
 		private State currentState;
 
         /// <summary>
-        /// Keys are compared by Equals inside the dictionary, but the history check uses reference
-        /// equality.
+        /// The key of the current state.
         /// </summary>
         private object currentKey;
 
@@ -138,38 +137,29 @@ namespace uk.co.lorririo.statemachine
 
 			if (state != null)
 			{
-				if (addToHistory)
-				{
-                    if (history.Count > 0)
-                    {
-                        // This is reference comparison on object, so equal boxed values or
-                        // separate but equal strings count as different keys.
-                        if (history.Peek() != key)
-                        {
-                            // The state being left is pushed, unlike SetCurrentState, which pushes
-                            // the state being entered.
-                            history.Push(currentKey);
-                        }
-                        else
-                        {
-                            // Going forward to the state on top of the stack is treated as going
-                            // back, so that entry is consumed instead of pushed.
-                            history.Pop();
-                        }
-                    }
-                    else
-                    {
-                        history.Push(currentKey);
-                    }
-
-				}
-
-                // History is changed before the search for a valid transition, so a failed attempt
-                // still alters the stack.
+                // History is changed only once a valid transition is found, so a refused attempt
+                // leaves the stack alone.
                 foreach (Transition transition in Transitions)
 				{
                     if (transition.IsValid(currentState, state))
 					{
+				        if (addToHistory)
+				        {
+                            // Keys are compared by value, so equal boxed enums count as the same key.
+                            if (history.Count > 0 && Equals(history.Peek(), key))
+                            {
+                                // Going forward to the state on top of the stack is treated as going
+                                // back, so that entry is consumed instead of pushed.
+                                history.Pop();
+                            }
+                            else
+                            {
+                                // The state being left is pushed, unlike SetCurrentState, which pushes
+                                // the state being entered.
+                                history.Push(currentKey);
+                            }
+				        }
+
                         // The order is exit, then execute, then notify, then enter, and the
                         // current key stays the old one until the notify call.
                         currentState.OnStateExit();
@@ -204,10 +194,12 @@ namespace uk.co.lorririo.statemachine
 			if (history.Count == 0)
 				return false;
 
-            // The entry is removed even if the transition that follows fails, so a failed back
-            // step loses it.
+            // The entry is put back if the transition that follows is refused.
             object key = history.Pop();
-            return TransitionToState(key, false);
+            if (TransitionToState(key, false))
+                return true;
+            history.Push(key);
+            return false;
 		}
 
 		/// <summary>

@@ -146,9 +146,10 @@ namespace uk.co.lorririo.statemachine
         private StateTransitionBinder Error(string str)
         {
             Debug.LogError(str);
-            // The stage is left unchanged, so a chain that failed in Bind can be restarted with
-            // Bind.
+            // The stage is reset, so the rest of a failed chain is refused and the next Bind
+            // starts afresh.
             activeBinding = null;
+            stage = Stage.Completed;
             return this;
         }
 

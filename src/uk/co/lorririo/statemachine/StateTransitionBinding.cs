@@ -41,9 +41,7 @@ namespace uk.co.lorririo.statemachine
 
         public bool IsComplete()
         {
-            // This is true once a from state and a transition are set; the to state is never
-            // checked.
-            return from != null && from != null && transition != null;
+            return from != null && to != null && transition != null;
         }
 
        

@@ -89,10 +89,10 @@ namespace uk.co.brirodex.pocketuniverse.game {
 
         /// <summary>
         /// Bodies more than 20000 units from the camera are destroyed. Runs every 5 seconds and
-        /// before cycling.
+        /// before cycling. The list is walked from the end, as a destruction removes its body.
         /// </summary>
         public void CleanUniverse () {
-            for(int i = 0; i < Bodies.Count; i++) {
+            for(int i = Bodies.Count - 1; i >= 0; i--) {
                 SimpleBody b = Bodies[i];
                 if((b.Position - this.Camera.transform.position).magnitude > 20000.0f) {
                     b.DestructionHandler.TriggerDestruction(null);

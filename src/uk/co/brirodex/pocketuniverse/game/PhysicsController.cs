@@ -95,10 +95,13 @@ namespace uk.co.brirodex.pocketuniverse.game
 
 					foreach (SimpleBody body in bodies)
 					{
-						// The traversal includes the body's own leaf, so its own mass is passed to
-						// the force and heat sums like any other node.
 						PocketUniverseOctreeResult result = BarnesHutNBodyCalculation(octree.Root, body);
-						body.ApplyForce(result.Force);
+						// As on the simple path, a locked body takes no force, so none piles up
+						// for when it is unlocked.
+						if (!body.IsPositionLocked)
+						{
+							body.ApplyForce(result.Force);
+						}
 						if (bootstrap.Settings.TemperatureEnabled && timeSinceTemperatureUpdate >= TimeBetweenTemperatureUpdates) 
 						{
 							// The octree sum starts from zero, so 500 is subtracted here to match
@@ -182,9 +185,13 @@ namespace uk.co.brirodex.pocketuniverse.game
 			// A node holding a single body is used directly, since there is nothing further to
 			// approximate.
 			if(node.Data.Count == 1) { // This is a leaf node with just this body's octree data
+				// The body's own leaf gives nothing, as the simple path skips the body itself.
+				if (node.Data.Element == (IOctreeElement) body) {
+					return new PocketUniverseOctreeResult(Vector3.zero, 0);
+				}
 				return new PocketUniverseOctreeResult(
 					(body.IsRepulsiveGravity ? -1f : 1f) * CalculateGravitationalForce(body.Mass, body.Position, node.Data.Mass, node.Data.CenterOfMass),
-					CalculateHeat(body, node.Data.Heat, node.Data.CenterOfHeat)
+					CalculateHeat(body, node.Data.Heat * (node.Data.Mass / 10000f), node.Data.CenterOfHeat)
 				);
 			}
 			
@@ -197,9 +204,11 @@ namespace uk.co.brirodex.pocketuniverse.game
 			// mass. For example, with θ = 0.5 a node of side 10 is lumped together only when it is
 			// more than 20 away.
 			if(ratio < GravitationalAccuracy) { // If ratio is less than θ the distance of the body from this node's center is far enough away to consider the node's sub-tree as one big body
+				// Heat is the node's mass-weighted mean temperature, so Heat * Mass / 10000 is the
+				// simple path's sum of temperature * mass / 10000 over the node's bodies.
 				return new PocketUniverseOctreeResult(
 					(body.IsRepulsiveGravity ? -1f : 1f) * CalculateGravitationalForce(body.Mass, body.Position, node.Data.Mass, node.Data.CenterOfMass),
-					CalculateHeat(body, node.Data.Heat, node.Data.CenterOfHeat)
+					CalculateHeat(body, node.Data.Heat * (node.Data.Mass / 10000f), node.Data.CenterOfHeat)
 				);
 			}
 			

@@ -502,8 +502,9 @@ namespace uk.co.brirodex.pocketuniverse.io
                     var blackHoleInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.BlackHole) as GameObject;
 
                     var appearanceController = blackHoleInstance.GetComponent<BlackHoleAppearanceController>();
-                    var destructionHandler = blackHoleInstance.GetComponent<StandardDestructionHandler>();
-                    var eventHandler = blackHoleInstance.GetComponent<BlackHoleEventHandler>();
+                    // The prefab holds no handlers (BlackHoleBodyPrefab adds them too), so they are added here.
+                    var destructionHandler = blackHoleInstance.AddComponent<StandardDestructionHandler>();
+                    var eventHandler = blackHoleInstance.AddComponent<BlackHoleEventHandler>();
                     var destructionParticlesInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.PlanetDestructionParticles);
                     destructionParticlesInstance.transform.SetParent(blackHoleInstance.transform, false);
                     var destructionParticles = destructionParticlesInstance.GetComponent<ParticleSystem>();

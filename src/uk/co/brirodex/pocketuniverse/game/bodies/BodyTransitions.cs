@@ -543,9 +543,9 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
                 ShowSparkleEffect(body);
             }
 
-            // create blackhole
-            var hole = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.BlackHole);
-            var simple = hole.GetComponent<SimpleBody>();
+            // create blackhole, complete with its handlers, as the black hole body prefab builds it
+            var simple = System.Array.Find(bootstrap.Resources.Prefabs.BodyPrefabs.FullList, p => p is resources.prefabs.bodies.BlackHoleBodyPrefab).GenerateImmediately();
+            var hole = simple.gameObject;
             BriroDexExtensions.SetLayerRecursively(hole, "Default");
 
             // transfer star properties to the blackhole

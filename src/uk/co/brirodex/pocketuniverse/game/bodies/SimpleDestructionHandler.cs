@@ -9,10 +9,11 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 		public SimpleDestructionHandler() {}
 	
 		/// <summary>
-		/// Removes the object at once, whatever the target.
+		/// Takes the body out of the game and removes the object at once, whatever the target.
 		/// </summary>
 		public override void TriggerDestruction(SimpleBody target = null) {
 	
+			base.TriggerDestruction(target);
 			Destroy(gameObject);
 		}
 	}

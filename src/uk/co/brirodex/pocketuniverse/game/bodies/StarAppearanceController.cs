@@ -147,12 +147,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies{
 		}
 		#endregion
 		#region  public override void OnUpdate ()
-		/// <summary>
-		/// The light intensity blender is never updated here, so its blends do not move forward.
-		/// </summary>
 		public override void OnUpdate (){
 			this.Prominence.UpdateMaterial();
 			this.lightColorBlender.Update();
+			this.lightIntensityBlender.Update();
 		}
 		#endregion
 		#region  public void OnLaunch()

@@ -67,7 +67,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             if (!Body.IsPositionLocked) {
                 SphereCollider sc = MoveButton.GetComponent<SphereCollider>();
                 // A release inside the move handle's radius counts as zero velocity.
-                Vector3 positionDifference = sc.center - position;
+                Vector3 positionDifference = sc.transform.position + sc.center - position;
                 if (positionDifference.magnitude < sc.radius) {
                     Body.Velocity = Vector3.zero;
                 }else{
@@ -167,10 +167,11 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
         }
 
         /// <summary>
-        /// Restores the body's data only, not its transform or the handles.
+        /// Restores the body's position, transform and velocity, not the handles.
         /// </summary>
         public void Reset() {
             Body.Position = originalBodyPosition;
+            Body.transform.position = originalBodyPosition;
             Body.Velocity = originalVelocity;
         }
 

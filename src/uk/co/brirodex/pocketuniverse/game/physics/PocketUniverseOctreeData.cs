@@ -48,11 +48,13 @@ namespace uk.co.brirodex.pocketuniverse.game.physics
 				Mass += body.Mass;
 				CenterOfMass *= 1/Mass;
 				
-				CenterOfHeat *= body.Temperature;
-				CenterOfHeat += body.Position * body.Temperature;
+				// The centre of heat is weighted by mass times temperature: the old sum is rebuilt
+				// from the old mass and Heat, and divided by the new ones.
+				CenterOfHeat *= (Mass - body.Mass) * Heat;
+				CenterOfHeat += body.Position * (body.Mass * body.Temperature);
 				// The blend weight is the smaller mass over the larger one.
 				Heat = Mathf.Lerp(Heat, body.Temperature, body.Mass > Mass ? 1 - Mass / body.Mass : body.Mass / Mass);
-				CenterOfHeat *= 1/Heat;
+				CenterOfHeat *= 1/(Mass * Heat);
 			}
 		}
 	}

@@ -86,6 +86,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
 
         public void EditBody(SimpleBody body)
         {
+            Bootstrap.GetInstance().Game.BodyController.EditingBody = body;
             RepositionCameraOnBody(body);
             UpdateView(body);
         }

@@ -78,7 +78,7 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
 
             blackHoleComponent.Temperature = 0f;
 
-            LorriRioUtils.SetLayerRecursively(gameObject, "Body Pool");
+            LorriRioUtils.SetLayerRecursively(newBlackHole, "Body Pool");
 
             return blackHoleComponent;
         }
