@@ -89,6 +89,8 @@ public class CustomOpaqueGradient
                                 leftColors[i].time));
             }
         }
+        // Keys from the two gradients are interleaved, so they are put back in time order.
+        blendedColors.Sort((a, b) => a.time.CompareTo(b.time));
         return new CustomOpaqueGradient(blendedColors.ToArray());
     }
 

@@ -5,6 +5,7 @@ public class StarParticleManipulator : ParticleManipulator {
 	private ModuleBase Noise;
 
 	private void Start() {
+		Enabled = true;
 		CreateVectorField();
 	}
 

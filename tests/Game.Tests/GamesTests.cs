@@ -213,6 +213,16 @@ namespace Game.Tests
             return body;
         }
 
+        // A new game with one body of each kind launched 100 apart, the moving rocky planet given life.
+        private static Bootstrap EveryKind(string name)
+        {
+            Bootstrap b = NewGame(LaterLaunch(AllKinds), name);
+            for (int i = 0; i < b.Resources.Prefabs.BodyPrefabs.FullList.Length; i++)
+                Launch(b, i, new Vector3(100 * i, 0, 10), new Vector3(0, 0, i == 0 ? 1 : 0));
+            BodyTransitions.AddLife(b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.Planet));
+            return b;
+        }
+
         private static void Pause(Bootstrap b)
         {
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.PauseMenuButton.onClick.Invoke();
@@ -369,12 +379,7 @@ namespace Game.Tests
         [Fact]
         public void SaveWritesTheGameAndEveryBodyWithItsScreenshot()
         {
-            Bootstrap b = NewGame(LaterLaunch(AllKinds), "Every Kind");
-            int count = b.Resources.Prefabs.BodyPrefabs.FullList.Length;
-            for (int i = 0; i < count; i++)
-                Launch(b, i, new Vector3(100 * i, 0, 10), new Vector3(0, 0, i == 0 ? 1 : 0));
-            SimpleBody planet = b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.Planet);
-            BodyTransitions.AddLife(planet);
+            Bootstrap b = EveryKind("Every Kind");
             Pause(b);
             b.Panels.PauseMenuView.SaveButton.onClick.Invoke();
             Engine.Step(60);
@@ -413,11 +418,7 @@ namespace Game.Tests
         [Fact]
         public void LoadRestoresTheSavedUniverseEveryKindIncluded()
         {
-            Bootstrap b = NewGame(LaterLaunch(AllKinds), "Round Trip");
-            int count = b.Resources.Prefabs.BodyPrefabs.FullList.Length;
-            for (int i = 0; i < count; i++)
-                Launch(b, i, new Vector3(100 * i, 0, 10), new Vector3(0, 0, i == 0 ? 1 : 0));
-            BodyTransitions.AddLife(b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.Planet));
+            Bootstrap b = EveryKind("Round Trip");
             SaveAndExit(b);
             JsonElement[] saved = System.Linq.Enumerable.ToArray(JsonDocument.Parse(File.ReadAllText(SavePath("Round-Trip.json")))
                 .RootElement.GetProperty("Bodies").EnumerateArray());
@@ -443,13 +444,14 @@ namespace Game.Tests
             Assert.Equal(Color.gray, ((ColoredBody)planet).Color.Colors[1]);
         }
 
-        // A bundled example (the scene's text asset and screenshot): one holiday body, as the game writes bodies.
+        // A bundled example (the scene's text asset and screenshot): an unreadable body, then a holiday body as the
+        // game writes bodies.
         private static ExampleSavedGame Example(Bootstrap b)
         {
             SimpleBody snowman = UnityEngine.Object.Instantiate(b.Resources.Prefabs.BodyPrefabs.ExtraSpecialBodies[0]).GetComponent<SimpleBody>();
             snowman.Position = new Vector3(10, 0, 0);
             string json = "{\"FileName\":\"Holiday\",\"Name\":\"Holiday\",\"CreatedAt\":1,\"CameraPosition\":{\"x\":0,\"y\":20,\"z\":-20},"
-                + "\"CameraFocusPosition\":{\"x\":0,\"y\":0,\"z\":0},\"Bodies\":[" + snowman.ToJSON() + "]}";
+                + "\"CameraFocusPosition\":{\"x\":0,\"y\":0,\"z\":0},\"Bodies\":[{\"Type\":\"Comet\"}," + snowman.ToJSON() + "]}";
             UnityEngine.Object.Destroy(snowman.gameObject);
             return new ExampleSavedGame { File = new TextAsset(json), Screenshot = new Texture2D(8, 8) };
         }
@@ -488,7 +490,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnExampleLoadsItsUniverseHolidayBodyIncluded()
+        public void AnExampleLoadsItsUniverseSkippingAnUnreadableBody()
         {
             Bootstrap b = LaterLaunch();
             b.IO.ExampleSavedGames.Add(Example(b));

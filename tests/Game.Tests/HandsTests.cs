@@ -85,7 +85,7 @@ namespace Game.Tests
             var edit = b.Game.HeadsUpDisplay.EditModeView;
             edit.NextButton.onClick.AddListener(edit.CycleNextBody);
             edit.PreviousButton.onClick.AddListener(edit.CyclePreviousBody);
-            b.Game.HeadsUpDisplay.EditModeView.AttributesScroller.content.gameObject.AddComponent<MultiLayoutParent>();
+            edit.AttributesScroller.content.gameObject.AddComponent<MultiLayoutParent>();
 
             var ui = b.Resources.Prefabs.UIPrefabs;
             ui.BodySelectionOption = Prefab<BodyOptionView>();
@@ -148,6 +148,27 @@ namespace Game.Tests
             return b;
         }
 
+        private static GameState State(Bootstrap b)
+        {
+            return (GameState)b.StateMachine.CurrentStateKey;
+        }
+
+        private static BodyOptionView Option(Bootstrap b, int index)
+        {
+            return b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect.content.GetChild(index).GetComponent<BodyOptionView>();
+        }
+
+        private static Vector3 Screen(Bootstrap b, Vector3 world)
+        {
+            Vector3 p = b.Game.Camera.WorldToScreenPoint(world);
+            return new Vector3(p.x, p.y, 0);
+        }
+
+        private static Vector3 World(Bootstrap b, Vector3 screen)
+        {
+            return (Vector3)b.Input.ScreenToWorldPosition(screen);
+        }
+
         // A left-button drag with the mouse, ten frames of movement, released at the end.
         private static void Drag(Vector3 from, Vector3 to, bool releaseOverUI = false)
         {
@@ -164,25 +185,6 @@ namespace Game.Tests
             EventSystem.PointerOverUI = false;
         }
 
-        private static Vector3 Screen(Bootstrap b, Vector3 world)
-        {
-            Vector3 p = b.Game.Camera.WorldToScreenPoint(world);
-            return new Vector3(p.x, p.y, 0);
-        }
-
-        private static Vector3 World(Bootstrap b, Vector3 screen)
-        {
-            return (Vector3)b.Input.ScreenToWorldPosition(screen);
-        }
-
-        // The selected body dragged from one screen point to another and launched.
-        private static SimpleBody Launch(Bootstrap b, Vector3 from, Vector3 to)
-        {
-            SimpleBody body = b.Game.BodyController.SelectedBody;
-            Drag(from, to);
-            return body;
-        }
-
         // A drag with the given mouse button (1 right, 2 middle), ten frames of movement, released at the end.
         private static void Drag(int button, Vector3 from, Vector3 to)
         {
@@ -195,6 +197,32 @@ namespace Game.Tests
             }
             Input.SetMouse(to, false, button);
             Engine.Step();
+        }
+
+        // A mouse press held on a point for the given frames, then released.
+        private static void Press(Vector3 at, int frames)
+        {
+            Input.SetMouse(at, true);
+            Engine.Step(frames);
+            Input.SetMouse(at, false);
+            Engine.Step();
+        }
+
+        // The selected body dragged from one screen point to another and launched.
+        private static SimpleBody Launch(Bootstrap b, Vector3 from, Vector3 to)
+        {
+            SimpleBody body = b.Game.BodyController.SelectedBody;
+            Drag(from, to);
+            return body;
+        }
+
+        // A body launched at rest at the centre of the screen.
+        private static SimpleBody LaunchAtCentre(Bootstrap b)
+        {
+            Vector3 centre = new Vector3(540, 960);
+            SimpleBody body = Launch(b, centre, centre);
+            Engine.Step(2);
+            return body;
         }
 
         // Two fingers moving from one pair of points to another over five frames, then lifted.
@@ -212,32 +240,48 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        // A mouse press held on a point for the given frames, then released.
-        private static void Press(Vector3 at, int frames)
+        // Edit mode, then move mode, on a body launched from a screen point with some speed, the camera settled.
+        private static SimpleBody MoveMode(Bootstrap b, Vector3 at)
         {
-            Input.SetMouse(at, true);
-            Engine.Step(frames);
-            Input.SetMouse(at, false);
-            Engine.Step();
-        }
-
-        // A body launched at rest at the centre of the screen.
-        private static SimpleBody LaunchAtCentre(Bootstrap b)
-        {
-            Vector3 centre = new Vector3(540, 960);
-            SimpleBody body = Launch(b, centre, centre);
+            SimpleBody body = Launch(b, at, at - new Vector3(40, 0));
             Engine.Step(2);
+            Press(Screen(b, body.transform.position), 70);
+            Engine.Step(70);
+            b.Game.HeadsUpDisplay.EditModeView.MoveButton.onClick.Invoke();
+            Engine.Step(70);
+            Assert.Equal(GameState.MoveMode, State(b));
             return body;
         }
 
-        private static GameState State(Bootstrap b)
+        // A caller of the gesture part: it creates the handler, adds the recognizers (each asking for the lowest
+        // priority), feeds each frame's touches, updates the handler once a frame and collects what it recognizes.
+        private static List<GestureType> Gestures(GestureRecognizer[] recognizers, params Touch[][] frames)
         {
-            return (GameState)b.StateMachine.CurrentStateKey;
+            Engine.Reset();
+            PointerInputHandler handler = new PointerInputHandler();
+            foreach (GestureRecognizer recognizer in recognizers) handler.AddGestureRecognizer(recognizer, 10);
+            List<GestureType> seen = new List<GestureType>();
+            handler.OnGestureRecognized.AddListener(g => seen.Add(g.Type));
+            foreach (Touch[] touches in frames)
+            {
+                Input.SetTouches(touches);
+                Engine.Step();
+                handler.Update();
+            }
+            return seen;
         }
 
-        private static BodyOptionView Option(Bootstrap b, int index)
+        // The touches of one frame: one finger per x, all in the same phase, on one line.
+        private static Touch[] Fingers(TouchPhase phase, params float[] xs)
         {
-            return b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect.content.GetChild(index).GetComponent<BodyOptionView>();
+            Touch[] touches = new Touch[xs.Length];
+            for (int i = 0; i < xs.Length; i++) touches[i] = new Touch(i, phase, new Vector2(xs[i], 500), Vector2.zero);
+            return touches;
+        }
+
+        private static GestureRecognizer[] OneFinger()
+        {
+            return new GestureRecognizer[] { new OneFingerTapGestureRecognizer(), new OneFingerLongPressGestureRecognizer() };
         }
 
         [Fact]
@@ -245,11 +289,11 @@ namespace Game.Tests
         {
             Bootstrap b = StartGame();
             BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            Assert.Equal(GameState.Play, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.Play, State(b));
 
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.BodySelect, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.BodySelect, State(b));
             Assert.Equal("Rocky", Option(b, 0).Prefab.Name);
             Assert.False(Option(b, 0).LockedOverlay.activeSelf);
             Assert.Equal("Moon", Option(b, 1).Prefab.Name);
@@ -271,23 +315,86 @@ namespace Game.Tests
             mass.value = mass.minValue;
             ui.IntegerSpinnerContainer.GetComponent<IntegerSpinnerContainerView>().Spinner.PlusButton.onClick.Invoke();
             ui.PositionLockedSwitchContainer.GetComponent<PositionLockedSwitchContainer>().LockedButton.onClick.Invoke();
+            ui.RepulsiveGravitySwitchContainer.GetComponent<PositionLockedSwitchContainer>().LockedButton.onClick.Invoke();
             ui.SpinSpeedSliderContainer.GetComponent<SpinSpeedSliderContainerView>().Slider.value = 12;
             ui.RingSpinnerContainer.GetComponent<RingSpinnerContainerView>().Spinner.PlusButton.onClick.Invoke();
             ui.MultiColorSpinnerContainer.GetComponent<MultiColorSpinnerContainerView>().Spinner.PlusButton.onClick.Invoke();
 
             picker.SelectButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.Play, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.Play, State(b));
             SimpleBody selected = b.Game.BodyController.SelectedBody;
             Assert.Same(rocky.Pool.Peek(), selected);
             Assert.Equal(mass.minValue, selected.Mass);
             Assert.Equal(2, selected.Density);
             Assert.True(selected.IsPositionLocked);
+            Assert.True(selected.IsRepulsiveGravity);
             Assert.Equal(12, selected.SpinSpeed);
             Assert.Same(b.Resources.Constants.DefaultRingColors[1], selected.RingColor);
             Assert.Same(b.Resources.Constants.DefaultRockyColors[1], ((ColoredBody)selected).Color);
             Assert.Same(picker.CameraManager.RenderTextures[0], Option(b, 0).Image.texture);
             Assert.Same(picker.CameraManager.RenderTextures[0], b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectImage.texture);
+        }
+
+        [Fact]
+        public void PickerLeftBetweenTwoOptionsSnapsToTheNearer()
+        {
+            Bootstrap b = StartGame();
+            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
+            b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
+            Engine.Step(70);
+            UnityEngine.UI.ScrollRect scroll = picker.BodySelectionScroller.ScrollRect;
+            float moon = 1f / (scroll.content.childCount - 1);
+            scroll.normalizedPosition = new Vector2(moon * 1.2f, 0);
+            Engine.Step(300);
+            Assert.True(Math.Abs(scroll.normalizedPosition.x - moon) < 0.01f);
+            Assert.Equal(Vector2.zero, scroll.velocity);
+            Assert.Equal("Moon", picker.BodyConfigView.BodyPrefab.Name);
+        }
+
+        [Fact]
+        public void PickerBackKeyReturnsToTheLastConfirmedBody()
+        {
+            Bootstrap b = StartGame();
+            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
+            SimpleBody selected = b.Game.BodyController.SelectedBody;
+            b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
+            Engine.Step(70);
+            Option(b, 1).ScrollToThis();
+            Engine.Step(40);
+            Assert.Equal("Moon", picker.BodyConfigView.BodyPrefab.Name);
+
+            Input.PressKey(KeyCode.Escape);
+            Engine.Step(70);
+            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal("Rocky", picker.BodyConfigView.BodyPrefab.Name);
+            Assert.Same(selected, b.Game.BodyController.SelectedBody);
+            Assert.False(picker.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SolarSystemPlaceholderShowsItsGridAndLaunchesItsBody()
+        {
+            Bootstrap b = StartGame();
+            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
+            b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
+            Engine.Step(70);
+            BodyOptionView placeholder = Option(b, picker.BodySelectionScroller.ScrollRect.content.childCount - 1);
+            Assert.Null(placeholder.Prefab);
+            placeholder.ScrollToThis();
+            Engine.Step(40);
+            Assert.Equal(ExtraBodyViewType.OurSolarSystem, picker.ActiveExtraBodyView);
+            Assert.True(picker.ExtraBodiesView.gameObject.activeSelf);
+            Assert.Null(picker.BodyConfigView.BodyPrefab);
+            Assert.True(picker.SelectButton.interactable);
+
+            picker.SelectButton.onClick.Invoke();
+            Engine.Step(70);
+            Assert.Equal(GameState.Play, State(b));
+            LaunchAtCentre(b);
+            Assert.Single(b.Game.Bodies);
+            Assert.Equal("Earth", b.Game.Bodies[0].Name);
+            Assert.Null(b.Game.BodyController.SelectedBody);
         }
 
         [Fact]
@@ -312,6 +419,31 @@ namespace Game.Tests
             Assert.Equal(distance * 0.004f / body.transform.lossyScale.x, label.transform.localScale.x, 4);
             Assert.NotSame(body, b.Game.BodyController.SelectedBody);
             Assert.NotNull(b.Game.BodyController.SelectedBody);
+        }
+
+        [Fact]
+        public void OneFingerTouchPlacesTheBodyAndLaunchesItAgainstTheDrag()
+        {
+            Bootstrap b = StartGame();
+            Vector2 from = new Vector2(540, 800), to = new Vector2(640, 700);
+            Vector3 start = World(b, from), end = World(b, to);
+            SimpleBody body = b.Game.BodyController.SelectedBody;
+            Input.SetTouches(new Touch(0, TouchPhase.Began, from, Vector2.zero));
+            Engine.Step();
+            Input.SetTouches(new Touch(0, TouchPhase.Stationary, from, Vector2.zero));
+            Engine.Step(10);
+            for (int i = 1; i <= 5; i++)
+            {
+                Input.SetTouches(new Touch(0, TouchPhase.Moved, Vector2.Lerp(from, to, i / 5f), (to - from) / 5f));
+                Engine.Step();
+            }
+            Input.SetTouches(new Touch(0, TouchPhase.Ended, to, Vector2.zero));
+            Engine.Step();
+            Input.SetTouches();
+            Engine.Step();
+
+            Assert.Contains(body, b.Game.Bodies);
+            Assert.True((body.Velocity + (end - start)).magnitude < 1e-3f);
         }
 
         [Fact]
@@ -340,29 +472,21 @@ namespace Game.Tests
             Assert.False(b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodyRecycleArea.activeSelf);
             Assert.Equal(speed, Time.timeScale);
         }
+
         [Fact]
-        public void OneFingerTouchPlacesTheBodyAndLaunchesItAgainstTheDrag()
+        public void ObservationModeHidesThePickerAndPlacesNothing()
         {
             Bootstrap b = StartGame();
-            Vector2 from = new Vector2(540, 800), to = new Vector2(640, 700);
-            Vector3 start = World(b, from), end = World(b, to);
-            SimpleBody body = b.Game.BodyController.SelectedBody;
-            Input.SetTouches(new Touch(0, TouchPhase.Began, from, Vector2.zero));
-            Engine.Step();
-            Input.SetTouches(new Touch(0, TouchPhase.Stationary, from, Vector2.zero));
-            Engine.Step(10);
-            for (int i = 1; i <= 5; i++)
-            {
-                Input.SetTouches(new Touch(0, TouchPhase.Moved, Vector2.Lerp(from, to, i / 5f), (to - from) / 5f));
-                Engine.Step();
-            }
-            Input.SetTouches(new Touch(0, TouchPhase.Ended, to, Vector2.zero));
-            Engine.Step();
-            Input.SetTouches();
-            Engine.Step();
+            var hud = b.Game.HeadsUpDisplay.HeadsUpDisplayView;
+            hud.ObservationModeButton.onClick.Invoke();
+            Assert.False(hud.BodySelectButton.gameObject.activeSelf);
+            Drag(new Vector3(540, 800), new Vector3(640, 700));
+            Assert.Empty(b.Game.Bodies);
 
-            Assert.Contains(body, b.Game.Bodies);
-            Assert.True((body.Velocity + (end - start)).magnitude < 1e-3f);
+            hud.ObservationModeButton.onClick.Invoke();
+            Assert.True(hud.BodySelectButton.gameObject.activeSelf);
+            LaunchAtCentre(b);
+            Assert.Single(b.Game.Bodies);
         }
 
         [Fact]
@@ -423,17 +547,31 @@ namespace Game.Tests
             Assert.DoesNotContain(body, b.Game.Bodies);
             Assert.True(body == null);
         }
-        // Edit mode, then move mode, on a body launched from a screen point with some speed, the camera settled.
-        private static SimpleBody MoveMode(Bootstrap b, Vector3 at)
+
+        [Fact]
+        public void EditNextAndPreviousEditTheBodyShown()
         {
-            SimpleBody body = Launch(b, at, at - new Vector3(40, 0));
+            Bootstrap b = StartGame();
+            SimpleBody first = Launch(b, new Vector3(100, 1900), new Vector3(100, 1900));
+            SimpleBody second = Launch(b, new Vector3(980, 1900), new Vector3(980, 1900));
             Engine.Step(2);
-            Press(Screen(b, body.transform.position), 70);
+            Press(Screen(b, first.transform.position), 70);
             Engine.Step(70);
-            b.Game.HeadsUpDisplay.EditModeView.MoveButton.onClick.Invoke();
-            Engine.Step(70);
-            Assert.Equal(GameState.MoveMode, State(b));
-            return body;
+            EditModeView edit = b.Game.HeadsUpDisplay.EditModeView;
+            Assert.Same(first, b.Game.BodyController.EditingBody);
+
+            edit.NextButton.onClick.Invoke();
+            Assert.Equal(second.Name, edit.NameLabel.Label.text);
+            Assert.Same(second, b.Game.BodyController.EditingBody);
+            edit.PreviousButton.onClick.Invoke();
+            Assert.Same(first, b.Game.BodyController.EditingBody);
+            edit.PreviousButton.onClick.Invoke();
+            Assert.Same(second, b.Game.BodyController.EditingBody);
+
+            edit.DeleteButton.onClick.Invoke();
+            Engine.Step(200);
+            Assert.True(second == null);
+            Assert.Equal(new[] { first }, b.Game.Bodies);
         }
 
         [Fact]
@@ -487,6 +625,7 @@ namespace Game.Tests
             Assert.Equal(position, body.Position);
             Assert.Equal(position, body.transform.position);
         }
+
         [Fact]
         public void VelocityHandleDraggedToTheWorldOriginGivesVelocityTowardsIt()
         {
@@ -498,6 +637,28 @@ namespace Game.Tests
             Vector3 surface = body.Position - body.Position.normalized * body.transform.localScale.x * 0.5f;
             Assert.True((body.Velocity - (Vector3.zero - surface) * 0.1f).magnitude < 0.01f);
         }
+
+        [Fact]
+        public void VelocityHandleReleasedOnTheBodyStopsItAndGiveVelocityStartsIt()
+        {
+            Bootstrap b = StartGame();
+            SimpleBody body = MoveMode(b, new Vector3(540, 960));
+            var move = b.Game.HeadsUpDisplay.MoveModeController;
+            var view = b.Game.HeadsUpDisplay.MoveModeView;
+            Assert.NotEqual(Vector3.zero, body.Velocity);
+            Assert.False(view.GiveVelocityButton.gameObject.activeSelf);
+
+            Drag(Screen(b, move.VelocityButton.transform.position), Screen(b, body.Position));
+            Assert.Equal(Vector3.zero, body.Velocity);
+            Assert.False(move.VelocityButton.gameObject.activeSelf);
+            Assert.True(view.GiveVelocityButton.gameObject.activeSelf);
+
+            view.GiveVelocityButton.onClick.Invoke();
+            Assert.Equal(new Vector3(body.transform.localScale.x / 4f, 0, 0), body.Velocity);
+            Assert.True(move.VelocityButton.gameObject.activeSelf);
+            Assert.False(view.GiveVelocityButton.gameObject.activeSelf);
+        }
+
         [Fact]
         public void WheelZoomsAndTrailsFollowTheZoom()
         {
@@ -601,52 +762,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ObservationModeHidesThePickerAndPlacesNothing()
-        {
-            Bootstrap b = StartGame();
-            var hud = b.Game.HeadsUpDisplay.HeadsUpDisplayView;
-            hud.ObservationModeButton.onClick.Invoke();
-            Assert.False(hud.BodySelectButton.gameObject.activeSelf);
-            Drag(new Vector3(540, 800), new Vector3(640, 700));
-            Assert.Empty(b.Game.Bodies);
-
-            hud.ObservationModeButton.onClick.Invoke();
-            Assert.True(hud.BodySelectButton.gameObject.activeSelf);
-            LaunchAtCentre(b);
-            Assert.Single(b.Game.Bodies);
-        }
-        // A caller of the gesture part: it creates the handler, adds the recognizers (each asking for the lowest
-        // priority), feeds each frame's touches, updates the handler once a frame and collects what it recognizes.
-        private static List<GestureType> Gestures(GestureRecognizer[] recognizers, params Touch[][] frames)
-        {
-            Engine.Reset();
-            PointerInputHandler handler = new PointerInputHandler();
-            foreach (GestureRecognizer recognizer in recognizers) handler.AddGestureRecognizer(recognizer, 10);
-            List<GestureType> seen = new List<GestureType>();
-            handler.OnGestureRecognized.AddListener(g => seen.Add(g.Type));
-            foreach (Touch[] touches in frames)
-            {
-                Input.SetTouches(touches);
-                Engine.Step();
-                handler.Update();
-            }
-            return seen;
-        }
-
-        // The touches of one frame: one finger per x, all in the same phase, on one line.
-        private static Touch[] Fingers(TouchPhase phase, params float[] xs)
-        {
-            Touch[] touches = new Touch[xs.Length];
-            for (int i = 0; i < xs.Length; i++) touches[i] = new Touch(i, phase, new Vector2(xs[i], 500), Vector2.zero);
-            return touches;
-        }
-
-        private static GestureRecognizer[] OneFinger()
-        {
-            return new GestureRecognizer[] { new OneFingerTapGestureRecognizer(), new OneFingerLongPressGestureRecognizer() };
-        }
-
-        [Fact]
         public void OneFingerGivesATapOrALongPress()
         {
             Assert.Equal(new[] { GestureType.OneFingerTap },
@@ -685,101 +800,5 @@ namespace Game.Tests
             place = new GestureRecognizer[] { new PlacePlanetGestureRecognizer() };
             Assert.Empty(Gestures(place, Fingers(TouchPhase.Began, 100, 300)));
         }
-        [Fact]
-        public void PickerBackKeyReturnsToTheLastConfirmedBody()
-        {
-            Bootstrap b = StartGame();
-            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            SimpleBody selected = b.Game.BodyController.SelectedBody;
-            b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
-            Engine.Step(70);
-            Option(b, 1).ScrollToThis();
-            Engine.Step(40);
-            Assert.Equal("Moon", picker.BodyConfigView.BodyPrefab.Name);
-
-            Input.PressKey(KeyCode.Escape);
-            Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
-            Assert.Equal("Rocky", picker.BodyConfigView.BodyPrefab.Name);
-            Assert.Same(selected, b.Game.BodyController.SelectedBody);
-            Assert.False(picker.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void SolarSystemPlaceholderShowsItsGridAndLaunchesItsBody()
-        {
-            Bootstrap b = StartGame();
-            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
-            Engine.Step(70);
-            BodyOptionView placeholder = Option(b, picker.BodySelectionScroller.ScrollRect.content.childCount - 1);
-            Assert.Null(placeholder.Prefab);
-            placeholder.ScrollToThis();
-            Engine.Step(40);
-            Assert.Equal(ExtraBodyViewType.OurSolarSystem, picker.ActiveExtraBodyView);
-            Assert.True(picker.ExtraBodiesView.gameObject.activeSelf);
-            Assert.Null(picker.BodyConfigView.BodyPrefab);
-            Assert.True(picker.SelectButton.interactable);
-
-            picker.SelectButton.onClick.Invoke();
-            Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
-            LaunchAtCentre(b);
-            Assert.Single(b.Game.Bodies);
-            Assert.Equal("Earth", b.Game.Bodies[0].Name);
-            Assert.Null(b.Game.BodyController.SelectedBody);
-        }
-        [Fact]
-        public void EditNextAndPreviousEditTheBodyShown()
-        {
-            Bootstrap b = StartGame();
-            SimpleBody first = Launch(b, new Vector3(100, 1900), new Vector3(100, 1900));
-            SimpleBody second = Launch(b, new Vector3(980, 1900), new Vector3(980, 1900));
-            Engine.Step(2);
-            Press(Screen(b, first.transform.position), 70);
-            Engine.Step(70);
-            EditModeView edit = b.Game.HeadsUpDisplay.EditModeView;
-            Assert.Same(first, b.Game.BodyController.EditingBody);
-
-            edit.NextButton.onClick.Invoke();
-            Assert.Equal(second.Name, edit.NameLabel.Label.text);
-            Assert.Same(second, b.Game.BodyController.EditingBody);
-            edit.PreviousButton.onClick.Invoke();
-            Assert.Same(first, b.Game.BodyController.EditingBody);
-            edit.PreviousButton.onClick.Invoke();
-            Assert.Same(second, b.Game.BodyController.EditingBody);
-
-            edit.DeleteButton.onClick.Invoke();
-            Engine.Step(200);
-            Assert.True(second == null);
-            Assert.Equal(new[] { first }, b.Game.Bodies);
-        }
-        [Fact]
-        public void VelocityHandleReleasedOnTheBodyStopsItAndGiveVelocityStartsIt()
-        {
-            Bootstrap b = StartGame();
-            SimpleBody body = MoveMode(b, new Vector3(540, 960));
-            var move = b.Game.HeadsUpDisplay.MoveModeController;
-            var view = b.Game.HeadsUpDisplay.MoveModeView;
-            Assert.NotEqual(Vector3.zero, body.Velocity);
-            Assert.False(view.GiveVelocityButton.gameObject.activeSelf);
-
-            Drag(Screen(b, move.VelocityButton.transform.position), Screen(b, body.Position));
-            Assert.Equal(Vector3.zero, body.Velocity);
-            Assert.False(move.VelocityButton.gameObject.activeSelf);
-            Assert.True(view.GiveVelocityButton.gameObject.activeSelf);
-
-            view.GiveVelocityButton.onClick.Invoke();
-            Assert.Equal(new Vector3(body.transform.localScale.x / 4f, 0, 0), body.Velocity);
-            Assert.True(move.VelocityButton.gameObject.activeSelf);
-            Assert.False(view.GiveVelocityButton.gameObject.activeSelf);
-        }
     }
 }
-
-
-
-
-
-
-

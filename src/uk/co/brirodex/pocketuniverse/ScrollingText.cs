@@ -108,13 +108,13 @@ namespace uk.co.brirodex.pocketuniverse
 
         private void SetUpTween()
         {
-            // Text that fits needs no tween, and Init plays nothing while it fits.
+            // Text that fits needs no tween. Overflow stays false after this, so Init will not
+            // play any sequence built earlier.
             if (textRect.rect.width <= rect.rect.width)
             {
                 overflow = false;
                 return;
             }
-            overflow = true;
 
             if (sequence != null)
             {
