@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlanetGeneratedAsyncReachesItsCallbackAfterItsFrames()
+        public void PlanetGeneratedAsyncReachesItsCallbackAfterItsFramesAndItsTwinAtOnceIsAPlanetToo()
         {
             RockyPlanetBodyPrefab prefab = null;
             Scene.Start(b =>
@@ -66,6 +66,9 @@ namespace Game.Tests
             Assert.NotNull(body);
             Assert.Equal(SimpleBody.BodySubType.Rocky, body.SubType);
             Assert.NotNull(body.GetComponent<PlanetEventHandler>());
+            SimpleBody twin = prefab.GenerateImmediately();
+            Assert.Equal(SimpleBody.BodyType.Planet, twin.OrigionalBodyType);
+            Assert.Equal(body.MinMass, twin.MinMass);
         }
     }
 }

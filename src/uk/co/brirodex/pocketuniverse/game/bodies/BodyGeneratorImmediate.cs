@@ -94,6 +94,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             MeteorEventHandler eventHandler = go.AddComponent<MeteorEventHandler>();
             StandardDestructionHandler destructionHandler = go.GetComponent<StandardDestructionHandler>();
             MeteorBody meteorBody = go.GetComponent<MeteorBody>();
+            meteorBody.Type = type;
             meteorBody.Initialize(go.GetComponent<MeteorAppearanceController>(), eventHandler, destructionHandler, go.GetComponent<BodySpin>());
 
             // The Roche handler is instantiated on its own and not parented to the body.
@@ -110,7 +111,6 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             meteorBody.Name = name;
             meteorBody.IsLaunched = isLaunched;
             meteorBody.CreatedAt = createdAt;
-            meteorBody.Type = type;
             meteorBody.SubType = subType;
             meteorBody.MassModifierEnabled = massModifierEnabled;
             meteorBody.MassEditModifierEnabled = massEditModifierEnabled;
@@ -174,6 +174,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             StandardDestructionHandler destructionHandler = go.AddComponent<StandardDestructionHandler>();
             MoonEventHandler eventHandler = go.AddComponent<MoonEventHandler>();
             PlanetBody planetBody = go.AddComponent<PlanetBody>();
+            planetBody.Type = type;
             planetBody.Initialize(controller, eventHandler, destructionHandler, go.GetComponent<BodySpin>());
             eventHandler.Initialize(planetBody);
 
@@ -185,7 +186,6 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             planetBody.Name = name;
             planetBody.IsLaunched = isLaunched;
             planetBody.CreatedAt = createdAt;
-            planetBody.Type = type;
             planetBody.SubType = subType;
             planetBody.MassModifierEnabled = massModifierEnabled;
             planetBody.MassEditModifierEnabled = massEditModifierEnabled;
@@ -280,6 +280,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 
             PlanetEventHandler eventHandler = go.AddComponent<PlanetEventHandler>();
             PlanetBody planetBody = go.AddComponent<PlanetBody>();
+            planetBody.Type = type;
             planetBody.Initialize(controller, eventHandler, destructionHandler, go.GetComponent<BodySpin>());
             eventHandler.Initialize(planetBody);
 
@@ -291,7 +292,6 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             planetBody.Name = name;
             planetBody.IsLaunched = isLaunched;
             planetBody.CreatedAt = createdAt;
-            planetBody.Type = type;
             planetBody.SubType = subType;
             planetBody.MassModifierEnabled = massModifierEnabled;
             planetBody.MassEditModifierEnabled = massEditModifierEnabled;
@@ -384,6 +384,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             ParticleSystem destructionParticles = destruction.GetComponent<ParticleSystem>();
 
             GasGiantBody gasGiant = go.AddComponent<GasGiantBody>();
+            gasGiant.Type = type;
             gasGiant.Initialize(controller, eventHandler, destructionHandler, go.GetComponent<BodySpin>());
 
             GameObject roche = Object.Instantiate(resources.Prefabs.BodyPrefabs.RocheHandler);
@@ -395,7 +396,6 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             gasGiant.Name = name;
             gasGiant.IsLaunched = isLaunched;
             gasGiant.CreatedAt = createdAt;
-            gasGiant.Type = type;
             gasGiant.SubType = subType;
             gasGiant.MassModifierEnabled = massModifierEnabled;
             gasGiant.MassEditModifierEnabled = massEditModifierEnabled;
@@ -477,8 +477,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             go.AddComponent<BodyNameOverlay>();
 
             StarBody star = go.GetComponent<StarBody>();
-            // Type and SubType are set before Initialize, unlike the other bodies, so Initialize
-            // already sees them.
+            // Type and SubType are set before Initialize, so Initialize already sees them.
             star.Type = type;
             star.SubType = subType;
             star.Initialize(controller, eventHandler, destructionHandler, go.GetComponent<BodySpin>());
