@@ -6,6 +6,9 @@ using System.Reflection;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.graphicassetcreator;
 using uk.co.brirodex.pocketuniverse.input;
+using uk.co.brirodex.pocketuniverse.game.hud.view;
+using uk.co.brirodex.pocketuniverse.panels;
+using uk.co.brirodex.pocketuniverse.panels.view;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,6 +36,39 @@ public static class Program
         foreach (ToggleButton toggle in bootstrap.gameObject.GetComponentsInChildren<ToggleButton>(true))
             if (toggle.GetComponent<Button>() == null) toggle.gameObject.AddComponent<Button>();
         bootstrap.Game.HeadsUpDisplay.MoveModeController.gameObject.SetActive(false);
+        // The game's screen manager over the dimmer; screens, overlays, the tutorial and the picker
+        // hidden until shown; the parts that panels reach for on their objects.
+        PanelsController p = bootstrap.Panels;
+        PocketUniverseScreenManager screens = SceneBuilder.AddChild<PocketUniverseScreenManager>(p.transform);
+        screens.Backdrop = p.Dimmer.gameObject;
+        p.ScreenManager = screens;
+        foreach (Component view in new Component[] { p.PauseMenuView, p.SettingsMenuView, p.NewGameView, p.LoadingView, p.DialogBoxView,
+            p.ScreenBlackOut, p.ScreenFlash, p.ScreenshotShareView, p.AchievementsListView, p.AchievementsDetailsView, p.CreditsView,
+            p.TutorialNewGameView, p.MoreGamesView, p.Dimmer.Dimmer, bootstrap.Tutorial, bootstrap.Game.HeadsUpDisplay.BodySelectionView,
+            bootstrap.RateMyApp.AlertWindow, bootstrap.RateMyApp.Dimmer })
+            view.gameObject.SetActive(false);
+        SceneBuilder.AddChild<Text>(p.ScreenBlackOut.transform);
+        p.PauseMenuView.AchievementsButton.gameObject.AddComponent<CanvasGroup>();
+        GameObject assets = new GameObject("Assets");
+        assets.SetActive(false);
+        bootstrap.Resources.Prefabs.UIPrefabs.AchievementListItem = SceneBuilder.AddChild<AchievementListItemView>(assets.transform).gameObject;
+        // A switch for each setting, a scroller for each list, the settings' tab and graphics buttons.
+        SettingsMenuView settings = p.SettingsMenuView;
+        settings.VibrationEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.AutoSaveEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.GridEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.TrailsEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.HeatEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.LabelsEnabledSwitch = SceneBuilder.AddChild<Switch>(settings.transform);
+        settings.GraphicsButtonGroup.Buttons = new[] { settings.GraphicsLowButton, settings.GraphicsHighButton };
+        settings.TabbedPanel.Tabs = new[] { SceneBuilder.AddChild<Button>(settings.TabbedPanel.transform) };
+        settings.TabbedPanel.Tabs[0].gameObject.AddComponent<Image>();
+        settings.TabbedPanel.Panels = new[] { (RectTransform)SceneBuilder.AddChild<Image>(settings.TabbedPanel.transform).transform };
+        bootstrap.LoadGameMenu.SavedGamesScroller = SceneBuilder.AddChild<SpringyScrollSnap>(bootstrap.LoadGameMenu.MyGames.transform);
+        bootstrap.LoadGameMenu.ExampleGamesScroller = SceneBuilder.AddChild<SpringyScrollSnap>(bootstrap.LoadGameMenu.Examples.transform);
+        p.MoreGamesView.ScrollSnap = SceneBuilder.AddChild<SpringyScrollSnap>(p.MoreGamesView.transform);
+        BodySelectionView picker = bootstrap.Game.HeadsUpDisplay.BodySelectionView;
+        picker.BodySelectionScroller = SceneBuilder.AddChild<SpringyScrollSnap>(picker.transform);
         if (sceneData != null) sceneData(bootstrap);
         SceneBuilder.Activate(bootstrap);
         return bootstrap;
