@@ -6,7 +6,9 @@ using System.Reflection;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.graphicassetcreator;
 using uk.co.brirodex.pocketuniverse.input;
+using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
+using uk.co.lorririo.components;
 using uk.co.brirodex.pocketuniverse.panels;
 using uk.co.brirodex.pocketuniverse.panels.view;
 using UnityEngine;
@@ -69,6 +71,17 @@ public static class Program
         p.MoreGamesView.ScrollSnap = SceneBuilder.AddChild<SpringyScrollSnap>(p.MoreGamesView.transform);
         BodySelectionView picker = bootstrap.Game.HeadsUpDisplay.BodySelectionView;
         picker.BodySelectionScroller = SceneBuilder.AddChild<SpringyScrollSnap>(picker.transform);
+        // The game's own camera controller and camera; the picker's special bodies grid of its own; the
+        // project's layer settings, by which pooled and picker bodies meet nothing.
+        GameController game = bootstrap.Game;
+        game.CameraController = SceneBuilder.AddChild<CameraController>(game.transform);
+        game.Camera = game.CameraController.GetComponent<Camera>();
+        picker.ExtraSpecialBodiesView = SceneBuilder.AddChild<BodySelectionExtraBodiesView>(picker.transform);
+        for (int layer = 0; layer < 32; layer++)
+        {
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Pool"), layer);
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Selection"), layer);
+        }
         if (sceneData != null) sceneData(bootstrap);
         SceneBuilder.Activate(bootstrap);
         return bootstrap;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.progress;
-using uk.co.brirodex.pocketuniverse.resources;
 using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.ui;
@@ -16,140 +14,9 @@ namespace Game.Tests
 {
     public class BodiesTests
     {
-        private static GameObject assets;
-
-        // A prefab asset: an object under an inactive holder, so it never runs itself but its clones do.
-        private static GameObject Prefab(string name, params Type[] components)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(assets.transform, false);
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
-        }
-
-        // A prefab asset whose serialized fields are filled as the scene file would fill them.
-        private static T FilledPrefab<T>(params Type[] components) where T : Component
-        {
-            T c = SceneBuilder.AddChild<T>(assets.transform);
-            foreach (Type t in components) c.gameObject.AddComponent(t);
-            if (c.GetComponent<SphereCollider>() != null) c.GetComponent<SphereCollider>().isTrigger = true;
-            return c;
-        }
-
-        private static ColorArray[] Colors(Color c)
-        {
-            return new[] { new ColorArray { Colors = new[] { c, c } } };
-        }
-
-        // What the engine's scene and prefabs hold for bodies: palettes, textures, models and effects.
-        private static void BodyAssets(Bootstrap b)
-        {
-            assets = new GameObject("Assets");
-            assets.SetActive(false);
-            ConstantsContainer c = b.Resources.Constants;
-            c.DefaultMoonColors = c.DefaultRockyColors = c.DefaultDesertColors = c.DefaultOceanColors = Colors(Color.gray);
-            c.DefaultTerraColors = c.DefaultSwampColors = c.DefaultTundraColors = c.DefaultAlienColors = Colors(Color.green);
-            c.DefaultGasGiantColors = Colors(Color.blue);
-            c.DefaultYellowStarColors = c.DefaultRedGiantColors = c.DefaultBlueGiantColors = c.DefaultWhiteDwarfColors = Colors(Color.yellow);
-            c.DefaultRingColors = c.SpecialBodyRingColors = Colors(Color.white);
-            c.StarTemperatureFromMassMultiplier = 1f;
-            TexturesContainer t = b.Resources.Textures;
-            t.GasGiant = t.Terrestrial = t.Swamp = t.Rocky = t.Alien = t.Ocean = t.Ice = t.Desert = t.Lava = t.Tundra
-                = t.Moon = t.Craters = t.Detail = t.Star = t.ExtraBody = new[] { new Texture2D(4, 4) };
-
-            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
-            p.PlanetDestructionParticles = Prefab("PlanetDestructionParticles", typeof(ParticleSystem));
-            p.GasGiantDestructionParticles = Prefab("GasGiantDestructionParticles", typeof(ParticleSystem));
-            p.SatelliteDestructionParticles = Prefab("SatelliteDestructionParticles", typeof(ParticleSystem));
-            p.SparkleParticles = Prefab("SparkleParticles", typeof(ParticleSystem));
-            p.Trail = Prefab("Trail", typeof(TrailRenderer));
-            p.RocheHandler = Prefab("RocheHandler", typeof(RocheLimitHandler), typeof(SphereCollider));
-            p.RocheHandler.GetComponent<SphereCollider>().isTrigger = true;
-            p.RocheHandler.GetComponent<SphereCollider>().radius = 1.5f;
-            p.Nebula = Prefab("Nebula", typeof(ParticleSystem), typeof(Nebula), typeof(SphereCollider));
-            p.Nebula.GetComponent<SphereCollider>().isTrigger = true;
-            p.Nebula.GetComponent<SphereCollider>().radius = 4f;
-            ParticleSystem.MainModule cloud = p.Nebula.GetComponent<ParticleSystem>().main;
-            cloud.startLifetime = 60f;
-            p.Nebula.GetComponent<ParticleSystem>().Emit(100);
-            p.Supernova = Prefab("Supernova", typeof(ParticleSystem), typeof(Supernova));
-            p.GoldilocksZoneVisualizer = FilledPrefab<GoldilocksZoneVisualizer>(typeof(MeshRenderer)).gameObject;
-
-            MeteorAppearanceController meteor = FilledPrefab<MeteorAppearanceController>(typeof(MeteorBody), typeof(StandardDestructionHandler), typeof(BodySpin), typeof(SphereCollider), typeof(MeshRenderer));
-            meteor.GetComponent<MeshRenderer>().materials = new[] { new Material((Shader)null) };
-            p.RockMeteorBodyModels = p.IceMeteorBodyModels = new[] { meteor.gameObject };
-
-            StarAppearanceController star = FilledPrefab<StarAppearanceController>(typeof(StarBody), typeof(BodySpin), typeof(SphereCollider));
-            star.MeshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
-            p.StarBodyModels = new[] { star.gameObject };
-
-            BlackHoleAppearanceController hole = FilledPrefab<BlackHoleAppearanceController>(typeof(SimpleBody), typeof(BodySpin), typeof(SphereCollider));
-            hole.GetComponent<SimpleBody>().Type = SimpleBody.BodyType.BlackHole;
-            p.BlackHole = hole.gameObject;
-
-            p.WormHole = FilledPrefab<WormHoleAppearanceController>(typeof(WormholeBody), typeof(SphereCollider)).gameObject;
-
-            SatelliteAppearanceController satellite = FilledPrefab<SatelliteAppearanceController>(typeof(SimpleBody), typeof(BodySpin), typeof(SphereCollider), typeof(TrailRenderer), typeof(SatelliteHandler));
-            satellite.GetComponent<SimpleBody>().Type = SimpleBody.BodyType.Satellite;
-            p.Satellites = new[] { satellite.gameObject, satellite.gameObject };
-
-            UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
-            ui.IntegerSpinnerContainer = SceneBuilder.AddChild<IntegerSpinnerContainerView>(ui.transform).gameObject;
-            ui.ShowHabitableZoneContainer = SceneBuilder.AddChild<ShowHabitableZoneContainerView>(ui.transform).gameObject;
-            ui.Achievement = FilledPrefab<AchievementView>(typeof(CanvasGroup)).gameObject;
-            ui.Notification = FilledPrefab<NotificationView>(typeof(CanvasGroup)).gameObject;
-            b.Resources.Prefabs.HeatRayVisualizer = FilledPrefab<HeatRayVisualizer>().gameObject;
-            b.Resources.Prefabs.ColdRayVisualizer = FilledPrefab<HeatRayVisualizer>().gameObject;
-        }
-
-        private static Bootstrap StartGame(Action<Bootstrap> sceneData = null)
-        {
-            Bootstrap b = Scene.Start(s => { BodyAssets(s); if (sceneData != null) sceneData(s); });
-            b.Game.LoadGame(new GameModel("Test"));
-            Engine.Step(5);
-            return b;
-        }
-
-        private static T Prefab<T>(Bootstrap b, UnlockableKey key, float mass, float density, SimpleBody.BodyType type = SimpleBody.BodyType.Planet,
-            SimpleBody.BodySubType subType = SimpleBody.BodySubType.None) where T : SimpleBodyPrefab
-        {
-            T prefab = Scene.AddBodyPrefab<T>(b);
-            prefab.UnlockableKey = key;
-            prefab.Mass = mass;
-            prefab.Density = density;
-            prefab.Type = type;
-            prefab.SubType = subType;
-            return prefab;
-        }
-
-        // Puts a body into the universe as the game's launch does (sized, placed, listed, launched).
         private static SimpleBody Launch(SimpleBodyPrefab prefab, Vector3 position, Vector3 velocity = default(Vector3))
         {
-            return Launch(prefab.GenerateImmediately(), position, velocity);
-        }
-
-        private static SimpleBody Launch(SimpleBody body, Vector3 position, Vector3 velocity = default(Vector3))
-        {
-            Bootstrap b = Bootstrap.GetInstance();
-            body.transform.SetParent(b.Game.Universe);
-            body.transform.position = position;
-            body.Position = position;
-            body.Velocity = velocity;
-            body.gameObject.SetLayerRecursively("Default");
-            body.AppearanceController.CalculateSize();
-            b.Game.Bodies.Add(body);
-            body.OnLaunch();
-            return body;
-        }
-
-        private static bool Until(Func<bool> condition, int frames = 600)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                if (condition()) return true;
-                Engine.Step();
-            }
-            return condition();
+            return Scene.Launch(prefab.GenerateImmediately(), position, velocity);
         }
 
         private static bool Notified(Bootstrap b, string title)
@@ -160,29 +27,13 @@ namespace Game.Tests
         // Job 9: collisions
 
         [Fact]
-        public void PlanetsThatMeetMergeIntoTheHeavierAndTheOtherIsDestroyed()
-        {
-            RockyPlanetBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s => prefab = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1, 1));
-            SimpleBody heavy = Launch(prefab, new Vector3(100, 0, 0));
-            heavy.Mass = 2;
-            SimpleBody light = Launch(prefab, new Vector3(103, 0, 0), new Vector3(-2, 0, 0));
-
-            Assert.True(Until(() => !b.Game.Bodies.Contains(light)));
-            Assert.Equal(new[] { heavy }, b.Game.Bodies);
-            Assert.Equal(2.7f, heavy.Mass, 3);
-            Assert.Equal(1, b.Game.ActiveGameModel.TotalCollisions);
-            Assert.True(Until(() => light == null));
-        }
-
-        [Fact]
-        public void TheSurvivorTakesTheMassMomentumAndTemperatureTheMergeComputes()
+        public void PlanetsThatMeetMergeIntoTheHeavierWithTheMassMomentumAndTemperatureTheMergeComputes()
         {
             RockyPlanetBodyPrefab heavy = null, light = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                heavy = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                light = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.None, 0.5f, 1f);
+                heavy = Scene.Rocky(s, 1f);
+                light = Scene.Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.None, 0.5f, 1f);
             });
             b.Settings.TemperatureEnabled = false;
             SimpleBody survivor = Launch(heavy, new Vector3(100, 0, 0), new Vector3(1, 0, 0));
@@ -195,6 +46,8 @@ namespace Game.Tests
             Assert.Equal(1.35f, survivor.Mass, 3);
             Assert.Equal(0.5f / 1.35f, survivor.Velocity.x, 2);
             Assert.Equal(Mathf.Min(temperature, 2500f), survivor.Temperature, 1);
+            Assert.Equal(1, b.Game.ActiveGameModel.TotalCollisions);
+            Assert.True(Scene.Until(() => other == null));
         }
 
         [Fact]
@@ -202,15 +55,15 @@ namespace Game.Tests
         {
             StarBodyPrefab stars = null;
             RockyPlanetBodyPrefab planets = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                stars = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 2000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 5000f, 100f);
+                stars = Scene.Star(s, 2000);
+                planets = Scene.Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 5000f, 100f);
             });
             SimpleBody star = Launch(stars, new Vector3(100, 0, 0));
             Launch(planets, new Vector3(110, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             Assert.Equal(new[] { star }, b.Game.Bodies);
             Assert.Equal(5500f, star.Mass, 1);
         }
@@ -219,12 +72,12 @@ namespace Game.Tests
         public void OfTwoEqualBodiesOfOneKindTheNewerAbsorbsTheOlder()
         {
             RockyPlanetBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s => prefab = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1, 1));
+            Bootstrap b = Scene.Play(s => prefab = Scene.Rocky(s, 1));
             Launch(prefab, new Vector3(100, 0, 0));
             System.Threading.Thread.Sleep(2);
             SimpleBody newer = Launch(prefab, new Vector3(101, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             Assert.Equal(new[] { newer }, b.Game.Bodies);
         }
 
@@ -234,21 +87,21 @@ namespace Game.Tests
             GasGiantBodyPrefab giants = null;
             RockyPlanetBodyPrefab planets = null;
             BlackHoleBodyPrefab holes = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                giants = Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                holes = Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000f, 100f, SimpleBody.BodyType.BlackHole);
+                giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                planets = Scene.Rocky(s, 1f);
+                holes = Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000f, 100f, SimpleBody.BodyType.BlackHole);
                 giants.Layers = 8;
                 giants.PositionLocked = true;
             });
             SimpleBody giant = Launch(giants, new Vector3(100, 0, 0));
             Launch(planets, new Vector3(100 + giant.transform.localScale.x, 0, 0));
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             Assert.Equal(300.7f, giant.Mass, 2);
 
             SimpleBody hole = Launch(holes, new Vector3(100, 0, 10));
-            Assert.True(Until(() => b.Game.Bodies.Count == 1 && b.Game.Bodies[0] == hole));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1 && b.Game.Bodies[0] == hole));
             Assert.Equal(1000f + 0.7f * 300.7f, hole.Mass, 1);
         }
 
@@ -256,7 +109,7 @@ namespace Game.Tests
         public void AWormholeDestroyedLeavesTheGameBodies()
         {
             WormholeBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s => prefab = Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 1, 1, SimpleBody.BodyType.WormHole));
+            Bootstrap b = Scene.Play(s => prefab = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 1, 1, SimpleBody.BodyType.WormHole));
             SimpleBody wormhole = Launch(prefab, new Vector3(100, 0, 0));
 
             wormhole.TriggerDestruction();
@@ -270,11 +123,11 @@ namespace Game.Tests
         public void StarsThatMeetMergeAndLeaveANebula()
         {
             StarBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s => prefab = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 1000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar));
+            Bootstrap b = Scene.Play(s => prefab = Scene.Star(s, 1000));
             Launch(prefab, new Vector3(100, 0, 0));
             Launch(prefab, new Vector3(120, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             Assert.Equal(1700f, b.Game.Bodies[0].Mass, 1);
             Assert.NotNull(b.Game.Universe.GetComponentInChildren<Nebula>());
         }
@@ -284,10 +137,10 @@ namespace Game.Tests
         {
             GasGiantBodyPrefab giant = null;
             RockyPlanetBodyPrefab planet = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                giant = Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
-                planet = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 5, 1);
+                giant = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
+                planet = Scene.Rocky(s, 5);
                 giant.PositionLocked = planet.PositionLocked = true;
                 giant.Layers = 8;
             });
@@ -305,15 +158,15 @@ namespace Game.Tests
         public void MeteorsThatMergeBecomeAMoonInTheirPlace()
         {
             RockMeteorBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                prefab = Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.008f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
-                Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.05f, 1f, SimpleBody.BodyType.Moon);
+                prefab = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.008f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
+                Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.05f, 1f, SimpleBody.BodyType.Moon);
             });
             Launch(prefab, new Vector3(100, 0, 0), new Vector3(0, 0, 1));
             Launch(prefab, new Vector3(100.5f, 0, 0), new Vector3(0, 0, 1));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1 && b.Game.Bodies[0].Type == SimpleBody.BodyType.Moon));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1 && b.Game.Bodies[0].Type == SimpleBody.BodyType.Moon));
             SimpleBody moon = b.Game.Bodies[0];
             Assert.Equal(2f / 1.7f, moon.Velocity.z, 2);
             Assert.InRange(moon.Position.x, 100f, 100.5f);
@@ -328,16 +181,16 @@ namespace Game.Tests
         public void MoonsThatMergeBecomeARockyPlanet()
         {
             MoonBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                prefab = Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.08f, 0.01f, SimpleBody.BodyType.Moon);
-                Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
+                prefab = Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.08f, 0.01f, SimpleBody.BodyType.Moon);
+                Scene.Rocky(s, 1f);
             });
             b.Progress.SetLocked(UnlockableKey.RockyPlanet, true);
             Launch(prefab, new Vector3(100, 0, 0));
             Launch(prefab, new Vector3(101f, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             SimpleBody planet = b.Game.Bodies[0];
             Assert.Equal(SimpleBody.BodyType.Planet, planet.Type);
             Assert.Equal(SimpleBody.BodySubType.Rocky, planet.SubType);
@@ -350,16 +203,16 @@ namespace Game.Tests
         public void ALonePlanetCoolsAndBecomesAnIcePlanet()
         {
             RockyPlanetBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                prefab = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                Prefab<IcePlanetBodyPrefab>(s, UnlockableKey.IcePlanet, 1f, 1f);
+                prefab = Scene.Rocky(s, 1f);
+                Scene.Prefab<IcePlanetBodyPrefab>(s, UnlockableKey.IcePlanet, 1f, 1f);
             });
             b.Settings.TemperatureEnabled = true;
             b.Game.Physics.SetTimeSpeed3();
             SimpleBody planet = Launch(prefab, new Vector3(100, 0, 0));
 
-            Assert.True(Until(() => planet.SubType == SimpleBody.BodySubType.Ice, 2000));
+            Assert.True(Scene.Until(() => planet.SubType == SimpleBody.BodySubType.Ice, 2000));
             Assert.True(planet.Temperature <= -200f);
             Assert.False(b.Progress.IsLocked(UnlockableKey.IcePlanet));
         }
@@ -369,11 +222,11 @@ namespace Game.Tests
         {
             StarBodyPrefab stars = null;
             RockyPlanetBodyPrefab planets = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                stars = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 1000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                GasGiantBodyPrefab giants = Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                stars = Scene.Star(s, 1000);
+                planets = Scene.Rocky(s, 1f);
+                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
                 giants.Layers = 8;
                 planets.PositionLocked = true;
             });
@@ -383,7 +236,7 @@ namespace Game.Tests
             Launch(stars, new Vector3(100, 0, -20));
             Launch(stars, new Vector3(100, 0, 0)).IsPositionLocked = true;
 
-            Assert.True(Until(() => b.Game.Bodies.Exists(x => x.Type == SimpleBody.BodyType.GasGiant), 2000));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Exists(x => x.Type == SimpleBody.BodyType.GasGiant), 2000));
             SimpleBody giant = b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.GasGiant);
             Assert.DoesNotContain(planet, b.Game.Bodies);
             Assert.Equal(new Vector3(100, 0, 15), giant.Position);
@@ -394,15 +247,15 @@ namespace Game.Tests
         public void YellowStarsThatMergePastTheLimitBecomeARedGiant()
         {
             StarBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                prefab = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 2000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                Prefab<StarBodyPrefab>(s, UnlockableKey.RedGiant, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.RedGiant);
+                prefab = Scene.Star(s, 2000);
+                Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.RedGiant, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.RedGiant);
             });
             Launch(prefab, new Vector3(100, 0, 0));
             Launch(prefab, new Vector3(120, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 1));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 1));
             Assert.Equal(SimpleBody.BodySubType.RedGiant, b.Game.Bodies[0].SubType);
             Assert.Equal(2500f, b.Game.Bodies[0].Mass);
             Assert.False(b.Progress.IsLocked(UnlockableKey.RedGiant));
@@ -412,17 +265,17 @@ namespace Game.Tests
         public void AWhiteDwarfThatGrowsPastTheLimitLeavesACompleteBlackHole()
         {
             StarBodyPrefab dwarf = null, star = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                dwarf = Prefab<StarBodyPrefab>(s, UnlockableKey.WhiteDwarf, 8000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.WhiteDwarf);
-                star = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 5000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000, 100, SimpleBody.BodyType.BlackHole);
+                dwarf = Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.WhiteDwarf, 8000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.WhiteDwarf);
+                star = Scene.Star(s, 5000);
+                Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000, 100, SimpleBody.BodyType.BlackHole);
                 dwarf.PositionLocked = true;
             });
             Launch(dwarf, new Vector3(100, 0, 0));
             Launch(star, new Vector3(120, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Exists(x => x.Type == SimpleBody.BodyType.BlackHole)));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Exists(x => x.Type == SimpleBody.BodyType.BlackHole)));
             SimpleBody hole = b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.BlackHole);
             Assert.Equal(11500f, hole.Mass);
             Assert.Equal(new Vector3(100, 0, 0), hole.Position);
@@ -438,15 +291,15 @@ namespace Game.Tests
         private static SimpleBody LivingPlanet(out Bootstrap b, Action<Bootstrap> sceneData = null)
         {
             TerrestrialPlanetBodyPrefab prefab = null;
-            b = StartGame(s =>
+            b = Scene.Play(s =>
             {
-                prefab = Prefab<TerrestrialPlanetBodyPrefab>(s, UnlockableKey.TerraPlanet, 1f, 1f, SimpleBody.BodyType.Planet, SimpleBody.BodySubType.Terra);
+                prefab = Scene.Prefab<TerrestrialPlanetBodyPrefab>(s, UnlockableKey.TerraPlanet, 1f, 1f, SimpleBody.BodyType.Planet, SimpleBody.BodySubType.Terra);
                 if (sceneData != null) sceneData(s);
             });
             b.Settings.TemperatureEnabled = false;
             b.Game.Physics.SetTimeSpeed3();
             SimpleBody planet = Launch(prefab, new Vector3(100, 0, 0));
-            Assert.True(Until(() => planet.GetComponent<PlanetLifeHandler>() != null, 500));
+            Assert.True(Scene.Until(() => planet.GetComponent<PlanetLifeHandler>() != null, 500));
             return planet;
         }
 
@@ -454,14 +307,14 @@ namespace Game.Tests
         public void LifeOnATerraPlanetEvolvesAndLaunchesSatellites()
         {
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
+            SimpleBody planet = LivingPlanet(out b, s => Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
             Assert.Equal(LifeStage.SingleCell, life.Stage);
             Assert.Equal(1, b.Game.ActiveGameModel.LifeInstances);
             Assert.True(Notified(b, "Life has Developed"));
 
-            Assert.True(Until(() => life.Stage == LifeStage.Animals, 700));
-            Assert.True(Until(() => life.Stage == LifeStage.LateSentientLife, 1000));
+            Assert.True(Scene.Until(() => life.Stage == LifeStage.Animals, 700));
+            Assert.True(Scene.Until(() => life.Stage == LifeStage.LateSentientLife, 1000));
             Engine.Step(120);
             Assert.NotEmpty(planet.GetComponentsInChildren<SatelliteHandler>());
             Assert.False(b.Progress.IsLocked(UnlockableKey.Satellite1));
@@ -472,11 +325,11 @@ namespace Game.Tests
         {
             RockMeteorBodyPrefab meteors = null;
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => meteors = Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor));
+            SimpleBody planet = LivingPlanet(out b, s => meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor));
             Launch(meteors, new Vector3(104, 0, 0), new Vector3(-3, 0, 0));
 
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
-            Assert.True(Until(() => life.Stage == LifeStage.Extinct));
+            Assert.True(Scene.Until(() => life.Stage == LifeStage.Extinct));
             Assert.Equal(ExtinctEvent.Collision, life.ExtinctionType);
             Assert.Equal(0, b.Game.ActiveGameModel.LifeInstances);
             Assert.Equal(1, b.Game.ActiveGameModel.ExtinctionEvents);
@@ -487,7 +340,7 @@ namespace Game.Tests
         {
             HeatLaserPowerPrefab laser = null;
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => laser = Prefab<HeatLaserPowerPrefab>(s, UnlockableKey.HeatLaserPower, 0f, 0f, SimpleBody.BodyType.Power));
+            SimpleBody planet = LivingPlanet(out b, s => laser = Scene.Prefab<HeatLaserPowerPrefab>(s, UnlockableKey.HeatLaserPower, 0f, 0f, SimpleBody.BodyType.Power));
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
 
             UsePower(b, laser, i => planet.Position, 60);
@@ -501,7 +354,7 @@ namespace Game.Tests
 
         private static StarBodyPrefab StarWithOptions(Bootstrap s)
         {
-            StarBodyPrefab star = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
+            StarBodyPrefab star = Scene.Star(s, 3000);
             star.PositionLocked = true;
             star.LightIntensityModifier = 10;
             star.LightIntensityEditModifierEnabled = true;
@@ -512,11 +365,11 @@ namespace Game.Tests
         public void AStarLaunchedWithOrbitingPlanetsSpawnsThemInOrbitAndShines()
         {
             StarBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
                 prefab = StarWithOptions(s);
-                RockyPlanetBodyPrefab planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                GasGiantBodyPrefab giants = Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                RockyPlanetBodyPrefab planets = Scene.Rocky(s, 1f);
+                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
                 giants.Layers = 8;
                 s.Resources.Prefabs.BodyPrefabs.PlanetPrefabs = new[] { planets.gameObject };
                 s.Resources.Prefabs.BodyPrefabs.GasGiantPrefabs = new[] { giants.gameObject };
@@ -527,7 +380,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) spinner.PlusButton.onClick.Invoke();
             Assert.Equal(3, star.OrbitingPlanets);
 
-            Launch(star, new Vector3(100, 0, 0));
+            Scene.Launch(star, new Vector3(100, 0, 0));
 
             Assert.True(((StarAppearanceController)star.AppearanceController).Light.enabled);
             List<SimpleBody> planets = b.Game.Bodies.FindAll(x => x != star && x.Velocity != Vector3.zero);
@@ -539,7 +392,7 @@ namespace Game.Tests
         public void AStarsLightAndHabitableZoneOptionsTakeEffect()
         {
             StarBodyPrefab prefab = null;
-            Bootstrap b = StartGame(s => prefab = StarWithOptions(s));
+            Bootstrap b = Scene.Play(s => prefab = StarWithOptions(s));
             StarBody star = (StarBody)Launch(prefab, new Vector3(100, 0, 0));
             StarAppearanceController appearance = (StarAppearanceController)star.AppearanceController;
             Assert.Equal(Mathf.Lerp(1000, 100000, 0.5f), appearance.Light.range, 1);
@@ -578,22 +431,33 @@ namespace Game.Tests
             bc.LaunchBody();
         }
 
-        [Fact]
-        public void TheHeatLaserDestroysAPlanetAtFullHeatAndAStarPastDoubleHeat()
+        // A new game, heat off, with a locked rocky planet and a locked star launched, and a power prefab.
+        private static Bootstrap Targets<P>(UnlockableKey key, out P power, out SimpleBody planet, out StarBody star) where P : SimpleBodyPrefab
         {
             RockyPlanetBodyPrefab planets = null;
             StarBodyPrefab stars = null;
-            HeatLaserPowerPrefab laser = null;
-            Bootstrap b = StartGame(s =>
+            P laser = null;
+            Bootstrap b = Scene.Play(s =>
             {
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                stars = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                laser = Prefab<HeatLaserPowerPrefab>(s, UnlockableKey.HeatLaserPower, 0f, 0f, SimpleBody.BodyType.Power);
+                planets = Scene.Rocky(s, 1f);
+                stars = Scene.Star(s, 3000);
+                laser = Scene.Prefab<P>(s, key, 0f, 0f, SimpleBody.BodyType.Power);
                 planets.PositionLocked = stars.PositionLocked = true;
             });
             b.Settings.TemperatureEnabled = false;
-            SimpleBody planet = Launch(planets, new Vector3(20, 0, 0));
-            StarBody star = (StarBody)Launch(stars, new Vector3(0, 0, 100));
+            planet = Launch(planets, new Vector3(20, 0, 0));
+            star = (StarBody)Launch(stars, new Vector3(0, 0, 100));
+            power = laser;
+            return b;
+        }
+
+        [Fact]
+        public void TheHeatLaserDestroysAPlanetAtFullHeatAndAStarPastDoubleHeat()
+        {
+            HeatLaserPowerPrefab laser;
+            SimpleBody planet;
+            StarBody star;
+            Bootstrap b = Targets(UnlockableKey.HeatLaserPower, out laser, out planet, out star);
             float start = planet.Temperature;
 
             UsePower(b, laser, i => planet.Position, 30);
@@ -609,19 +473,10 @@ namespace Game.Tests
         [Fact]
         public void TheColdLaserCoolsAPlanetAndSlowsAStar()
         {
-            RockyPlanetBodyPrefab planets = null;
-            StarBodyPrefab stars = null;
-            ColdLaserPowerPrefab laser = null;
-            Bootstrap b = StartGame(s =>
-            {
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
-                stars = Prefab<StarBodyPrefab>(s, UnlockableKey.YellowStar, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.YellowStar);
-                laser = Prefab<ColdLaserPowerPrefab>(s, UnlockableKey.ColdLaserPower, 0f, 0f, SimpleBody.BodyType.Power);
-                planets.PositionLocked = stars.PositionLocked = true;
-            });
-            b.Settings.TemperatureEnabled = false;
-            SimpleBody planet = Launch(planets, new Vector3(20, 0, 0));
-            StarBody star = (StarBody)Launch(stars, new Vector3(0, 0, 100));
+            ColdLaserPowerPrefab laser;
+            SimpleBody planet;
+            StarBody star;
+            Bootstrap b = Targets(UnlockableKey.ColdLaserPower, out laser, out planet, out star);
             float start = planet.Temperature;
 
             UsePower(b, laser, i => planet.Position, 60);
@@ -642,10 +497,10 @@ namespace Game.Tests
         {
             RockMeteorBodyPrefab meteors = null;
             AsteroidPainterPowerPrefab painter = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                meteors = Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
-                painter = Prefab<AsteroidPainterPowerPrefab>(s, UnlockableKey.AsteroidToolPower, 0f, 0f, SimpleBody.BodyType.Power);
+                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
+                painter = Scene.Prefab<AsteroidPainterPowerPrefab>(s, UnlockableKey.AsteroidToolPower, 0f, 0f, SimpleBody.BodyType.Power);
                 painter.MeteorPrefab = meteors;
                 painter.Count = 5;
             });
@@ -664,10 +519,10 @@ namespace Game.Tests
         {
             WormholeBodyPrefab wormholes = null;
             RockMeteorBodyPrefab meteors = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                wormholes = Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 0.001f, 1f, SimpleBody.BodyType.WormHole);
-                meteors = Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
+                wormholes = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 0.001f, 1f, SimpleBody.BodyType.WormHole);
+                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
                 wormholes.PositionLocked = true;
             });
             Launch(wormholes, new Vector3(100, 0, 0));
@@ -675,7 +530,7 @@ namespace Game.Tests
             Launch(wormholes, new Vector3(900, 0, 0));
             SimpleBody meteor = Launch(meteors, new Vector3(95, 0, 0), new Vector3(5, 0, 0));
 
-            Assert.True(Until(() => meteor.Position.x > 250));
+            Assert.True(Scene.Until(() => meteor.Position.x > 250));
             Assert.True((meteor.Position - new Vector3(300, 0, 0)).magnitude < 5f);
         }
 
@@ -684,15 +539,15 @@ namespace Game.Tests
         {
             SatelliteBodyPrefab satellites = null;
             RockyPlanetBodyPrefab planets = null;
-            Bootstrap b = StartGame(s =>
+            Bootstrap b = Scene.Play(s =>
             {
-                satellites = Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite);
-                planets = Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.RockyPlanet, 1f, 1f);
+                satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite);
+                planets = Scene.Rocky(s, 1f);
             });
             SimpleBody planet = Launch(planets, new Vector3(100, 0, 0));
             SimpleBody satellite = Launch(satellites, new Vector3(103, 0, 0), new Vector3(-3, 0, 0));
 
-            Assert.True(Until(() => !b.Game.Bodies.Contains(satellite)));
+            Assert.True(Scene.Until(() => !b.Game.Bodies.Contains(satellite)));
             Assert.Equal(new[] { planet }, b.Game.Bodies);
             Assert.Equal(1f, planet.Mass);
         }
@@ -701,11 +556,11 @@ namespace Game.Tests
         public void TwoSatellitesThatMeetDestroyEachOther()
         {
             SatelliteBodyPrefab satellites = null;
-            Bootstrap b = StartGame(s => satellites = Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
+            Bootstrap b = Scene.Play(s => satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
             Launch(satellites, new Vector3(100, 0, 0), new Vector3(1, 0, 0));
             Launch(satellites, new Vector3(103, 0, 0), new Vector3(-1, 0, 0));
 
-            Assert.True(Until(() => b.Game.Bodies.Count == 0));
+            Assert.True(Scene.Until(() => b.Game.Bodies.Count == 0));
         }
     }
 }

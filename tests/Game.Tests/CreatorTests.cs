@@ -12,17 +12,6 @@ namespace Game.Tests
 {
     public class CreatorTests
     {
-        // The creator's scene as the start builds it, in a fresh data folder, a few frames run.
-        private static GraphicAssetCreatorController Creator(Action<GraphicAssetCreatorController> sceneData = null)
-        {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-            Engine.Reset();
-            DG.Tweening.DOTween.Clear();
-            GraphicAssetCreatorController creator = Program.BuildCreatorScene(sceneData);
-            Engine.Step(5);
-            return creator;
-        }
-
         private static T Part<T>(GraphicAssetCreatorController creator) where T : Component
         {
             return creator.gameObject.GetComponentsInChildren<T>(true)[0];
@@ -61,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void CaptureWritesTheNamedPngOfTheAskedSize()
         {
-            GraphicAssetCreatorController creator = Creator();
+            GraphicAssetCreatorController creator = Scene.Creator();
             creator.NameInputField.text = "Earth";
             creator.WidthInputField.text = "64";
             creator.HeightInputField.text = "32";
@@ -78,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void CaptureWithoutNameOrNumericWidthLogsThatSavingFailed()
         {
-            GraphicAssetCreatorController creator = Creator();
+            GraphicAssetCreatorController creator = Scene.Creator();
             StringWriter log = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(log);
@@ -99,7 +88,7 @@ namespace Game.Tests
         [Fact]
         public void AlphaSwitchClearsOnlyDepthSoTheBackgroundStaysEmpty()
         {
-            GraphicAssetCreatorController creator = Creator();
+            GraphicAssetCreatorController creator = Scene.Creator();
             Assert.Equal(CameraClearFlags.Skybox, creator.Camera.clearFlags);
             creator.AlphaSwitch.IsOn = true;
             Assert.Equal(CameraClearFlags.Depth, creator.Camera.clearFlags);
@@ -110,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void BodyTextureGeneratorShowsAndSavesTheChosenBodyType()
         {
-            GraphicAssetCreatorController creator = Creator();
+            GraphicAssetCreatorController creator = Scene.Creator();
             var generator = Part<GraphicAssetCreatorBodyTextureGenerator>(creator);
             UnityEngine.Random.InitState(7);
 
@@ -148,7 +137,7 @@ namespace Game.Tests
             for (int y = 0; y < 8; y++)
                 for (int x = 0; x < 16; x++)
                     heightMap.SetPixel(x, y, new Color(0.25f, 0.75f, 0, 1));
-            GraphicAssetCreatorController creator = Creator(c => Part<GraphicAssetTextureConverter>(c).OriginalHeightMap.texture = heightMap);
+            GraphicAssetCreatorController creator = Scene.Creator(c => Part<GraphicAssetTextureConverter>(c).OriginalHeightMap.texture = heightMap);
             var converter = Part<GraphicAssetTextureConverter>(creator);
             creator.NameInputField.text = "Jupiter";
             converter.CylindricalToCubeConvertButton.onClick.Invoke();
@@ -192,7 +181,7 @@ namespace Game.Tests
             Color[] a = { Color.blue, Color.green, Color.gray, Color.white };
             Color[] b = { Color.red, Color.yellow, Color.black, new Color(0.2f, 0.4f, 0.6f, 1) };
             Color[] c = { Color.black, Color.white, Color.gray, new Color(0.6f, 0.4f, 0.2f, 1) };
-            GraphicAssetCreatorController creator = Creator(sceneData =>
+            GraphicAssetCreatorController creator = Scene.Creator(sceneData =>
             {
                 var p = Part<GraphicAssetCreatorPlanetPreview>(sceneData);
                 p.ColorArrayType = GraphicAssetCreatorPlanetPreview.Type.Terra;
@@ -223,7 +212,7 @@ namespace Game.Tests
         {
             Color ringA = new Color(0.1f, 0.2f, 0.3f, 1), ringB = new Color(0.4f, 0.5f, 0.6f, 1);
             Color gas = new Color(0.7f, 0.3f, 0.1f, 1), star = new Color(1f, 0.8f, 0.2f, 1);
-            GraphicAssetCreatorController creator = Creator(c =>
+            GraphicAssetCreatorController creator = Scene.Creator(c =>
             {
                 var constants = Part<GraphicAssetCreatorRingPreview>(c).Constants;
                 constants.DefaultRingColors = Palettes(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
@@ -244,7 +233,7 @@ namespace Game.Tests
         [Fact]
         public void RightDragOrbitsAndScrollZoomsTheCreatorCamera()
         {
-            GraphicAssetCreatorController creator = Creator();
+            GraphicAssetCreatorController creator = Scene.Creator();
             var camera = Part<GraphicAssetCreatorInputController>(creator).CameraController;
             Input.SetMouse(new Vector3(100, 100, 0), true, 1);
             Engine.Step();

@@ -5,8 +5,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.progress;
-using uk.co.brirodex.pocketuniverse.resources;
-using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.ui;
 using uk.co.brirodex.pocketuniverse.statemachine;
@@ -19,104 +17,14 @@ namespace Game.Tests
 {
     public class HandsTests
     {
-        private static GameObject assets;
-
-        // A prefab asset: an object under an inactive holder, so it never runs but its clones do.
-        private static GameObject Prefab(string name, params Type[] components)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(assets.transform, false);
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
-        }
-
-        // A UI prefab asset with parts of its own, filled as the scene would fill them, under a holder of its own.
-        private static GameObject Prefab<T>() where T : Component
-        {
-            GameObject holder = new GameObject(typeof(T).Name + "Asset");
-            holder.SetActive(false);
-            return SceneBuilder.AddChild<T>(holder.transform).gameObject;
-        }
-
-        // What the engine's scene and prefabs hold for these jobs: the game's own camera, the picker's
-        // scroller (inactive until first opened), option prefab, preview cameras and extra-body cells, the
-        // settings controls' prefabs, palettes, effects, and two body prefabs: a locked moon listed first
-        // and an unlocked rocky planet with all its picker options on.
+        // Two body prefabs: a locked moon listed first and an unlocked rocky planet with all its picker options on.
         private static void SceneData(Bootstrap b)
         {
-            assets = new GameObject("Assets");
-            assets.SetActive(false);
-            // The project's physics settings: pooled and picker bodies meet nothing.
-            for (int layer = 0; layer < 32; layer++)
-            {
-                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Pool"), layer);
-                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Selection"), layer);
-            }
-            b.Panels.ScreenManager = SceneBuilder.AddChild<UIScreenManager>(b.Panels.transform);
-            b.Panels.ScreenManager.Backdrop.AddComponent<CanvasGroup>();
-            new GameObject("Logo").transform.SetParent(b.Panels.ScreenBlackOut.transform, false);
-            b.Game.CameraController = SceneBuilder.AddChild<CameraController>(b.Game.transform);
-            b.Game.Camera = b.Game.CameraController.GetComponent<Camera>();
-            b.Game.CameraController.MaximumRadius = 1000;
-            var sensitivity = b.Panels.SettingsMenuView.SensitivitySlider;
-            sensitivity.minValue = 0.1f; sensitivity.maxValue = 2f; sensitivity.value = 1f;
-
-            b.Tutorial.gameObject.SetActive(false);
-            b.RateMyApp.AlertWindow.gameObject.SetActive(false);
-            var picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            picker.gameObject.SetActive(false);
-            picker.BodySelectionScroller = SceneBuilder.AddChild<SpringyScrollSnap>(picker.transform);
-            picker.ExtraSpecialBodiesView = SceneBuilder.AddChild<BodySelectionExtraBodiesView>(picker.transform);
-            picker.ExtraBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraBodiesView.Grid.transform) };
-            GameObject earthPrefab = Prefab("Earth", typeof(SphereCollider), typeof(MeshRenderer), typeof(MeshFilter), typeof(BodySpin), typeof(BodyTrail), typeof(BodyNameOverlay), typeof(ExtraBodyHandler));
-            earthPrefab.GetComponent<SphereCollider>().isTrigger = true;
-            earthPrefab.GetComponent<SphereCollider>().radius = 0.5f;
-            ExtraBodyHandler earth = earthPrefab.GetComponent<ExtraBodyHandler>();
-            earth.Name = "Earth"; earth.Type = SimpleBody.BodyType.Planet; earth.SubType = SimpleBody.BodySubType.Rocky; earth.Mass = 1; earth.Density = 1;
-            earth.Colors = new[] { new ColorArray { Colors = new[] { Color.blue, Color.green } } };
-            picker.ExtraBodiesView.Bodies[0].Prefab = earth.gameObject;
-            picker.ExtraSpecialBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraSpecialBodiesView.Grid.transform) };
-            var cm = picker.CameraManager;
-            cm.RenderTextures = new[] { new RenderTexture(64, 64, 24), new RenderTexture(64, 64, 24), new RenderTexture(64, 64, 24) };
-            cm.Cameras = new[] { SceneBuilder.AddChild<Camera>(cm.transform), SceneBuilder.AddChild<Camera>(cm.transform), SceneBuilder.AddChild<Camera>(cm.transform) };
-            var move = b.Game.HeadsUpDisplay.MoveModeController;
-            move.MoveButton.gameObject.AddComponent<SphereCollider>();
-            move.VelocityButton.gameObject.AddComponent<SphereCollider>();
-            var edit = b.Game.HeadsUpDisplay.EditModeView;
-            edit.NextButton.onClick.AddListener(edit.CycleNextBody);
-            edit.PreviousButton.onClick.AddListener(edit.CyclePreviousBody);
-            edit.AttributesScroller.content.gameObject.AddComponent<MultiLayoutParent>();
-
-            var ui = b.Resources.Prefabs.UIPrefabs;
-            ui.BodySelectionOption = Prefab<BodyOptionView>();
-            ui.MassSliderContainer = Prefab<MassSliderContainerView>();
-            ui.IntegerSpinnerContainer = Prefab<IntegerSpinnerContainerView>();
-            ui.PositionLockedSwitchContainer = Prefab<PositionLockedSwitchContainer>();
-            ui.RepulsiveGravitySwitchContainer = ui.PositionLockedSwitchContainer;
-            ui.SpinSpeedSliderContainer = Prefab<SpinSpeedSliderContainerView>();
-            ui.RingSpinnerContainer = Prefab<RingSpinnerContainerView>();
-            ui.MultiColorSpinnerContainer = Prefab<MultiColorSpinnerContainerView>();
-            ui.MultiColorSpinnerContainer.GetComponent<MultiColorSpinnerContainerView>().Spinner.Template.AddComponent<UnityEngine.UI.Image>();
-
-            ConstantsContainer c = b.Resources.Constants;
-            c.DefaultRockyColors = new[] { new ColorArray { Colors = new[] { Color.white, Color.gray } }, new ColorArray { Colors = new[] { Color.red, Color.gray } } };
-            c.DefaultMoonColors = c.DefaultRockyColors;
-            c.DefaultRingColors = new[] { new ColorArray { Colors = new[] { Color.white, Color.blue } }, new ColorArray { Colors = new[] { Color.green, Color.blue } } };
-            TexturesContainer t = b.Resources.Textures;
-            t.Rocky = t.Moon = t.Craters = t.Detail = new[] { new Texture2D(4, 4) };
-            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
-            p.PlanetDestructionParticles = Prefab("PlanetDestructionParticles", typeof(ParticleSystem));
-            p.Trail = Prefab("Trail", typeof(TrailRenderer));
-            p.Ring = Prefab("Ring", typeof(Ring), typeof(ParticleSystem), typeof(MeshRenderer));
-            p.RocheHandler = Prefab("RocheHandler", typeof(RocheLimitHandler), typeof(SphereCollider));
-            p.RocheHandler.GetComponent<SphereCollider>().isTrigger = true;
-
-            var moon = Scene.AddBodyPrefab<MoonBodyPrefab>(b);
-            moon.Name = "Moon"; moon.Type = SimpleBody.BodyType.Moon; moon.Mass = 1; moon.Density = 1;
-            moon.UnlockableKey = UnlockableKey.Moon; moon.UnlockHint = "Collide two meteors";
-            var rocky = Scene.AddBodyPrefab<RockyPlanetBodyPrefab>(b);
-            rocky.Name = "Rocky"; rocky.Type = SimpleBody.BodyType.Planet; rocky.SubType = SimpleBody.BodySubType.Rocky;
-            rocky.Mass = 1; rocky.Density = 1; rocky.UnlockableKey = UnlockableKey.RockyPlanet;
+            MoonBodyPrefab moon = Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon);
+            moon.Name = "Moon";
+            moon.UnlockHint = "Collide two meteors";
+            RockyPlanetBodyPrefab rocky = Scene.Rocky(b, 1);
+            rocky.Name = "Rocky";
             rocky.MassModifierEnabled = rocky.DensityModifierEnabled = rocky.PositionLockedModifierEnabled = true;
             rocky.SpinSpeedModifierEnabled = rocky.RingColorModifierEnabled = rocky.ColorModifierEnabled = true;
             rocky.RepulsiveGravityModifierEnabled = true;
@@ -141,16 +49,9 @@ namespace Game.Tests
         // A new game from the main menu, as NewGameView's confirm starts it, run until its setup is done.
         private static Bootstrap StartGame()
         {
-            Bootstrap b = Scene.Start(SceneData);
-            b.Game.LoadGame(new GameModel("Test"));
-            Engine.Step(150);
+            Bootstrap b = Scene.Play(SceneData);
             LayOutPicker(b);
             return b;
-        }
-
-        private static GameState State(Bootstrap b)
-        {
-            return (GameState)b.StateMachine.CurrentStateKey;
         }
 
         private static BodyOptionView Option(Bootstrap b, int index)
@@ -169,24 +70,8 @@ namespace Game.Tests
             return (Vector3)b.Input.ScreenToWorldPosition(screen);
         }
 
-        // A left-button drag with the mouse, ten frames of movement, released at the end.
-        private static void Drag(Vector3 from, Vector3 to, bool releaseOverUI = false)
-        {
-            Input.SetMouse(from, true);
-            Engine.Step();
-            for (int i = 1; i <= 10; i++)
-            {
-                Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
-                Engine.Step();
-            }
-            EventSystem.PointerOverUI = releaseOverUI;
-            Input.SetMouse(to, false);
-            Engine.Step();
-            EventSystem.PointerOverUI = false;
-        }
-
-        // A drag with the given mouse button (1 right, 2 middle), ten frames of movement, released at the end.
-        private static void Drag(int button, Vector3 from, Vector3 to)
+        // A mouse drag (button 0 left, 1 right, 2 middle), ten frames of movement, released at the end (over the UI or not).
+        private static void Drag(Vector3 from, Vector3 to, int button = 0, bool releaseOverUI = false)
         {
             Input.SetMouse(from, true, button);
             Engine.Step();
@@ -195,8 +80,10 @@ namespace Game.Tests
                 Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true, button);
                 Engine.Step();
             }
+            EventSystem.PointerOverUI = releaseOverUI;
             Input.SetMouse(to, false, button);
             Engine.Step();
+            EventSystem.PointerOverUI = false;
         }
 
         // A mouse press held on a point for the given frames, then released.
@@ -249,7 +136,7 @@ namespace Game.Tests
             Engine.Step(70);
             b.Game.HeadsUpDisplay.EditModeView.MoveButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.MoveMode, State(b));
+            Assert.Equal(GameState.MoveMode, Scene.State(b));
             return body;
         }
 
@@ -289,11 +176,11 @@ namespace Game.Tests
         {
             Bootstrap b = StartGame();
             BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
 
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.BodySelect, State(b));
+            Assert.Equal(GameState.BodySelect, Scene.State(b));
             Assert.Equal("Rocky", Option(b, 0).Prefab.Name);
             Assert.False(Option(b, 0).LockedOverlay.activeSelf);
             Assert.Equal("Moon", Option(b, 1).Prefab.Name);
@@ -322,7 +209,7 @@ namespace Game.Tests
 
             picker.SelectButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
             SimpleBody selected = b.Game.BodyController.SelectedBody;
             Assert.Same(rocky.Pool.Peek(), selected);
             Assert.Equal(mass.minValue, selected.Mass);
@@ -366,7 +253,7 @@ namespace Game.Tests
 
             Input.PressKey(KeyCode.Escape);
             Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
             Assert.Equal("Rocky", picker.BodyConfigView.BodyPrefab.Name);
             Assert.Same(selected, b.Game.BodyController.SelectedBody);
             Assert.False(picker.gameObject.activeSelf);
@@ -376,6 +263,7 @@ namespace Game.Tests
         public void SolarSystemPlaceholderShowsItsGridAndLaunchesItsBody()
         {
             Bootstrap b = StartGame();
+            b.Progress.SetLocked(UnlockableKey.Earth, false);
             BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
@@ -390,7 +278,7 @@ namespace Game.Tests
 
             picker.SelectButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
             LaunchAtCentre(b);
             Assert.Single(b.Game.Bodies);
             Assert.Equal("Earth", b.Game.Bodies[0].Name);
@@ -464,7 +352,7 @@ namespace Game.Tests
 
             SimpleBody cancelled = b.Game.BodyController.SelectedBody;
             float speed = Time.timeScale;
-            Drag(new Vector3(300, 500), new Vector3(400, 500), true);
+            Drag(new Vector3(300, 500), new Vector3(400, 500), 0, true);
             Assert.DoesNotContain(cancelled, b.Game.Bodies);
             Assert.False(cancelled.IsLaunched);
             Assert.Same(cancelled, b.Game.BodyController.SelectedBody);
@@ -497,7 +385,7 @@ namespace Game.Tests
             float speed = Time.timeScale;
             Press(Screen(b, body.Position), 70);
             Engine.Step(70);
-            Assert.Equal(GameState.EditMode, State(b));
+            Assert.Equal(GameState.EditMode, Scene.State(b));
             Assert.Same(body, b.Game.BodyController.EditingBody);
             Assert.Equal(0f, Time.timeScale);
 
@@ -519,7 +407,7 @@ namespace Game.Tests
 
             edit.PlayButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
             Assert.Null(b.Game.BodyController.EditingBody);
             Assert.Equal(speed, Time.timeScale);
             Assert.True(b.Game.HeadsUpDisplay.HeadsUpDisplayView.gameObject.activeSelf);
@@ -540,10 +428,10 @@ namespace Game.Tests
 
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.EditButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.EditMode, State(b));
+            Assert.Equal(GameState.EditMode, Scene.State(b));
             b.Game.HeadsUpDisplay.EditModeView.DeleteButton.onClick.Invoke();
             Engine.Step(200);
-            Assert.Equal(GameState.Play, State(b));
+            Assert.Equal(GameState.Play, Scene.State(b));
             Assert.DoesNotContain(body, b.Game.Bodies);
             Assert.True(body == null);
         }
@@ -595,7 +483,7 @@ namespace Game.Tests
             Vector3 position = body.Position, velocity = body.Velocity;
             b.Game.HeadsUpDisplay.MoveModeView.AcceptButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.EditMode, State(b));
+            Assert.Equal(GameState.EditMode, Scene.State(b));
             Assert.Equal(position, body.Position);
             Assert.Equal(velocity, body.Velocity);
             Assert.False(move.gameObject.activeSelf);
@@ -621,7 +509,7 @@ namespace Game.Tests
 
             b.Game.HeadsUpDisplay.MoveModeView.CancelButton.onClick.Invoke();
             Engine.Step(70);
-            Assert.Equal(GameState.EditMode, State(b));
+            Assert.Equal(GameState.EditMode, Scene.State(b));
             Assert.Equal(position, body.Position);
             Assert.Equal(position, body.transform.position);
         }
@@ -693,7 +581,7 @@ namespace Game.Tests
             }
             Engine.Step(60);
             Assert.Equal(cc.MaximumRadius, cc.Radius);
-            Drag(2, new Vector3(540, 1900), new Vector3(540, 0));
+            Drag(new Vector3(540, 1900), new Vector3(540, 0), 2);
             Engine.Step(60);
             Assert.Equal(89f, cc.ZYRotation);
         }
@@ -704,7 +592,7 @@ namespace Game.Tests
             Bootstrap b = StartGame();
             CameraController cc = b.Game.CameraController;
             float xz = cc.XZRotation, zy = cc.ZYRotation;
-            Drag(1, new Vector3(540, 960), new Vector3(740, 960));
+            Drag(new Vector3(540, 960), new Vector3(740, 960), 1);
             Engine.Step(300);
             Assert.True(cc.Focus.x < -1f);
             Assert.Equal(0f, cc.Focus.y);
@@ -712,13 +600,13 @@ namespace Game.Tests
 
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.MoveRotateToggleButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Vector3 focus = cc.Focus;
-            Drag(1, new Vector3(540, 960), new Vector3(740, 960));
+            Drag(new Vector3(540, 960), new Vector3(740, 960), 1);
             Engine.Step(60);
             Assert.Equal(focus, cc.Focus);
             Assert.True(cc.XZRotation > xz + 20f);
 
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.MoveRotateToggleButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Drag(2, new Vector3(540, 960), new Vector3(540, 860));
+            Drag(new Vector3(540, 960), new Vector3(540, 860), 2);
             Engine.Step(60);
             Assert.True(cc.ZYRotation > zy + 10f);
             Assert.Equal(focus, cc.Focus);

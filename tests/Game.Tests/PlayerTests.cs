@@ -10,8 +10,7 @@ namespace Game.Tests
         // Runs the start on typed commands in a fresh data folder and returns what it printed.
         private static string Play(string commands)
         {
-            Engine.Reset();
-            DG.Tweening.DOTween.Clear();
+            Scene.Reset();
             TextReader input = Console.In;
             TextWriter output = Console.Out;
             StringWriter printed = new StringWriter();

@@ -3,143 +3,41 @@ using System.Collections.Generic;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.game.hud;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
-using uk.co.brirodex.pocketuniverse.panels;
 using uk.co.brirodex.pocketuniverse.panels.view;
 using uk.co.brirodex.pocketuniverse.progress;
-using uk.co.brirodex.pocketuniverse.resources;
-using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.statemachine;
 using uk.co.lorririo.components;
-using uk.co.lorririo.components.achievements;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class ProgressTests
     {
-        // What the main scene holds for these jobs: the panels' screen manager, closed panels and
-        // tutorial, the settings tabs, one switch per setting, the graphics buttons and the planet
-        // size range, and the achievement row and notification prefabs.
-        private static void SceneData(Bootstrap b)
-        {
-            PanelsController p = b.Panels;
-            PocketUniverseScreenManager manager = SceneBuilder.AddChild<PocketUniverseScreenManager>(p.transform);
-            manager.Backdrop = p.Dimmer.gameObject;
-            p.ScreenManager = manager;
-            foreach (Component view in new Component[] { p.SettingsMenuView, p.DialogBoxView, p.AchievementsListView, p.AchievementsDetailsView, b.Tutorial })
-                view.gameObject.SetActive(false);
-            SettingsMenuView s = p.SettingsMenuView;
-            s.TabbedPanel.Tabs = new[] { SceneBuilder.AddChild<Button>(s.TabbedPanel.transform) };
-            s.TabbedPanel.Panels = new[] { (RectTransform)SceneBuilder.AddChild<Image>(s.TabbedPanel.transform).transform };
-            s.VibrationEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
-            s.GridEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
-            s.TrailsEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
-            s.HeatEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
-            s.LabelsEnabledSwitch = SceneBuilder.AddChild<Switch>(s.transform);
-            s.GraphicsButtonGroup.Buttons = new[] { s.GraphicsLowButton, s.GraphicsHighButton };
-            s.PlanetSizeSlider.minValue = 1f;
-            s.PlanetSizeSlider.maxValue = 10f;
-            UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
-            ui.AchievementListItem = SceneBuilder.AddChild<AchievementListItemView>(ui.transform).gameObject;
-            ui.Notification = SceneBuilder.AddChild<NotificationView>(ui.transform).gameObject;
-            ui.Notification.AddComponent<CanvasGroup>();
-            ui.Achievement = SceneBuilder.AddChild<AchievementView>(ui.transform).gameObject;
-            ui.Achievement.AddComponent<CanvasGroup>();
-        }
-
-        // Two body prefabs, Moon (locked at first) then Rocky (opened by the first launch), with
-        // what generating, picking, launching and listing them needs.
+        // Two body prefabs, Moon (locked at first) then Rocky (opened by the first launch).
         private static void Bodies(Bootstrap b)
         {
-            SceneData(b);
-            MoonBodyPrefab moon = Scene.AddBodyPrefab<MoonBodyPrefab>(b);
-            moon.Name = "Moon"; moon.UnlockableKey = UnlockableKey.Moon; moon.Mass = 1; moon.Density = 1;
-            RockyPlanetBodyPrefab rocky = Scene.AddBodyPrefab<RockyPlanetBodyPrefab>(b);
-            rocky.Name = "Rocky"; rocky.UnlockableKey = UnlockableKey.RockyPlanet; rocky.Mass = 10; rocky.Density = 1;
-            ConstantsContainer c = b.Resources.Constants;
-            c.DefaultRockyColors = c.DefaultMoonColors = new[] { new ColorArray { Colors = new[] { Color.white, Color.gray } } };
-            TexturesContainer t = b.Resources.Textures;
-            t.Rocky = t.Moon = t.Craters = t.Detail = new[] { new Texture2D(4, 4) };
-            Transform assets = new GameObject("Assets").transform;
-            assets.gameObject.SetActive(false);
-            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
-            p.PlanetDestructionParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
-            p.SparkleParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
-            p.Trail = SceneBuilder.AddChild<TrailRenderer>(assets).gameObject;
-            p.RocheHandler = SceneBuilder.AddChild<RocheLimitHandler>(assets).gameObject;
-            p.RocheHandler.AddComponent<SphereCollider>().isTrigger = true;
-            UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
-            ui.BodySelectionOption = SceneBuilder.AddChild<BodyOptionView>(ui.transform).gameObject;
-            ui.JournalEntry = SceneBuilder.AddChild<JournalEntryView>(ui.transform).gameObject;
-            b.Resources.Sprites.UniverseSprites = new[] { (Sprite)SceneBuilder.CreateArt(typeof(Sprite)) };
-            BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
-            picker.CameraManager.RenderTextures = new[] { new RenderTexture(8, 8, 0), new RenderTexture(8, 8, 0), new RenderTexture(8, 8, 0) };
-            picker.CameraManager.Cameras = new[] { SceneBuilder.AddChild<Camera>(picker.transform), SceneBuilder.AddChild<Camera>(picker.transform), SceneBuilder.AddChild<Camera>(picker.transform) };
-            picker.BodySelectionScroller = SceneBuilder.AddChild<SpringyScrollSnap>(picker.transform);
-            picker.ExtraBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraBodiesView.Grid.transform) };
-            picker.ExtraSpecialBodiesView.Bodies = new[] { SceneBuilder.AddChild<ExtraBodyOptionView>(picker.ExtraSpecialBodiesView.Grid.transform) };
-            new GameObject("Logo").transform.SetParent(b.Panels.ScreenBlackOut.transform, false);
-            b.Panels.PauseMenuView.AchievementsButton.gameObject.AddComponent<CanvasGroup>();
-            b.Panels.PauseMenuView.gameObject.SetActive(false);
+            Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon).Name = "Moon";
+            Scene.Rocky(b, 10).Name = "Rocky";
         }
 
-        // A star and a gas giant prefab beside the Moon and Rocky ones, with what generating them
-        // needs.
+        // A star, a gas giant and an alien planet prefab beside the Moon and Rocky ones.
         private static void SolarSystem(Bootstrap b)
         {
             Bodies(b);
-            StarBodyPrefab star = Scene.AddBodyPrefab<StarBodyPrefab>(b);
-            star.Name = "Star"; star.UnlockableKey = UnlockableKey.YellowStar; star.Mass = 1000; star.Density = 1;
-            star.Type = SimpleBody.BodyType.Star; star.SubType = SimpleBody.BodySubType.YellowStar;
-            GasGiantBodyPrefab giant = Scene.AddBodyPrefab<GasGiantBodyPrefab>(b);
-            giant.Name = "Giant"; giant.UnlockableKey = UnlockableKey.GasGiant; giant.Mass = 300; giant.Density = 1;
-            giant.Type = SimpleBody.BodyType.GasGiant; giant.Layers = 8;
-            ConstantsContainer c = b.Resources.Constants;
-            c.DefaultYellowStarColors = c.DefaultGasGiantColors = c.DefaultRingColors = new[] { new ColorArray { Colors = new[] { Color.yellow, Color.white } } };
-            c.StarTemperatureFromMassMultiplier = 1f;
-            c.DefaultAlienColors = c.DefaultRockyColors;
-            b.Resources.Textures.GasGiant = b.Resources.Textures.Star = b.Resources.Textures.Alien = new[] { new Texture2D(4, 4) };
-            AlienPlanetBodyPrefab alien = Scene.AddBodyPrefab<AlienPlanetBodyPrefab>(b);
-            alien.Name = "Alien"; alien.UnlockableKey = UnlockableKey.AlienPlanet; alien.Mass = 10; alien.Density = 1;
-            BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
-            Transform assets = p.Trail.transform.parent;
-            StarAppearanceController model = SceneBuilder.AddChild<StarAppearanceController>(assets);
-            model.gameObject.AddComponent<StarBody>();
-            model.gameObject.AddComponent<BodySpin>();
-            model.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-            model.MeshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
-            p.StarBodyModels = new[] { model.gameObject };
-            p.GasGiantDestructionParticles = SceneBuilder.AddChild<ParticleSystem>(assets).gameObject;
-            p.GoldilocksZoneVisualizer = SceneBuilder.AddChild<GoldilocksZoneVisualizer>(assets).gameObject;
-            p.GoldilocksZoneVisualizer.AddComponent<MeshRenderer>();
+            Scene.Star(b, 1000).Name = "Star";
+            GasGiantBodyPrefab giant = Scene.Prefab<GasGiantBodyPrefab>(b, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
+            giant.Name = "Giant";
+            giant.Layers = 8;
+            Scene.Prefab<AlienPlanetBodyPrefab>(b, UnlockableKey.AlienPlanet, 10, 1, SimpleBody.BodyType.Planet, SimpleBody.BodySubType.Alien).Name = "Alien";
         }
 
-        // A new game, set up and playing.
-        private static Bootstrap StartGame(Action<Bootstrap> sceneData)
-        {
-            Bootstrap b = Scene.Start(sceneData);
-            b.Game.LoadGame(new GameModel("Journal Test"));
-            Until(() => !NewGameSetupToPlayTransition.GameSetupSequenceActive);
-            return b;
-        }
-
-        // Puts a body of the prefab into the universe the way a star's launch puts its planets in.
+        // Puts a body of the named prefab into the universe the way a star's launch puts its planets in.
         private static SimpleBody Launch(Bootstrap b, string prefab, Vector3 position)
         {
-            SimpleBody body = Array.Find(b.Resources.Prefabs.BodyPrefabs.FullList, p => p.Name == prefab).GenerateImmediately();
-            body.transform.SetParent(b.Game.Universe);
-            body.AppearanceController.CalculateSize();
-            body.transform.position = position;
-            body.Position = position;
-            body.gameObject.SetLayerRecursively("Default");
-            b.Game.Bodies.Add(body);
-            body.OnLaunch();
-            return body;
+            return Scene.Launch(Array.Find(b.Resources.Prefabs.BodyPrefabs.FullList, p => p.Name == prefab).GenerateImmediately(), position);
         }
 
         private static JournalEntryView[] OpenJournal(Bootstrap b)
@@ -182,9 +80,8 @@ namespace Game.Tests
 
         private static void Rewards(Bootstrap b)
         {
-            SceneData(b);
-            Scene.AddBodyPrefab<MoonBodyPrefab>(b).UnlockableKey = UnlockableKey.Moon;
-            Scene.AddBodyPrefab<GasGiantBodyPrefab>(b).UnlockableKey = UnlockableKey.GasGiant;
+            Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon);
+            Scene.Prefab<GasGiantBodyPrefab>(b, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
             b.Rewards.rewards = new[]
             {
                 new DailyRewards { Key = UnlockableKey.Moon, Image = moonGift },
@@ -204,7 +101,7 @@ namespace Game.Tests
             Assert.False(b.Progress.IsLocked(UnlockableKey.Moon));
             Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
             Assert.Same(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
-            Assert.True(Until(() => b.MainMenu.MainMenuView.GetComponent<RectTransform>().anchoredPosition.y == 400f));
+            Assert.True(Scene.Until(() => b.MainMenu.MainMenuView.GetComponent<RectTransform>().anchoredPosition.y == 400f));
 
             DayPasses();
             b = Scene.Restart(Rewards);
@@ -215,8 +112,7 @@ namespace Game.Tests
         [Fact]
         public void DailyRewardGivesNothingMoreTheSameDayOrOnceTheListIsDone()
         {
-            Scene.Start(Rewards);
-            Bootstrap b = Scene.Restart(Rewards);
+            Bootstrap b = Scene.Later(Rewards);
             Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
             Assert.NotSame(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
 
@@ -279,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void APlanetLaunchedFarFromTheCentreBesideAStarTurnsAlienAndUnlocksAlienPlanets()
         {
-            Bootstrap b = StartGame(SolarSystem);
+            Bootstrap b = Scene.Play(SolarSystem);
             Launch(b, "Star", Vector3.zero);
             SimpleBody near = Launch(b, "Rocky", new Vector3(300f, 0, 0));
             Assert.Equal(SimpleBody.BodySubType.Rocky, near.SubType);
@@ -296,7 +192,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsAcceptStoresAndAppliesEachValueAndARestartKeepsThem()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
             Engine.Step(2);
             SettingsMenuView v = b.Panels.SettingsMenuView;
@@ -312,9 +208,9 @@ namespace Game.Tests
             v.PlanetSizeSlider.value = 4f;
             v.AcceptButton.onClick.Invoke();
             Engine.Step(2);
-            Assert.Equal(GameState.MainMenu, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.MainMenu, Scene.State(b));
 
-            b = Scene.Restart(SceneData);
+            b = Scene.Restart();
             v = b.Panels.SettingsMenuView;
             Assert.Equal(new[] { 0.3f, 0.6f, 0.5f, 4f }, new[] { v.MusicVolumeSlider.value, v.SoundFXVolumeSlider.value, v.SensitivitySlider.value, v.PlanetSizeSlider.value });
             Assert.Equal(1, v.GraphicsButtonGroup.Value);
@@ -335,7 +231,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsCancelPutsBackTheStoredValues()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
             Engine.Step(2);
             SettingsMenuView v = b.Panels.SettingsMenuView;
@@ -345,7 +241,7 @@ namespace Game.Tests
             v.CancelButton.onClick.Invoke();
             Engine.Step(2);
 
-            Assert.Equal(GameState.MainMenu, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.MainMenu, Scene.State(b));
             Assert.Equal(0f, v.MusicVolumeSlider.value);
             Assert.Equal(0f, AudioManager.GetInstance().MusicVolume);
             Assert.False(v.GridEnabledSwitch.IsOn);
@@ -355,7 +251,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsFromThePauseMenuReachTheBodiesInTheUniverse()
         {
-            Bootstrap b = StartGame(Bodies);
+            Bootstrap b = Scene.Play(Bodies);
             SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
             float size = rocky.transform.localScale.x;
             b.StateMachine.TransitionToState(GameState.PauseMenu);
@@ -368,7 +264,7 @@ namespace Game.Tests
             v.AcceptButton.onClick.Invoke();
             Engine.Step(2);
 
-            Assert.Equal(GameState.PauseMenu, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.PauseMenu, Scene.State(b));
             Assert.True(rocky.GetComponentInChildren<TrailRenderer>().enabled);
             Assert.True(rocky.GetComponent<BodyNameOverlay>().Name.gameObject.activeSelf);
             Assert.True(rocky.transform.localScale.x > size * 2);
@@ -379,14 +275,14 @@ namespace Game.Tests
         [Fact]
         public void MovingFarAwayCompletesItsAchievementOnceNotifiesAndTheMenuListsIt()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             b.Game.CameraController.Pan(new Vector3(6000f, 0f, 0f));
             Engine.Step(3);
             Assert.Equal(new[] { "A Galaxy Far Far Away" }, Shown(b));
             Assert.Same(b.Resources.Sprites.AchievementSprites[8], b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.GetComponentInChildren<AchievementView>().Icon.sprite);
             Assert.Single(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
 
-            b = Scene.Restart(SceneData);
+            b = Scene.Restart();
             b.MainMenu.MainMenuView.AchievementsButton.onClick.Invoke();
             Engine.Step(2);
             AchievementListItemView[] rows = b.Panels.AchievementsListView.ScrollRect.content.GetComponentsInChildren<AchievementListItemView>();
@@ -404,7 +300,7 @@ namespace Game.Tests
         [Fact]
         public void LaunchingAStarAndThenASolarSystemLikeOursCompletesTheirAchievements()
         {
-            Bootstrap b = StartGame(SolarSystem);
+            Bootstrap b = Scene.Play(SolarSystem);
             Launch(b, "Star", Vector3.zero);
             Assert.True(b.Achievements.List[(int)AchievementKeys.PlaceStar].IsComplete);
             Assert.False(b.Achievements.List[(int)AchievementKeys.CreateSol].IsComplete);
@@ -420,7 +316,7 @@ namespace Game.Tests
         [Fact]
         public void AchievementsAreNotTriggeredDuringTheTutorial()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             b.Tutorial.gameObject.SetActive(true);
             b.Achievements.TriggerAchievement(AchievementKeys.PlaceStar);
             Assert.False(b.Achievements.List[(int)AchievementKeys.PlaceStar].IsComplete);
@@ -430,19 +326,19 @@ namespace Game.Tests
         [Fact]
         public void CompleteAllIsSilentAndAResetFromTheSettingsClearsEveryAchievement()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             b.Achievements.UnlockAll();
             Assert.True(b.Achievements.List.TrueForAll(a => a.IsComplete));
             Assert.Empty(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
 
-            b = Scene.Restart(SceneData);
+            b = Scene.Restart();
             Assert.True(b.Achievements.List.TrueForAll(a => a.IsComplete));
             b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
             Engine.Step(2);
             b.Panels.SettingsMenuView.ResetProgressButton.onClick.Invoke();
             b.Panels.DialogBoxView.ConfirmButton.onClick.Invoke();
             Assert.True(b.Achievements.List.TrueForAll(a => !a.IsComplete));
-            b = Scene.Restart(SceneData);
+            b = Scene.Restart();
             Assert.True(b.Achievements.List.TrueForAll(a => !a.IsComplete));
         }
 
@@ -451,7 +347,7 @@ namespace Game.Tests
         [Fact]
         public void NotificationsShowOneAtATimeEachForItsDuration()
         {
-            Bootstrap b = Scene.Start(SceneData);
+            Bootstrap b = Scene.Start();
             Notifications.Post("First", 1f);
             Notifications.Post("Second", 3f);
             Assert.Equal(new[] { "First" }, Shown(b));
@@ -472,15 +368,15 @@ namespace Game.Tests
         [Fact]
         public void TheJournalListsEachBodyWithTheUniverseCountsAndFollowAndEditGoToTheBody()
         {
-            Bootstrap b = StartGame(Bodies);
+            Bootstrap b = Scene.Play(Bodies);
             SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
             SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
             JournalEntryView[] rows = OpenJournal(b);
             JournalView view = b.Game.HeadsUpDisplay.JournalView;
-            Assert.Equal(GameState.Journal, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.Journal, Scene.State(b));
             Assert.Equal(new[] { moon.Name, rocky.Name }, Array.ConvertAll(rows, r => r.Title.text));
             Assert.StartsWith("The Moon " + moon.Name + " is made up of large amounts of space rock", rows[0].Entry.Description);
-            Assert.Equal("Journal Test", view.UniverseJournalEntryTitleText.text);
+            Assert.Equal("Test", view.UniverseJournalEntryTitleText.text);
             Assert.Equal(new[] { "0", "0", "1", "1", "0", "0" }, new[] { view.UniverseJournalEntryStarCount.text, view.UniverseJournalEntryGasGiantCount.text,
                 view.UniverseJournalEntryPlanetCount.text, view.UniverseJournalEntryMoonCount.text, view.UniverseJournalEntryMeteorCount.text, view.UniverseJournalEntryOtherCount.text });
 
@@ -489,7 +385,7 @@ namespace Game.Tests
             Assert.Equal(rows[1].Entry.Description, view.DescriptionText.text);
             view.FollowButton.onClick.Invoke();
             Engine.Step(2);
-            Assert.Equal(GameState.Play, (GameState)b.StateMachine.CurrentStateKey);
+            Assert.Equal(GameState.Play, Scene.State(b));
             Assert.Same(rocky.gameObject, b.Game.CameraController.FollowedObject);
 
             rows = OpenJournal(b);
@@ -497,14 +393,14 @@ namespace Game.Tests
             Assert.Equal(2, b.Game.Journal.Entries.Count);
             rows[0].Button.onClick.Invoke();
             view.EditButton.onClick.Invoke();
-            Assert.True(Until(() => (GameState)b.StateMachine.CurrentStateKey == GameState.EditMode));
+            Assert.True(Scene.Until(() => Scene.State(b) == GameState.EditMode));
             Assert.Same(moon, b.Game.BodyController.EditingBody);
         }
 
         [Fact]
         public void AJournalEntryDescribesTheBodysSubtypeTemperatureAndLife()
         {
-            Bootstrap b = StartGame(Bodies);
+            Bootstrap b = Scene.Play(Bodies);
             SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
             rocky.Temperature = 600f;
             BodyTransitions.AddLife(rocky);
@@ -520,7 +416,7 @@ namespace Game.Tests
         [Fact]
         public void TheJournalDropsDestroyedBodiesAndHidesLabelsAndTrailsOnlyWhileOpen()
         {
-            Bootstrap b = StartGame(Bodies);
+            Bootstrap b = Scene.Play(Bodies);
             SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
             SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
             b.Settings.LabelsEnabled = true;
@@ -534,17 +430,10 @@ namespace Game.Tests
             Assert.True(b.Settings.TrailsEnabled);
 
             moon.DestructionHandler.TriggerDestruction(null);
-            Assert.True(Until(() => moon == null));
+            Assert.True(Scene.Until(() => moon == null));
             JournalEntryView[] rows = OpenJournal(b);
             Assert.Equal(new[] { rocky.Name }, Array.ConvertAll(rows, r => r.Title.text));
             Assert.Equal("0", b.Game.HeadsUpDisplay.JournalView.UniverseJournalEntryMoonCount.text);
-        }
-
-        private static bool Until(Func<bool> condition, int frames = 600)
-        {
-            for (int i = 0; i < frames && !condition(); i++)
-                Engine.Step();
-            return condition();
         }
 
         private static void Seconds(float seconds)

@@ -5,8 +5,6 @@ using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.game.physics;
-using uk.co.brirodex.pocketuniverse.progress;
-using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,53 +21,31 @@ namespace Game.Tests
         private StarBodyPrefab starPrefab;
 
         // A new game in play, with a rocky planet (mass 10, size about 2) and a yellow star (mass
-        // 3000, size about 13) among the body prefabs, at time speed 1.
+        // 3000, size about 13) among the body prefabs, heat on, at time speed 1.
         private void StartGame()
         {
-            bootstrap = Scene.Start(b =>
+            bootstrap = Scene.Play(b =>
             {
-                BodyPrefabsContainer prefabs = b.Resources.Prefabs.BodyPrefabs;
-                prefabs.PlanetDestructionParticles.AddComponent<ParticleSystem>();
-                prefabs.RocheHandler.AddComponent<SphereCollider>();
-                prefabs.RocheHandler.AddComponent<RocheLimitHandler>();
-                prefabs.Trail.AddComponent<TrailRenderer>();
-                prefabs.GoldilocksZoneVisualizer = SceneBuilder.AddChild<GoldilocksZoneVisualizer>(prefabs.transform).gameObject;
-                StarAppearanceController star = SceneBuilder.AddChild<StarAppearanceController>(prefabs.transform);
-                star.gameObject.AddComponent<StarBody>();
-                star.gameObject.AddComponent<BodySpin>();
-                star.gameObject.AddComponent<SphereCollider>();
-                star.MeshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
-                prefabs.StarBodyModels = new[] { star.gameObject };
-                AudioClip clip = (AudioClip)SceneBuilder.CreateArt(typeof(AudioClip));
-                b.Audio.LargeExplosions = new[] { clip };
-                b.Audio.SmallExplosions = new[] { clip };
-                b.Resources.Constants.DefaultRockyColors = new[] { new ColorArray { Colors = new[] { Color.white, Color.gray } } };
-                b.Resources.Constants.DefaultYellowStarColors = new[] { new ColorArray { Colors = new[] { Color.yellow } } };
                 b.Resources.Constants.StarTemperatureFromMassMultiplier = 100;
                 b.Panels.SettingsMenuView.HeatEnabledSwitch.DefaultValue = true;
-
-                planetPrefab = Scene.AddBodyPrefab<RockyPlanetBodyPrefab>(b);
-                planetPrefab.UnlockableKey = UnlockableKey.RockyPlanet;
-                planetPrefab.Mass = 10;
-                planetPrefab.Density = 1;
-                starPrefab = Scene.AddBodyPrefab<StarBodyPrefab>(b);
-                starPrefab.UnlockableKey = UnlockableKey.YellowStar;
-                starPrefab.SubType = SimpleBody.BodySubType.YellowStar;
-                starPrefab.Mass = 3000;
-                starPrefab.Density = 1;
+                planetPrefab = Scene.Rocky(b, 10);
+                starPrefab = Scene.Star(b, 3000);
             });
             game = bootstrap.Game;
-            game.LoadGame(new GameModel("Test"));
-            Engine.Step(120);
             game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed2Button.onClick.Invoke();
         }
 
-        // Places and launches a new body as the player's drag does, with no prefab picked in the
-        // body picker (as for an extra body), so the body given is the one launched.
+        // Picks the prefab's row in the body picker, as its select button does.
+        private void Pick(SimpleBodyPrefab prefab)
+        {
+            game.BodyController.Initialize(prefab.BodyOptionView.transform.GetSiblingIndex());
+        }
+
+        // Picks the prefab unless it is picked, then places and launches its body as the player's drag does.
         private SimpleBody Launch(SimpleBodyPrefab prefab, Vector3 position, Vector3 velocity)
         {
             BodyController controller = game.BodyController;
-            controller.SelectedBody = prefab.GenerateImmediately();
+            if (game.HeadsUpDisplay.BodySelectionView.BodyConfigView.BodyPrefab != prefab) Pick(prefab);
             controller.LaunchPosition = position;
             controller.InitiateBodyLaunch();
             controller.LaunchVelocity = velocity;
@@ -206,21 +182,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnTheOctreePathTooTheBodyNearTheStarWarmsAndOneFarAwayCools()
-        {
-            StartGame();
-            List<SimpleBody> bodies = LaunchHundred(new Vector3(30, 0, 0), new Vector3(3000, 0, 0));
-            bodies[0].IsPositionLocked = true;
-            SimpleBody near = bodies[1], far = bodies[2];
-            float nearBefore = near.Temperature, farBefore = far.Temperature;
-
-            Engine.Step(10);
-
-            Assert.True(near.Temperature > nearBefore + 100);
-            Assert.True(far.Temperature < farBefore);
-        }
-
-        [Fact]
         public void OctreeHeatMatchesTheDirectSum()
         {
             StartGame();
@@ -271,7 +232,7 @@ namespace Game.Tests
             StartGame();
             Launch(starPrefab, Vector3.zero, Vector3.zero);
             BodyController controller = game.BodyController;
-            controller.SelectedBody = planetPrefab.GenerateImmediately();
+            Pick(planetPrefab);
             controller.LaunchPosition = new Vector3(100, 0, 0);
             controller.InitiateBodyLaunch();
 
@@ -295,7 +256,7 @@ namespace Game.Tests
             Button observation = game.HeadsUpDisplay.HeadsUpDisplayView.ObservationModeButton;
 
             observation.onClick.Invoke();
-            controller.SelectedBody = planetPrefab.GenerateImmediately();
+            Pick(planetPrefab);
             controller.LaunchPosition = new Vector3(100, 0, 0);
             controller.LaunchVelocity = new Vector3(0, 0, 3);
             Assert.Null(PredictedPath());
@@ -323,7 +284,7 @@ namespace Game.Tests
 
             // Time stands still while the player aims a new body, and the drag's cancel gives the
             // speed back.
-            game.BodyController.SelectedBody = planetPrefab.GenerateImmediately();
+            Pick(planetPrefab);
             game.BodyController.InitiateBodyLaunch();
             Vector3 paused = planet.Position;
             Engine.Step(30);

@@ -113,11 +113,11 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage {
 
 
 		/// <summary>
-		/// The ice flag chooses the Ice subtype; otherwise Atmol. The mass is fixed at 0.01.
+		/// The ice flag chooses an ice meteor; otherwise a rock meteor. The mass is fixed at 0.01.
 		/// </summary>
 		public static SimpleBody CreateMeteor(bool ice, int seed) {
 			// generate a meteor
-			SimpleBody.BodySubType bodySubType = (ice) ? SimpleBody.BodySubType.Ice : SimpleBody.BodySubType.RockMeteor;
+			SimpleBody.BodySubType bodySubType = (ice) ? SimpleBody.BodySubType.IceMeteor : SimpleBody.BodySubType.RockMeteor;
 			SimpleBody meteor = BodyGeneratorImmediate.GenerateMeteor(DateTime.Now.Ticks, true, "Meteor",
 				SimpleBody.BodyType.Meteor, bodySubType, false, 0.01f, false, false, 1, false, false,
 				false, false, false, 1f, false, false, 0, false, false, null, false,
