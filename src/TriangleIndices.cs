@@ -4,14 +4,12 @@
 
 public class TriangleIndices
 {
-    public SphereMesh Sphere;
     public int v1;
     public int v2;
     public int v3;
 
     public TriangleIndices(SphereMesh sphere, int v1, int v2, int v3)
     {
-        Sphere = sphere;
         this.v1 = v1;
         this.v2 = v2;
         this.v3 = v3;

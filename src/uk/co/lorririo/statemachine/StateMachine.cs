@@ -194,12 +194,10 @@ namespace uk.co.lorririo.statemachine
 			if (history.Count == 0)
 				return false;
 
-            // The entry is put back if the transition that follows is refused.
+            // The entry is removed even if the transition that follows fails, so a failed back
+            // step loses it.
             object key = history.Pop();
-            if (TransitionToState(key, false))
-                return true;
-            history.Push(key);
-            return false;
+            return TransitionToState(key, false);
 		}
 
 		/// <summary>

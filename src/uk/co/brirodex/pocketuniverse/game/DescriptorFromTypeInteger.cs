@@ -22,7 +22,7 @@ namespace uk.co.brirodex.pocketuniverse.game
 
         /// <summary>
         /// Applies only when the value is within the inclusive range and the type matches exactly;
-        /// a SubType of Any accepts every subtype.
+        /// a SubType of None accepts every subtype.
         /// </summary>
         public bool AppliesToInput(float value, SimpleBody.BodyType type, SimpleBody.BodySubType subType)
         {
