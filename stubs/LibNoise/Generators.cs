@@ -20,39 +20,26 @@ namespace LibNoise.Generator
             x *= frequency; y *= frequency; z *= frequency;
             for (int o = 0; o < octaves; o++)
             {
-                sum += Noise.Gradient(x, y, z, unchecked(seed + o), quality) * amplitude;
+                sum += Octave(Noise.Gradient(x, y, z, unchecked(seed + o), quality)) * amplitude;
                 x *= lacunarity; y *= lacunarity; z *= lacunarity;
                 amplitude *= persistence;
             }
             return sum;
         }
+
+        // What one octave's noise adds (before its amplitude).
+        protected virtual double Octave(double noise) { return noise; }
     }
 
     // Like Perlin, but each octave is folded (2|n| - 1), which gives rounded, billowy shapes.
-    public class Billow : ModuleBase
+    public class Billow : Perlin
     {
-        readonly double frequency, lacunarity, persistence;
-        readonly int octaves, seed, quality;
+        public Billow(double frequency, double lacunarity, double persistence, int octaves, int seed, System.Enum quality)
+            : base(frequency, lacunarity, persistence, octaves, seed, quality) { }
 
-        public Billow(double frequency, double lacunarity, double persistence, int octaves, int seed, System.Enum quality) : base(0)
-        {
-            this.frequency = frequency; this.lacunarity = lacunarity; this.persistence = persistence;
-            this.octaves = octaves; this.seed = seed; this.quality = Noise.Quality(quality);
-        }
+        protected override double Octave(double noise) { return 2.0 * System.Math.Abs(noise) - 1.0; }
 
-        public override double GetValue(double x, double y, double z)
-        {
-            double sum = 0, amplitude = 1;
-            x *= frequency; y *= frequency; z *= frequency;
-            for (int o = 0; o < octaves; o++)
-            {
-                double signal = 2.0 * System.Math.Abs(Noise.Gradient(x, y, z, unchecked(seed + o), quality)) - 1.0;
-                sum += signal * amplitude;
-                x *= lacunarity; y *= lacunarity; z *= lacunarity;
-                amplitude *= persistence;
-            }
-            return sum + 0.5;
-        }
+        public override double GetValue(double x, double y, double z) { return base.GetValue(x, y, z) + 0.5; }
     }
 
     // Ridged multifractal: sharp ridges where the noise crosses zero, each octave weighted by the one before.

@@ -17,11 +17,6 @@ namespace Game.Tests
             return creator.gameObject.GetComponentsInChildren<T>(true)[0];
         }
 
-        private static ColorArray[] Palettes(params Color[][] sets)
-        {
-            return Array.ConvertAll(sets, s => new ColorArray { Colors = s });
-        }
-
         private static string AssetPath(string name)
         {
             return Path.Combine(Application.persistentDataPath, "Graphic Assets", name + ".png");
@@ -185,8 +180,8 @@ namespace Game.Tests
             {
                 var p = Part<GraphicAssetCreatorPlanetPreview>(sceneData);
                 p.ColorArrayType = GraphicAssetCreatorPlanetPreview.Type.Terra;
-                p.Constants.DefaultTerraColors = Palettes(a, b, c);
-                p.Constants.DefaultMoonColors = Palettes(new[] { Color.black, Color.white });
+                p.Constants.DefaultTerraColors = Scene.Colors(a, b, c);
+                p.Constants.DefaultMoonColors = Scene.Colors(new[] { Color.black, Color.white });
             });
             var preview = Part<GraphicAssetCreatorPlanetPreview>(creator);
             Material surface = preview.Renderer.materials[0], atmosphere = preview.Renderer.materials[1];
@@ -215,9 +210,9 @@ namespace Game.Tests
             GraphicAssetCreatorController creator = Scene.Creator(c =>
             {
                 var constants = Part<GraphicAssetCreatorRingPreview>(c).Constants;
-                constants.DefaultRingColors = Palettes(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
-                constants.DefaultGasGiantColors = Palettes(new[] { gas });
-                constants.DefaultYellowStarColors = Palettes(new[] { star });
+                constants.DefaultRingColors = Scene.Colors(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
+                constants.DefaultGasGiantColors = Scene.Colors(new[] { gas });
+                constants.DefaultYellowStarColors = Scene.Colors(new[] { star });
             });
 
             Material[] gasMaterials = Part<GraphicAssetCreatorGasGiantPreview>(creator).Renderer.materials;

@@ -12,17 +12,13 @@ namespace Game.Tests
         {
             Scene.Reset();
             TextReader input = Console.In;
-            TextWriter output = Console.Out;
-            StringWriter printed = new StringWriter();
             Console.SetIn(new StringReader(commands));
-            Console.SetOut(printed);
-            try { Assert.Equal(0, Program.Main(new[] { "--data", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()) })); }
-            finally
+            try
             {
-                Console.SetIn(input);
-                Console.SetOut(output);
+                return Scene.Output(() =>
+                    Assert.Equal(0, Program.Main(new[] { "--data", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()) })));
             }
-            return printed.ToString();
+            finally { Console.SetIn(input); }
         }
 
         [Fact]

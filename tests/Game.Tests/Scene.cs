@@ -184,7 +184,8 @@ namespace Game.Tests
             return go;
         }
 
-        private static ColorArray[] Colors(params Color[][] options)
+        /// <summary>Palettes, one ColorArray for each set of colours.</summary>
+        public static ColorArray[] Colors(params Color[][] options)
         {
             return Array.ConvertAll(options, o => new ColorArray { Colors = o });
         }

@@ -49,15 +49,19 @@ namespace UnityEngine
 
             internal void Seed(Transform t)
             {
-                foreach (Component c in t.gameObject.components)
-                    if (c.GetType().Assembly != engine && !built.ContainsKey(c.GetType())) built[c.GetType()] = c;
+                Register(t.gameObject);
                 foreach (Transform child in t) Seed(child);
+            }
+
+            private void Register(GameObject go)
+            {
+                foreach (Component c in go.components)
+                    if (c.GetType().Assembly != engine && !built.ContainsKey(c.GetType())) built[c.GetType()] = c;
             }
 
             internal void FillObject(GameObject go)
             {
-                foreach (Component c in go.components.ToArray())
-                    if (c.GetType().Assembly != engine && !built.ContainsKey(c.GetType())) built[c.GetType()] = c;
+                Register(go);
                 foreach (Component c in go.components.ToArray())
                     if (!(c is Transform)) Fill(c, go, 0);
             }
