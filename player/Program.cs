@@ -2,16 +2,20 @@
 // only the scene would hold (blank art where the code indexes it), activates it and runs the player
 // loop on commands typed one a line (see README).
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.graphicassetcreator;
 using uk.co.brirodex.pocketuniverse.input;
 using uk.co.brirodex.pocketuniverse.game;
+using uk.co.brirodex.pocketuniverse.game.bodies;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.lorririo.components;
 using uk.co.brirodex.pocketuniverse.panels;
 using uk.co.brirodex.pocketuniverse.panels.view;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -82,6 +86,8 @@ public static class Program
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Pool"), layer);
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Body Selection"), layer);
         }
+        SceneContent.Fill(bootstrap);
+        MenuContent.Fill(bootstrap);
         if (sceneData != null) sceneData(bootstrap);
         SceneBuilder.Activate(bootstrap);
         return bootstrap;
@@ -137,7 +143,7 @@ public static class Program
             if (words.Length == 0) continue;
             try
             {
-                int frames = Command(bootstrap, words);
+                int frames = Command(bootstrap, words, line);
                 if (frames < 0) break;
                 Run(bootstrap, frames, ref state);
             }
@@ -150,7 +156,7 @@ public static class Program
     }
 
     // Carries out one command and returns the frames to run after it (-1 ends the program).
-    private static int Command(Component bootstrap, string[] w)
+    private static int Command(Component bootstrap, string[] w, string line)
     {
         switch (w[0])
         {
@@ -160,7 +166,7 @@ public static class Program
             case "tap":
                 Vector3 at = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
                 Input.SetMouse(at, true);
-                Engine.Step();
+                Engine.Step(w.Length > 3 ? int.Parse(w[3]) : 1);
                 Input.SetMouse(at, false);
                 return FramesPerCommand;
             case "drag":
@@ -176,17 +182,56 @@ public static class Program
                 Input.SetMouse(to, false);
                 return FramesPerCommand;
             case "click":
-                object target = bootstrap;
-                foreach (string name in w[1].Split('.'))
-                    target = Member(target, name);
+                object target = w[1].Split('.').Aggregate((object)bootstrap, Member);
                 Button button = target as Button ?? ((Component)target).GetComponent<Button>();
-                try { button.onClick.Invoke(); }
+                // A part with no Button (a Switch) gets the pointer click it handles.
+                GameObject clicked = ((Component)target).gameObject;
+                try
+                {
+                    if (button != null) button.onClick.Invoke();
+                    else foreach (IPointerClickHandler handler in clicked.GetComponentsInChildren<IPointerClickHandler>(true)
+                        .Where(h => ((Component)h).gameObject == clicked))
+                        handler.OnPointerClick(new PointerEventData(EventSystem.current));
+                }
+                catch (Exception e) { Debug.LogException(e); }
+                return FramesPerCommand;
+            case "scroll":
+                // As the game scrolls to a tapped item: the scroller moves there in its Update and says what it selects.
+                ((Component)w[1].Split('.').Aggregate((object)bootstrap, Member)).GetComponent<ScrollSnap>().ScrollTo(int.Parse(w[2]), 0.5f);
+                return FramesPerCommand;
+            case "set":
+                Component part = (Component)w[1].Split('.').Aggregate((object)bootstrap, Member);
+                Slider slider = part.GetComponent<Slider>();
+                InputField field = part.GetComponent<InputField>();
+                string value = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)[2];
+                float number = slider != null ? float.Parse(value) : 0;
+                // A slider fires its change on set; a field its change, then its end of editing, as typing and leaving it would.
+                try
+                {
+                    if (slider != null) slider.value = number;
+                    else { field.text = value; field.onEndEdit.Invoke(field.text); }
+                }
                 catch (Exception e) { Debug.LogException(e); }
                 return FramesPerCommand;
             case "frames":
                 return int.Parse(w[1]);
             case "screen":
-                if (bootstrap is Bootstrap) Console.WriteLine("State: " + ((Bootstrap)bootstrap).StateMachine.CurrentStateKey);
+                if (bootstrap is Bootstrap)
+                {
+                    GameController game = ((Bootstrap)bootstrap).Game;
+                    Console.WriteLine("State: " + ((Bootstrap)bootstrap).StateMachine.CurrentStateKey);
+                    // The main menu's backdrop: display copies, with no SimpleBody of their own.
+                    foreach (AppearanceController shown in ((Bootstrap)bootstrap).MainMenu.SceneGenerator.GetComponentsInChildren<AppearanceController>())
+                        Console.WriteLine("  Backdrop: " + shown.GetType().Name.Replace("AppearanceController", ""));
+                    foreach (SimpleBody body in game.Bodies)
+                        Console.WriteLine("  Body: " + body.Name + " (" + body.Type + "/" + body.SubType + ") mass " + body.Mass + " at "
+                            + body.transform.position + " velocity " + body.Velocity + " " + body.Temperature.ToString("F0") + "°");
+                    if (game.BodyController.SelectedBody != null) Console.WriteLine("  Selected: " + game.BodyController.SelectedBody.Name);
+                    // The picker's rows, each a picture of its body, locked ones under their overlay.
+                    foreach (BodyOptionView option in game.HeadsUpDisplay.BodySelectionView.GetComponentsInChildren<BodyOptionView>())
+                        Console.WriteLine("  Option: " + (option.Prefab != null ? option.Prefab.Name : option.Type.ToString())
+                            + (option.LockedOverlay.activeSelf ? " (locked)" : ""));
+                }
                 foreach (GameObject go in Engine.AllObjects())
                 {
                     Text text = go.GetComponent<Text>();
@@ -202,6 +247,10 @@ public static class Program
 
     private static object Member(object target, string name)
     {
+        // A number is an index: of a list or array, else of the part's children.
+        int index;
+        if (int.TryParse(name, out index))
+            return target is IList ? ((IList)target)[index] : ((Component)target).transform.GetChild(index);
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         FieldInfo field = target.GetType().GetField(name, flags);
         PropertyInfo property = field == null ? target.GetType().GetProperty(name, flags) : null;

@@ -29,11 +29,12 @@ namespace Game.Tests
         [Fact]
         public void PlanetsThatMeetMergeIntoTheHeavierWithTheMassMomentumAndTemperatureTheMergeComputes()
         {
-            RockyPlanetBodyPrefab heavy = null, light = null;
+            RockyPlanetBodyPrefab heavy = null;
+            DesertPlanetBodyPrefab light = null;
             Bootstrap b = Scene.Play(s =>
             {
                 heavy = Scene.Rocky(s, 1f);
-                light = Scene.Prefab<RockyPlanetBodyPrefab>(s, UnlockableKey.None, 0.5f, 1f);
+                light = Scene.Prefab<DesertPlanetBodyPrefab>(s, UnlockableKey.DesertPlanet, 0.5f, 1f);
             });
             b.Settings.TemperatureEnabled = false;
             SimpleBody survivor = Launch(heavy, new Vector3(100, 0, 0), new Vector3(1, 0, 0));
@@ -89,9 +90,9 @@ namespace Game.Tests
             BlackHoleBodyPrefab holes = null;
             Bootstrap b = Scene.Play(s =>
             {
-                giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f);
                 planets = Scene.Rocky(s, 1f);
-                holes = Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000f, 100f, SimpleBody.BodyType.BlackHole);
+                holes = Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000f, 100f);
                 giants.Layers = 8;
                 giants.PositionLocked = true;
             });
@@ -109,7 +110,7 @@ namespace Game.Tests
         public void AWormholeDestroyedLeavesTheGameBodies()
         {
             WormholeBodyPrefab prefab = null;
-            Bootstrap b = Scene.Play(s => prefab = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 1, 1, SimpleBody.BodyType.WormHole));
+            Bootstrap b = Scene.Play(s => prefab = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 1, 1));
             SimpleBody wormhole = Launch(prefab, new Vector3(100, 0, 0));
 
             wormhole.TriggerDestruction();
@@ -139,7 +140,7 @@ namespace Game.Tests
             RockyPlanetBodyPrefab planet = null;
             Bootstrap b = Scene.Play(s =>
             {
-                giant = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
+                giant = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300, 1);
                 planet = Scene.Rocky(s, 5);
                 giant.PositionLocked = planet.PositionLocked = true;
                 giant.Layers = 8;
@@ -160,8 +161,8 @@ namespace Game.Tests
             RockMeteorBodyPrefab prefab = null;
             Bootstrap b = Scene.Play(s =>
             {
-                prefab = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.008f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
-                Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.05f, 1f, SimpleBody.BodyType.Moon);
+                prefab = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.008f, 0.001f);
+                Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.05f, 1f);
             });
             Launch(prefab, new Vector3(100, 0, 0), new Vector3(0, 0, 1));
             Launch(prefab, new Vector3(100.5f, 0, 0), new Vector3(0, 0, 1));
@@ -183,7 +184,7 @@ namespace Game.Tests
             MoonBodyPrefab prefab = null;
             Bootstrap b = Scene.Play(s =>
             {
-                prefab = Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.08f, 0.01f, SimpleBody.BodyType.Moon);
+                prefab = Scene.Prefab<MoonBodyPrefab>(s, UnlockableKey.Moon, 0.08f, 0.01f);
                 Scene.Rocky(s, 1f);
             });
             b.Progress.SetLocked(UnlockableKey.RockyPlanet, true);
@@ -226,7 +227,7 @@ namespace Game.Tests
             {
                 stars = Scene.Star(s, 1000);
                 planets = Scene.Rocky(s, 1f);
-                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f);
                 giants.Layers = 8;
                 planets.PositionLocked = true;
             });
@@ -250,7 +251,7 @@ namespace Game.Tests
             Bootstrap b = Scene.Play(s =>
             {
                 prefab = Scene.Star(s, 2000);
-                Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.RedGiant, 3000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.RedGiant);
+                Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.RedGiant, 3000, 1);
             });
             Launch(prefab, new Vector3(100, 0, 0));
             Launch(prefab, new Vector3(120, 0, 0));
@@ -267,9 +268,9 @@ namespace Game.Tests
             StarBodyPrefab dwarf = null, star = null;
             Bootstrap b = Scene.Play(s =>
             {
-                dwarf = Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.WhiteDwarf, 8000, 1, SimpleBody.BodyType.Star, SimpleBody.BodySubType.WhiteDwarf);
+                dwarf = Scene.Prefab<StarBodyPrefab>(s, UnlockableKey.WhiteDwarf, 8000, 1);
                 star = Scene.Star(s, 5000);
-                Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000, 100, SimpleBody.BodyType.BlackHole);
+                Scene.Prefab<BlackHoleBodyPrefab>(s, UnlockableKey.BlackHole, 1000, 100);
                 dwarf.PositionLocked = true;
             });
             Launch(dwarf, new Vector3(100, 0, 0));
@@ -293,7 +294,7 @@ namespace Game.Tests
             TerrestrialPlanetBodyPrefab prefab = null;
             b = Scene.Play(s =>
             {
-                prefab = Scene.Prefab<TerrestrialPlanetBodyPrefab>(s, UnlockableKey.TerraPlanet, 1f, 1f, SimpleBody.BodyType.Planet, SimpleBody.BodySubType.Terra);
+                prefab = Scene.Prefab<TerrestrialPlanetBodyPrefab>(s, UnlockableKey.TerraPlanet, 1f, 1f);
                 if (sceneData != null) sceneData(s);
             });
             b.Settings.TemperatureEnabled = false;
@@ -307,7 +308,7 @@ namespace Game.Tests
         public void LifeOnATerraPlanetEvolvesAndLaunchesSatellites()
         {
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
+            SimpleBody planet = LivingPlanet(out b, s => Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f));
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
             Assert.Equal(LifeStage.SingleCell, life.Stage);
             Assert.Equal(1, b.Game.ActiveGameModel.LifeInstances);
@@ -325,7 +326,7 @@ namespace Game.Tests
         {
             RockMeteorBodyPrefab meteors = null;
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor));
+            SimpleBody planet = LivingPlanet(out b, s => meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f));
             Launch(meteors, new Vector3(104, 0, 0), new Vector3(-3, 0, 0));
 
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
@@ -340,7 +341,7 @@ namespace Game.Tests
         {
             HeatLaserPowerPrefab laser = null;
             Bootstrap b;
-            SimpleBody planet = LivingPlanet(out b, s => laser = Scene.Prefab<HeatLaserPowerPrefab>(s, UnlockableKey.HeatLaserPower, 0f, 0f, SimpleBody.BodyType.Power));
+            SimpleBody planet = LivingPlanet(out b, s => laser = Scene.Prefab<HeatLaserPowerPrefab>(s, UnlockableKey.HeatLaserPower, 0f, 0f));
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
 
             UsePower(b, laser, i => planet.Position, 60);
@@ -369,7 +370,7 @@ namespace Game.Tests
             {
                 prefab = StarWithOptions(s);
                 RockyPlanetBodyPrefab planets = Scene.Rocky(s, 1f);
-                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f, SimpleBody.BodyType.GasGiant);
+                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f);
                 giants.Layers = 8;
                 s.Resources.Prefabs.BodyPrefabs.PlanetPrefabs = new[] { planets.gameObject };
                 s.Resources.Prefabs.BodyPrefabs.GasGiantPrefabs = new[] { giants.gameObject };
@@ -441,7 +442,7 @@ namespace Game.Tests
             {
                 planets = Scene.Rocky(s, 1f);
                 stars = Scene.Star(s, 3000);
-                laser = Scene.Prefab<P>(s, key, 0f, 0f, SimpleBody.BodyType.Power);
+                laser = Scene.Prefab<P>(s, key, 0f, 0f);
                 planets.PositionLocked = stars.PositionLocked = true;
             });
             b.Settings.TemperatureEnabled = false;
@@ -499,8 +500,8 @@ namespace Game.Tests
             AsteroidPainterPowerPrefab painter = null;
             Bootstrap b = Scene.Play(s =>
             {
-                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
-                painter = Scene.Prefab<AsteroidPainterPowerPrefab>(s, UnlockableKey.AsteroidToolPower, 0f, 0f, SimpleBody.BodyType.Power);
+                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f);
+                painter = Scene.Prefab<AsteroidPainterPowerPrefab>(s, UnlockableKey.AsteroidToolPower, 0f, 0f);
                 painter.MeteorPrefab = meteors;
                 painter.Count = 5;
             });
@@ -521,8 +522,8 @@ namespace Game.Tests
             RockMeteorBodyPrefab meteors = null;
             Bootstrap b = Scene.Play(s =>
             {
-                wormholes = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 0.001f, 1f, SimpleBody.BodyType.WormHole);
-                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
+                wormholes = Scene.Prefab<WormholeBodyPrefab>(s, UnlockableKey.Wormhole, 0.001f, 1f);
+                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f);
                 wormholes.PositionLocked = true;
             });
             Launch(wormholes, new Vector3(100, 0, 0));
@@ -541,7 +542,7 @@ namespace Game.Tests
             RockyPlanetBodyPrefab planets = null;
             Bootstrap b = Scene.Play(s =>
             {
-                satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite);
+                satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f);
                 planets = Scene.Rocky(s, 1f);
             });
             SimpleBody planet = Launch(planets, new Vector3(100, 0, 0));
@@ -556,7 +557,7 @@ namespace Game.Tests
         public void TwoSatellitesThatMeetDestroyEachOther()
         {
             SatelliteBodyPrefab satellites = null;
-            Bootstrap b = Scene.Play(s => satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f, SimpleBody.BodyType.Satellite));
+            Bootstrap b = Scene.Play(s => satellites = Scene.Prefab<SatelliteBodyPrefab>(s, UnlockableKey.Satellite1, 0.001f, 0.001f));
             Launch(satellites, new Vector3(100, 0, 0), new Vector3(1, 0, 0));
             Launch(satellites, new Vector3(103, 0, 0), new Vector3(-1, 0, 0));
 

@@ -180,8 +180,8 @@ namespace Game.Tests
             {
                 var p = Part<GraphicAssetCreatorPlanetPreview>(sceneData);
                 p.ColorArrayType = GraphicAssetCreatorPlanetPreview.Type.Terra;
-                p.Constants.DefaultTerraColors = Scene.Colors(a, b, c);
-                p.Constants.DefaultMoonColors = Scene.Colors(new[] { Color.black, Color.white });
+                p.Constants.DefaultTerraColors = SceneContent.Colors(a, b, c);
+                p.Constants.DefaultMoonColors = SceneContent.Colors(new[] { Color.black, Color.white });
             });
             var preview = Part<GraphicAssetCreatorPlanetPreview>(creator);
             Material surface = preview.Renderer.materials[0], atmosphere = preview.Renderer.materials[1];
@@ -210,9 +210,9 @@ namespace Game.Tests
             GraphicAssetCreatorController creator = Scene.Creator(c =>
             {
                 var constants = Part<GraphicAssetCreatorRingPreview>(c).Constants;
-                constants.DefaultRingColors = Scene.Colors(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
-                constants.DefaultGasGiantColors = Scene.Colors(new[] { gas });
-                constants.DefaultYellowStarColors = Scene.Colors(new[] { star });
+                constants.DefaultRingColors = SceneContent.Colors(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
+                constants.DefaultGasGiantColors = SceneContent.Colors(new[] { gas });
+                constants.DefaultYellowStarColors = SceneContent.Colors(new[] { star });
             });
 
             Material[] gasMaterials = Part<GraphicAssetCreatorGasGiantPreview>(creator).Renderer.materials;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using uk.co.brirodex.pocketuniverse;
@@ -18,26 +19,13 @@ namespace Game.Tests
 {
     public class GamesTests
     {
-        // The scene's rocky planet prefab.
-        private static void SceneData(Bootstrap b)
-        {
-            Scene.Rocky(b, 10);
-        }
-
-        // One prefab of each kind after the rocky planet (spinning, with a ring), the others locked in place.
+        // The rocky planet spinning, with a ring; the other kinds locked in place.
         private static void AllKinds(Bootstrap b)
         {
             RockyPlanetBodyPrefab rocky = Scene.Rocky(b, 10);
             rocky.SpinSpeed = 5;
             rocky.SpinAngle = 20;
             rocky.RingColor = b.Resources.Constants.DefaultRingColors[1];
-            Scene.Prefab<RockMeteorBodyPrefab>(b, UnlockableKey.RockMeteor, 0.003f, 1, SimpleBody.BodyType.Meteor, SimpleBody.BodySubType.RockMeteor);
-            Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 0.05f, 1, SimpleBody.BodyType.Moon);
-            Scene.Prefab<GasGiantBodyPrefab>(b, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant).Layers = 4;
-            Scene.Star(b, 1000);
-            Scene.Prefab<BlackHoleBodyPrefab>(b, UnlockableKey.BlackHole, 1000, 1, SimpleBody.BodyType.BlackHole);
-            Scene.Prefab<SatelliteBodyPrefab>(b, UnlockableKey.Satellite1, 0.001f, 1, SimpleBody.BodyType.Satellite);
-            Scene.Prefab<WormholeBodyPrefab>(b, UnlockableKey.Wormhole, 1, 1, SimpleBody.BodyType.WormHole);
             foreach (SimpleBodyPrefab prefab in b.Resources.Prefabs.BodyPrefabs.FullList)
                 prefab.PositionLocked = prefab != rocky;
         }
@@ -60,8 +48,10 @@ namespace Game.Tests
         private static Bootstrap EveryKind(string name)
         {
             Bootstrap b = Scene.NewGame(Scene.Later(AllKinds), name);
-            for (int i = 0; i < b.Resources.Prefabs.BodyPrefabs.FullList.Length; i++)
-                Launch(b, i, new Vector3(100 * i, 0, 10), new Vector3(0, 0, i == 0 ? 1 : 0));
+            List<SimpleBodyPrefab> options = b.Resources.Prefabs.BodyPrefabs.OrderedList;
+            for (int i = 0; i < options.Count; i++)
+                if (options[i].Type != SimpleBody.BodyType.Power)
+                    Launch(b, i, new Vector3(100 * i, 0, 10), new Vector3(0, 0, options[i] is RockyPlanetBodyPrefab ? 1 : 0));
             BodyTransitions.AddLife(b.Game.Bodies.Find(x => x.Type == SimpleBody.BodyType.Planet));
             return b;
         }
@@ -102,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void NewGameStartsPlayInAnEmptyUniverseWithTheFirstBodySelected()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData), " My Game! ");
+            Bootstrap b = Scene.NewGame(Scene.Later(), " My Game! ");
             Assert.Equal(GameState.Play, Scene.State(b));
             Assert.Equal("My Game!", b.Game.ActiveGameModel.Name);
             Assert.Equal("My-Game-", b.Game.ActiveGameModel.FileName);
@@ -118,7 +108,7 @@ namespace Game.Tests
         [Fact]
         public void NewGameWithATakenNameGetsAFreeFileName()
         {
-            Bootstrap b = Scene.Later(SceneData);
+            Bootstrap b = Scene.Later();
             File.WriteAllText(SavePath("Andromeda.json"), "{}");
             Scene.NewGame(b, "Andromeda");
             Assert.Equal("Andromeda", b.Game.ActiveGameModel.Name);
@@ -129,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void NewGameRandomisesItsNameAndCancelReturnsToTheMainMenu()
         {
-            Bootstrap b = Scene.Later(SceneData);
+            Bootstrap b = Scene.Later();
             b.MainMenu.MainMenuView.NewGameButton.onClick.Invoke();
             Engine.Step(30);
             Assert.Equal(GameState.NewGameSetup, Scene.State(b));
@@ -146,7 +136,7 @@ namespace Game.Tests
         [Fact]
         public void PauseMenuResumesPlayAtTheSpeedBefore()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData));
+            Bootstrap b = Scene.NewGame(Scene.Later());
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed3Button.onClick.Invoke();
             Pause(b);
             Assert.Equal(GameState.PauseMenu, Scene.State(b));
@@ -164,7 +154,7 @@ namespace Game.Tests
         [Fact]
         public void ClearUniverseEmptiesItOnlyAfterYes()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData));
+            Bootstrap b = Scene.NewGame(Scene.Later());
             Launch(b, 0, new Vector3(5, 0, 0), Vector3.zero);
             Pause(b);
             b.Panels.PauseMenuView.ClearUniverseButton.onClick.Invoke();
@@ -186,7 +176,7 @@ namespace Game.Tests
         [Fact]
         public void ExitAsksToSaveWhenThereIsSomethingToSaveThenReturnsToTheMainMenu()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData), "Exit Test");
+            Bootstrap b = Scene.NewGame(Scene.Later(), "Exit Test");
             Launch(b, 0, new Vector3(5, 0, 0), Vector3.zero);
             Pause(b);
             b.Panels.PauseMenuView.ExitToMenuButton.onClick.Invoke();
@@ -204,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void ExitWithAnEmptyUniverseGoesStraightToTheMainMenuUnsaved()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData), "Empty");
+            Bootstrap b = Scene.NewGame(Scene.Later(), "Empty");
             Pause(b);
             b.Panels.PauseMenuView.ExitToMenuButton.onClick.Invoke();
             Engine.Step(120);
@@ -232,7 +222,7 @@ namespace Game.Tests
             Assert.Equal(b.Game.Camera.transform.position, Vector(game.GetProperty("CameraPosition")));
             JsonElement[] bodies = System.Linq.Enumerable.ToArray(game.GetProperty("Bodies").EnumerateArray());
             Assert.Equal(b.Game.Bodies.Count, bodies.Length);
-            Assert.Equal(8, bodies.Length);
+            Assert.Equal(20, bodies.Length);
             foreach (SimpleBody body in b.Game.Bodies)
             {
                 JsonElement saved = Array.Find(bodies, e => e.GetProperty("Name").GetString() == body.Name
@@ -296,7 +286,7 @@ namespace Game.Tests
         [Fact]
         public void LoadMenuListsSavesWithTheirScreenshotsOrABlankOneAndTheExamples()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData), "With Shot");
+            Bootstrap b = Scene.NewGame(Scene.Later(), "With Shot");
             Launch(b, 0, new Vector3(5, 0, 0), Vector3.zero);
             SaveAndExit(b);
             Scene.NewGame(b, "Without Shot");
@@ -329,7 +319,7 @@ namespace Game.Tests
         [Fact]
         public void AnExampleLoadsItsUniverseSkippingAnUnreadableBody()
         {
-            Bootstrap b = Scene.Later(SceneData);
+            Bootstrap b = Scene.Later();
             b.IO.ExampleSavedGames.Add(Example(b));
             OpenLoadMenu(b);
             b.LoadGameMenu.ExamplesButton.onClick.Invoke();
@@ -349,7 +339,7 @@ namespace Game.Tests
         [Fact]
         public void DeleteRemovesASavedGameOnlyAfterYes()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData), "Doomed");
+            Bootstrap b = Scene.NewGame(Scene.Later(), "Doomed");
             Launch(b, 0, new Vector3(5, 0, 0), Vector3.zero);
             SaveAndExit(b);
             Transform saves = OpenLoadMenu(b);
@@ -375,7 +365,7 @@ namespace Game.Tests
         [Fact]
         public void ScreenshotPausesTimeIsSharedAndCancelResumesTime()
         {
-            Bootstrap b = Scene.NewGame(Scene.Later(SceneData));
+            Bootstrap b = Scene.NewGame(Scene.Later());
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.ScreenshotButton.onClick.Invoke();
             Assert.Equal(0f, Time.timeScale);
             Engine.Step(120);

@@ -17,41 +17,26 @@ namespace Game.Tests
 {
     public class HandsTests
     {
-        // Two body prefabs: a locked moon listed first and an unlocked rocky planet with all its picker options on.
+        // The rocky planet with all its picker options on.
         private static void SceneData(Bootstrap b)
         {
-            MoonBodyPrefab moon = Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon);
-            moon.Name = "Moon";
-            moon.UnlockHint = "Collide two meteors";
             RockyPlanetBodyPrefab rocky = Scene.Rocky(b, 1);
-            rocky.Name = "Rocky";
             rocky.MassModifierEnabled = rocky.DensityModifierEnabled = rocky.PositionLockedModifierEnabled = true;
             rocky.SpinSpeedModifierEnabled = rocky.RingColorModifierEnabled = rocky.ColorModifierEnabled = true;
             rocky.RepulsiveGravityModifierEnabled = true;
             rocky.MassEditModifierEnabled = rocky.SpinAngleEditModifierEnabled = rocky.PositionLockedEditModifierEnabled = true;
         }
 
-        // The picker's options side by side, one viewport wide each, as the scene's layout group places them.
-        private static void LayOutPicker(Bootstrap b)
-        {
-            UnityEngine.UI.ScrollRect scroll = b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect;
-            float w = scroll.viewport.rect.width;
-            scroll.content.sizeDelta = new Vector2(w * (scroll.content.childCount - 1), 0);
-            for (int i = 0; i < scroll.content.childCount; i++)
-            {
-                RectTransform option = (RectTransform)scroll.content.GetChild(i);
-                option.anchorMin = option.anchorMax = new Vector2(0, 0.5f);
-                option.sizeDelta = new Vector2(w, w);
-                option.anchoredPosition = new Vector2(w * i + w / 2, 0);
-            }
-        }
-
         // A new game from the main menu, as NewGameView's confirm starts it, run until its setup is done.
         private static Bootstrap StartGame()
         {
-            Bootstrap b = Scene.Play(SceneData);
-            LayOutPicker(b);
-            return b;
+            return Scene.Play(SceneData);
+        }
+
+        // The picker's row of the named body.
+        private static int Index(Bootstrap b, string name)
+        {
+            return b.Resources.Prefabs.BodyPrefabs.OrderedList.FindIndex(p => p.Name == name);
         }
 
         private static BodyOptionView Option(Bootstrap b, int index)
@@ -181,21 +166,21 @@ namespace Game.Tests
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
             Assert.Equal(GameState.BodySelect, Scene.State(b));
-            Assert.Equal("Rocky", Option(b, 0).Prefab.Name);
-            Assert.False(Option(b, 0).LockedOverlay.activeSelf);
-            Assert.Equal("Moon", Option(b, 1).Prefab.Name);
-            Assert.True(Option(b, 1).LockedOverlay.activeSelf);
+            int rockyRow = Index(b, "Rocky Planet"), moonRow = Index(b, "Moon");
+            Assert.True(rockyRow < moonRow);
+            Assert.False(Option(b, rockyRow).LockedOverlay.activeSelf);
+            Assert.True(Option(b, moonRow).LockedOverlay.activeSelf);
 
-            Option(b, 1).ScrollToThis();
+            Option(b, moonRow).ScrollToThis();
             Engine.Step(40);
             Assert.Equal("Moon", picker.BodyConfigView.BodyPrefab.Name);
             Assert.False(picker.SelectButton.interactable);
             Assert.True(picker.BodyConfigView.HintText.gameObject.activeSelf);
 
-            Option(b, 0).ScrollToThis();
+            Option(b, rockyRow).ScrollToThis();
             Engine.Step(40);
             SimpleBodyPrefab rocky = picker.BodyConfigView.BodyPrefab;
-            Assert.Equal("Rocky", rocky.Name);
+            Assert.Equal("Rocky Planet", rocky.Name);
             Assert.True(picker.SelectButton.interactable);
             var ui = b.Resources.Prefabs.UIPrefabs;
             UnityEngine.UI.Slider mass = ui.MassSliderContainer.GetComponent<MassSliderContainerView>().Slider;
@@ -219,7 +204,7 @@ namespace Game.Tests
             Assert.Equal(12, selected.SpinSpeed);
             Assert.Same(b.Resources.Constants.DefaultRingColors[1], selected.RingColor);
             Assert.Same(b.Resources.Constants.DefaultRockyColors[1], ((ColoredBody)selected).Color);
-            Assert.Same(picker.CameraManager.RenderTextures[0], Option(b, 0).Image.texture);
+            Assert.Same(picker.CameraManager.RenderTextures[0], Option(b, rockyRow).Image.texture);
             Assert.Same(picker.CameraManager.RenderTextures[0], b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectImage.texture);
         }
 
@@ -231,8 +216,8 @@ namespace Game.Tests
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
             UnityEngine.UI.ScrollRect scroll = picker.BodySelectionScroller.ScrollRect;
-            float moon = 1f / (scroll.content.childCount - 1);
-            scroll.normalizedPosition = new Vector2(moon * 1.2f, 0);
+            float step = 1f / (scroll.content.childCount - 1), moon = step * Index(b, "Moon");
+            scroll.normalizedPosition = new Vector2(moon + step * 0.2f, 0);
             Engine.Step(300);
             Assert.True(Math.Abs(scroll.normalizedPosition.x - moon) < 0.01f);
             Assert.Equal(Vector2.zero, scroll.velocity);
@@ -247,14 +232,14 @@ namespace Game.Tests
             SimpleBody selected = b.Game.BodyController.SelectedBody;
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
-            Option(b, 1).ScrollToThis();
+            Option(b, Index(b, "Moon")).ScrollToThis();
             Engine.Step(40);
             Assert.Equal("Moon", picker.BodyConfigView.BodyPrefab.Name);
 
             Input.PressKey(KeyCode.Escape);
             Engine.Step(70);
             Assert.Equal(GameState.Play, Scene.State(b));
-            Assert.Equal("Rocky", picker.BodyConfigView.BodyPrefab.Name);
+            Assert.Equal("Rocky Planet", picker.BodyConfigView.BodyPrefab.Name);
             Assert.Same(selected, b.Game.BodyController.SelectedBody);
             Assert.False(picker.gameObject.activeSelf);
         }
@@ -263,7 +248,7 @@ namespace Game.Tests
         public void SolarSystemPlaceholderShowsItsGridAndLaunchesItsBody()
         {
             Bootstrap b = StartGame();
-            b.Progress.SetLocked(UnlockableKey.Earth, false);
+            b.Progress.SetLocked(UnlockableKey.Mercury, false);
             BodySelectionView picker = b.Game.HeadsUpDisplay.BodySelectionView;
             b.Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton.onClick.Invoke();
             Engine.Step(70);
@@ -281,7 +266,7 @@ namespace Game.Tests
             Assert.Equal(GameState.Play, Scene.State(b));
             LaunchAtCentre(b);
             Assert.Single(b.Game.Bodies);
-            Assert.Equal("Earth", b.Game.Bodies[0].Name);
+            Assert.Equal("Mercury", b.Game.Bodies[0].Name);
             Assert.Null(b.Game.BodyController.SelectedBody);
         }
 

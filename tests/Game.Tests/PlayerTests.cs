@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using uk.co.brirodex.pocketuniverse;
+using uk.co.brirodex.pocketuniverse.settings;
+using uk.co.lorririo.components;
 using UnityEngine;
 using Xunit;
 
@@ -7,8 +10,8 @@ namespace Game.Tests
 {
     public class PlayerTests
     {
-        // Runs the start on typed commands in a fresh data folder and returns what it printed.
-        private static string Play(string commands)
+        // Runs the start on typed commands in the given data folder, else a fresh one, and returns what it printed.
+        private static string Play(string commands, string data = null)
         {
             Scene.Reset();
             TextReader input = Console.In;
@@ -16,7 +19,7 @@ namespace Game.Tests
             try
             {
                 return Scene.Output(() =>
-                    Assert.Equal(0, Program.Main(new[] { "--data", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()) })));
+                    Assert.Equal(0, Program.Main(new[] { "--data", data ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()) })));
             }
             finally { Console.SetIn(input); }
         }
@@ -46,6 +49,40 @@ namespace Game.Tests
             Assert.Contains("Cannot do 'jump'", printed);
             Assert.Contains("no Nope in MainMenuController", printed);
             Assert.Contains("State: SettingsMenu", printed);
+        }
+
+        [Fact]
+        public void ClickTurnsASwitchSetMovesASliderOrTypesANumberIndexesAListAndUntouchedSettingsKeepTheirDefaults()
+        {
+            QualitySettings.SetQualityLevel(0);
+            string printed = Play("click MainMenu.MainMenuView.SettingsButton\nclick Panels.SettingsMenuView.VibrationEnabledSwitch\n"
+                + "set Panels.SettingsMenuView.SensitivitySlider 0.5\nclick Panels.SettingsMenuView.GraphicsButtonGroup.Buttons.1\n"
+                + "click Panels.SettingsMenuView.AcceptButton\nset Panels.NewGameView.NameInputField My  World \nquit\n");
+            Assert.DoesNotContain("Cannot do", printed);
+            Assert.Contains("State: SettingsMenu\nState: MainMenu\n", printed.Replace("\r", ""));
+            Assert.Equal(1, PlayerPrefs.GetInt(SettingsManager.SettingsPath + Settings.Vibration));
+            Assert.Equal(0.5f, PlayerPrefs.GetFloat(SettingsManager.SettingsPath + Settings.Sensitivity, 0));
+            Assert.Equal(1, PlayerPrefs.GetInt(SettingsManager.SettingsPath + Settings.GraphicsQuality));
+            Assert.Equal(1, PlayerPrefs.GetInt(SettingsManager.SettingsPath + Settings.DrawGrid));
+            Assert.Equal(1f, PlayerPrefs.GetFloat(SettingsManager.SettingsPath + Settings.MusicVolume, 0));
+            Assert.Equal("My  World ", Bootstrap.GetInstance().Panels.NewGameView.NameInputField.text);
+        }
+
+        [Fact]
+        public void OnALaterLaunchAPickedStarIsPlacedByATapAndAPlanetDraggedOntoItTakesItsOrbit()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+            Play("quit\n", data);
+            string picker = "click Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton\nscroll Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller ";
+            string select = "\nclick Game.HeadsUpDisplay.BodySelectionView.SelectButton\n";
+            Play("click MainMenu.MainMenuView.NewGameButton\nclick Panels.NewGameView.ConfrimButton\nframes 300\n"
+                + picker + "5" + select + "tap 540 960\n" + picker + "2" + select + "drag 1000 960 540 960\nscreen\nquit\n", data);
+            var bodies = Bootstrap.GetInstance().Game.Bodies;
+            Assert.Equal(new[] { "Star/YellowStar", "Planet/Rocky" }, bodies.ConvertAll(x => x.Type + "/" + x.SubType));
+            Vector3 radius = bodies[1].Position - bodies[0].Position;
+            Assert.Equal(Mathf.Sqrt(bodies[0].Mass / radius.magnitude), bodies[1].Velocity.magnitude, 0);
+            // Round the star, not towards it (a dropped planet's velocity points at the star: -1).
+            Assert.InRange(Vector3.Dot(radius.normalized, bodies[1].Velocity.normalized), -0.3f, 0.3f);
         }
     }
 }

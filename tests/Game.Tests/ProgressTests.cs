@@ -16,24 +16,6 @@ namespace Game.Tests
 {
     public class ProgressTests
     {
-        // Two body prefabs, Moon (locked at first) then Rocky (opened by the first launch).
-        private static void Bodies(Bootstrap b)
-        {
-            Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon).Name = "Moon";
-            Scene.Rocky(b, 10).Name = "Rocky";
-        }
-
-        // A star, a gas giant and an alien planet prefab beside the Moon and Rocky ones.
-        private static void SolarSystem(Bootstrap b)
-        {
-            Bodies(b);
-            Scene.Star(b, 1000).Name = "Star";
-            GasGiantBodyPrefab giant = Scene.Prefab<GasGiantBodyPrefab>(b, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
-            giant.Name = "Giant";
-            giant.Layers = 8;
-            Scene.Prefab<AlienPlanetBodyPrefab>(b, UnlockableKey.AlienPlanet, 10, 1, SimpleBody.BodyType.Planet, SimpleBody.BodySubType.Alien).Name = "Alien";
-        }
-
         // Puts a body of the named prefab into the universe the way a star's launch puts its planets in.
         private static SimpleBody Launch(Bootstrap b, string prefab, Vector3 position)
         {
@@ -60,6 +42,12 @@ namespace Game.Tests
             return rows;
         }
 
+        // The given rows in the order the list holds them.
+        private static List<string> InOrder(List<string> list, params string[] rows)
+        {
+            return list.FindAll(row => Array.IndexOf(rows, row) >= 0);
+        }
+
         private static List<string> Names(List<SimpleBodyPrefab> prefabs)
         {
             return prefabs.ConvertAll(p => p.Name);
@@ -76,52 +64,53 @@ namespace Game.Tests
 
         // Job 2: daily reward
 
-        private static Texture2D moonGift = new Texture2D(1, 1), giantGift = new Texture2D(1, 1);
-
-        private static void Rewards(Bootstrap b)
-        {
-            Scene.Prefab<MoonBodyPrefab>(b, UnlockableKey.Moon, 1, 1, SimpleBody.BodyType.Moon);
-            Scene.Prefab<GasGiantBodyPrefab>(b, UnlockableKey.GasGiant, 300, 1, SimpleBody.BodyType.GasGiant);
-            b.Rewards.rewards = new[]
-            {
-                new DailyRewards { Key = UnlockableKey.Moon, Image = moonGift },
-                new DailyRewards { Key = UnlockableKey.GasGiant, Image = giantGift }
-            };
-        }
-
         private static void DayPasses()
         {
             PlayerPrefs.SetInt("DailyRewards/LastPlayDate", PlayerPrefs.GetInt("DailyRewards/LastPlayDate") - 1);
         }
 
-        [Fact]
-        public void DailyRewardGivesTheFirstGiftAtOnceAndTheNextOnTheNextDay()
+        // Whether a reward's picture is on the main menu's notice.
+        private static bool Shows(Bootstrap b, DailyRewards reward)
         {
-            Bootstrap b = Scene.Start(Rewards);
-            Assert.False(b.Progress.IsLocked(UnlockableKey.Moon));
-            Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
-            Assert.Same(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
-            Assert.True(Scene.Until(() => b.MainMenu.MainMenuView.GetComponent<RectTransform>().anchoredPosition.y == 400f));
-
-            DayPasses();
-            b = Scene.Restart(Rewards);
-            Assert.False(b.Progress.IsLocked(UnlockableKey.GasGiant));
-            Assert.Same(giantGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+            return b.MainMenu.MainMenuView.DailyUnlockImage.texture == reward.Image;
         }
 
         [Fact]
-        public void DailyRewardGivesNothingMoreTheSameDayOrOnceTheListIsDone()
+        public void DailyRewardGivesTheFirstGiftAtOnceAndTheNextOnTheNextDay()
         {
-            Bootstrap b = Scene.Later(Rewards);
-            Assert.True(b.Progress.IsLocked(UnlockableKey.GasGiant));
-            Assert.NotSame(moonGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+            // The start's week: a body a day, each locked until its day.
+            Bootstrap b = Scene.Start();
+            DailyRewards[] week = b.Rewards.rewards;
+            Assert.Equal(7, week.Length);
+            Assert.All(week, r => Assert.Contains(b.Resources.Prefabs.BodyPrefabs.FullList, p => p.UnlockableKey == r.Key));
+            Assert.False(b.Progress.IsLocked(week[0].Key));
+            Assert.All(week[1..], r => Assert.True(b.Progress.IsLocked(r.Key)));
+            Assert.True(Shows(b, week[0]));
+            Assert.True(Scene.Until(() => b.MainMenu.MainMenuView.GetComponent<RectTransform>().anchoredPosition.y == 400f));
 
             DayPasses();
-            Scene.Restart(Rewards);
+            b = Scene.Restart();
+            Assert.False(b.Progress.IsLocked(b.Rewards.rewards[1].Key));
+            Assert.True(b.Progress.IsLocked(b.Rewards.rewards[2].Key));
+            Assert.True(Shows(b, b.Rewards.rewards[1]));
+        }
+
+        [Fact]
+        public void DailyRewardGivesNothingMoreTheSameDayOrOnceTheWeekIsDone()
+        {
+            Bootstrap b = Scene.Later();
+            Assert.True(b.Progress.IsLocked(b.Rewards.rewards[1].Key));
+            Assert.DoesNotContain(b.Rewards.rewards, r => Shows(b, r));
+
+            // The week's last day, then the day after it.
+            PlayerPrefs.SetInt("DailyRewards/CurrentPlays", 5);
             DayPasses();
-            b = Scene.Restart(Rewards);
-            Assert.Equal(2, PlayerPrefs.GetInt("DailyRewards/CurrentPlays"));
-            Assert.NotSame(giantGift, b.MainMenu.MainMenuView.DailyUnlockImage.texture);
+            b = Scene.Restart();
+            Assert.False(b.Progress.IsLocked(b.Rewards.rewards[6].Key));
+            DayPasses();
+            b = Scene.Restart();
+            Assert.Equal(7, PlayerPrefs.GetInt("DailyRewards/CurrentPlays"));
+            Assert.DoesNotContain(b.Rewards.rewards, r => Shows(b, r));
         }
 
         // Job 22: unlocking
@@ -129,20 +118,20 @@ namespace Game.Tests
         [Fact]
         public void UnlocksSurviveARestartShowInThePickerAndAResetFromTheSettingsLocksThemAgain()
         {
-            Bootstrap b = Scene.Start(Bodies);
+            Bootstrap b = Scene.Start();
             Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
             Assert.False(b.Progress.IsLocked(UnlockableKey.RockyPlanet));
-            Assert.Equal(new[] { "Rocky", "Moon" }, Names(b.Resources.Prefabs.BodyPrefabs.OrderedList));
+            Assert.Equal(new[] { "Rocky Planet", "Moon" }, InOrder(Names(b.Resources.Prefabs.BodyPrefabs.OrderedList), "Rocky Planet", "Moon"));
             b.StartCoroutine(b.Game.HeadsUpDisplay.BodySelectionView.PopulateBodies());
             Engine.Step(2);
-            Assert.Equal(new[] { "Rocky", "Moon locked" }, PickerRows(b));
+            Assert.Equal(new[] { "Rocky Planet", "Moon locked" }, InOrder(PickerRows(b), "Rocky Planet", "Moon locked"));
 
             b.Progress.SetLocked(UnlockableKey.Moon, false);
-            Assert.Equal(new[] { "Moon", "Rocky" }, PickerRows(b));
+            Assert.Equal(new[] { "Moon", "Rocky Planet" }, InOrder(PickerRows(b), "Rocky Planet", "Moon"));
 
-            b = Scene.Restart(Bodies);
+            b = Scene.Restart();
             Assert.False(b.Progress.IsLocked(UnlockableKey.Moon));
-            Assert.Equal(new[] { "Moon", "Rocky" }, Names(b.Resources.Prefabs.BodyPrefabs.OrderedList));
+            Assert.Equal(new[] { "Moon", "Rocky Planet" }, InOrder(Names(b.Resources.Prefabs.BodyPrefabs.OrderedList), "Rocky Planet", "Moon"));
 
             b.MainMenu.MainMenuView.SettingsButton.onClick.Invoke();
             Engine.Step(2);
@@ -150,7 +139,7 @@ namespace Game.Tests
             b.Panels.DialogBoxView.ConfirmButton.onClick.Invoke();
             Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
             Assert.False(b.Progress.IsLocked(UnlockableKey.RockyPlanet));
-            b = Scene.Restart(Bodies);
+            b = Scene.Restart();
             Assert.True(b.Progress.IsLocked(UnlockableKey.Moon));
         }
 
@@ -159,30 +148,31 @@ namespace Game.Tests
         {
             // At Christmas the picker ends with two rows without a body (Christmas and the solar
             // system); reordering used to drop one of them into the other's slot and throw.
-            Bootstrap b = Scene.Start(Bodies);
+            Bootstrap b = Scene.Start();
             b.Game.HeadsUpDisplay.BodySelectionView.IsChristmas = true;
             b.StartCoroutine(b.Game.HeadsUpDisplay.BodySelectionView.PopulateBodies());
             Engine.Step(2);
             Transform content = b.Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller.ScrollRect.content;
-            Assert.Equal(4, content.childCount);
+            int rows = b.Resources.Prefabs.BodyPrefabs.FullList.Length + 2;
+            Assert.Equal(rows, content.childCount);
 
             b.Progress.SetLocked(UnlockableKey.Moon, false);
-            Assert.Equal(new[] { "Moon", "Rocky" }, PickerRows(b));
-            Assert.Equal(4, content.childCount);
-            Assert.Same(b.Game.HeadsUpDisplay.BodySelectionView.ExtraBodiesView.BodyOptionView.transform, content.GetChild(3));
+            Assert.Equal(new[] { "Moon", "Rocky Planet" }, InOrder(PickerRows(b), "Rocky Planet", "Moon"));
+            Assert.Equal(rows, content.childCount);
+            Assert.Same(b.Game.HeadsUpDisplay.BodySelectionView.ExtraBodiesView.BodyOptionView.transform, content.GetChild(rows - 1));
         }
 
         [Fact]
         public void APlanetLaunchedFarFromTheCentreBesideAStarTurnsAlienAndUnlocksAlienPlanets()
         {
-            Bootstrap b = Scene.Play(SolarSystem);
-            Launch(b, "Star", Vector3.zero);
-            SimpleBody near = Launch(b, "Rocky", new Vector3(300f, 0, 0));
+            Bootstrap b = Scene.Play();
+            Launch(b, "Yellow Star", Vector3.zero);
+            SimpleBody near = Launch(b, "Rocky Planet", new Vector3(300f, 0, 0));
             Assert.Equal(SimpleBody.BodySubType.Rocky, near.SubType);
             Assert.True(b.Progress.IsLocked(UnlockableKey.AlienPlanet));
 
             b.Game.CameraController.Pan(new Vector3(6000f, 0f, 0f));
-            SimpleBody far = Launch(b, "Rocky", new Vector3(6000f, 0, 0));
+            SimpleBody far = Launch(b, "Rocky Planet", new Vector3(6000f, 0, 0));
             Assert.Equal(SimpleBody.BodySubType.Alien, far.SubType);
             Assert.False(b.Progress.IsLocked(UnlockableKey.AlienPlanet));
         }
@@ -214,17 +204,19 @@ namespace Game.Tests
             v = b.Panels.SettingsMenuView;
             Assert.Equal(new[] { 0.3f, 0.6f, 0.5f, 4f }, new[] { v.MusicVolumeSlider.value, v.SoundFXVolumeSlider.value, v.SensitivitySlider.value, v.PlanetSizeSlider.value });
             Assert.Equal(1, v.GraphicsButtonGroup.Value);
-            Assert.All(new[] { v.VibrationEnabledSwitch, v.GridEnabledSwitch, v.TrailsEnabledSwitch, v.HeatEnabledSwitch, v.LabelsEnabledSwitch }, s => Assert.True(s.IsOn));
+            // Each switch turned from its default: vibration on, the others off.
+            Assert.True(v.VibrationEnabledSwitch.IsOn);
+            Assert.All(new[] { v.GridEnabledSwitch, v.TrailsEnabledSwitch, v.HeatEnabledSwitch, v.LabelsEnabledSwitch }, s => Assert.False(s.IsOn));
             Assert.Equal(0.3f, AudioManager.GetInstance().MusicVolume);
             Assert.Equal(0.6f, AudioManager.GetInstance().SoundFXVolume);
             Assert.Equal(0.5f, b.Settings.Sensitivity);
             Assert.Equal(1, QualitySettings.GetQualityLevel());
             Assert.Same(b.Resources.Materials.PlanetShader, b.Resources.Materials.ActivePlanetShader);
             Assert.True(b.Settings.VibrationEnabled);
-            Assert.True(b.Game.Grid.gameObject.activeSelf);
-            Assert.True(b.Settings.TrailsEnabled);
-            Assert.True(b.Settings.TemperatureEnabled);
-            Assert.True(b.Settings.LabelsEnabled);
+            Assert.False(b.Game.Grid.gameObject.activeSelf);
+            Assert.False(b.Settings.TrailsEnabled);
+            Assert.False(b.Settings.TemperatureEnabled);
+            Assert.False(b.Settings.LabelsEnabled);
             Assert.Equal(4f, b.Settings.PlanetSize);
         }
 
@@ -237,22 +229,22 @@ namespace Game.Tests
             SettingsMenuView v = b.Panels.SettingsMenuView;
             v.MusicVolumeSlider.value = 0.3f;
             v.GridEnabledSwitch.Toggle();
-            Assert.True(b.Game.Grid.gameObject.activeSelf);
+            Assert.False(b.Settings.GridEnabled);
             v.CancelButton.onClick.Invoke();
             Engine.Step(2);
 
             Assert.Equal(GameState.MainMenu, Scene.State(b));
-            Assert.Equal(0f, v.MusicVolumeSlider.value);
-            Assert.Equal(0f, AudioManager.GetInstance().MusicVolume);
-            Assert.False(v.GridEnabledSwitch.IsOn);
-            Assert.False(b.Game.Grid.gameObject.activeSelf);
+            Assert.Equal(1f, v.MusicVolumeSlider.value);
+            Assert.Equal(1f, AudioManager.GetInstance().MusicVolume);
+            Assert.True(v.GridEnabledSwitch.IsOn);
+            Assert.True(b.Settings.GridEnabled);
         }
 
         [Fact]
         public void SettingsFromThePauseMenuReachTheBodiesInTheUniverse()
         {
-            Bootstrap b = Scene.Play(Bodies);
-            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            Bootstrap b = Scene.Play();
+            SimpleBody rocky = Launch(b, "Rocky Planet", new Vector3(-200, 0, 0));
             float size = rocky.transform.localScale.x;
             b.StateMachine.TransitionToState(GameState.PauseMenu);
             b.Panels.PauseMenuView.SettingsButton.onClick.Invoke();
@@ -265,8 +257,8 @@ namespace Game.Tests
             Engine.Step(2);
 
             Assert.Equal(GameState.PauseMenu, Scene.State(b));
-            Assert.True(rocky.GetComponentInChildren<TrailRenderer>().enabled);
-            Assert.True(rocky.GetComponent<BodyNameOverlay>().Name.gameObject.activeSelf);
+            Assert.False(rocky.GetComponentInChildren<TrailRenderer>().enabled);
+            Assert.False(rocky.GetComponent<BodyNameOverlay>().Name.gameObject.activeSelf);
             Assert.True(rocky.transform.localScale.x > size * 2);
         }
 
@@ -300,13 +292,13 @@ namespace Game.Tests
         [Fact]
         public void LaunchingAStarAndThenASolarSystemLikeOursCompletesTheirAchievements()
         {
-            Bootstrap b = Scene.Play(SolarSystem);
-            Launch(b, "Star", Vector3.zero);
+            Bootstrap b = Scene.Play();
+            Launch(b, "Yellow Star", Vector3.zero);
             Assert.True(b.Achievements.List[(int)AchievementKeys.PlaceStar].IsComplete);
             Assert.False(b.Achievements.List[(int)AchievementKeys.CreateSol].IsComplete);
 
             for (int i = 1; i <= 8; i++)
-                Launch(b, i <= 4 ? "Giant" : "Rocky", new Vector3(i * 1000f, 0, 0));
+                Launch(b, i <= 4 ? "Gas Giant" : "Rocky Planet", new Vector3(i * 1000f, 0, 0));
             Assert.True(b.Achievements.List[(int)AchievementKeys.CreateSol].IsComplete);
             Engine.Step(2);
             Assert.Equal(new[] { "Let There Be Light" }, Shown(b));
@@ -368,9 +360,9 @@ namespace Game.Tests
         [Fact]
         public void TheJournalListsEachBodyWithTheUniverseCountsAndFollowAndEditGoToTheBody()
         {
-            Bootstrap b = Scene.Play(Bodies);
+            Bootstrap b = Scene.Play();
             SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
-            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            SimpleBody rocky = Launch(b, "Rocky Planet", new Vector3(-200, 0, 0));
             JournalEntryView[] rows = OpenJournal(b);
             JournalView view = b.Game.HeadsUpDisplay.JournalView;
             Assert.Equal(GameState.Journal, Scene.State(b));
@@ -400,8 +392,8 @@ namespace Game.Tests
         [Fact]
         public void AJournalEntryDescribesTheBodysSubtypeTemperatureAndLife()
         {
-            Bootstrap b = Scene.Play(Bodies);
-            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            Bootstrap b = Scene.Play();
+            SimpleBody rocky = Launch(b, "Rocky Planet", new Vector3(-200, 0, 0));
             rocky.Temperature = 600f;
             BodyTransitions.AddLife(rocky);
             OpenJournal(b);
@@ -416,9 +408,9 @@ namespace Game.Tests
         [Fact]
         public void TheJournalDropsDestroyedBodiesAndHidesLabelsAndTrailsOnlyWhileOpen()
         {
-            Bootstrap b = Scene.Play(Bodies);
+            Bootstrap b = Scene.Play();
             SimpleBody moon = Launch(b, "Moon", new Vector3(200, 0, 0));
-            SimpleBody rocky = Launch(b, "Rocky", new Vector3(-200, 0, 0));
+            SimpleBody rocky = Launch(b, "Rocky Planet", new Vector3(-200, 0, 0));
             b.Settings.LabelsEnabled = true;
             b.Settings.TrailsEnabled = true;
             OpenJournal(b);

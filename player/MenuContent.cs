@@ -1,0 +1,65 @@
+// What the engine's scene holds for the menus: the main menu's backdrop, the tutorial's stages, the
+// cheat buttons, the daily rewards and the example game.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using uk.co.brirodex.pocketuniverse;
+using uk.co.brirodex.pocketuniverse.io;
+using uk.co.brirodex.pocketuniverse.mainmenu;
+using uk.co.brirodex.pocketuniverse.mainmenu.view;
+using uk.co.brirodex.pocketuniverse.progress;
+using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
+using uk.co.brirodex.pocketuniverse.tutorial.stage;
+using uk.co.brirodex.pocketuniverse.tutorial.view;
+using UnityEngine;
+
+public static class MenuContent
+{
+    public static void Fill(Bootstrap b)
+    {
+        // The backdrop: its three anchors apart, its star's two materials (surface and glow), and a terra
+        // planet, a moon and a gas giant built from the scene's body prefabs.
+        MainMenuSceneGenerator backdrop = b.MainMenu.SceneGenerator;
+        backdrop.MoonBodyTransform.position = new Vector3(100, 0, 0);
+        backdrop.GasGiantBodyTransform.position = new Vector3(-100, 0, 0);
+        backdrop.Star.MeshRenderer.sharedMaterials = new[] { new Material(Shader.Find("Star")), new Material(Shader.Find("Glow")) };
+        SimpleBodyPrefab[] bodies = b.Resources.Prefabs.BodyPrefabs.FullList;
+        backdrop.TerraBodyPrefab = Array.Find(bodies, p => p is TerrestrialPlanetBodyPrefab);
+        backdrop.MoonBodyPrefab = Array.Find(bodies, p => p is MoonBodyPrefab);
+        backdrop.GasGiantBodyPrefab = Array.Find(bodies, p => p is GasGiantBodyPrefab);
+
+        // The tutorial's twenty stages in order under it, and each stage's tooltip of its own on the
+        // tutorial's view (faded by its canvas group).
+        Transform t = b.Tutorial.transform;
+        b.Tutorial.Stages = new List<TutorialStage> {
+            SceneBuilder.AddChild<TutorialStage1>(t), SceneBuilder.AddChild<TutorialStage2>(t), SceneBuilder.AddChild<TutorialStage3>(t),
+            SceneBuilder.AddChild<TutorialStage4>(t), SceneBuilder.AddChild<TutorialStage5>(t), SceneBuilder.AddChild<TutorialStage6>(t),
+            SceneBuilder.AddChild<TutorialStage7>(t), SceneBuilder.AddChild<TutorialStage8>(t), SceneBuilder.AddChild<TutorialStage9>(t),
+            SceneBuilder.AddChild<TutorialStage10>(t), SceneBuilder.AddChild<TutorialStage11>(t), SceneBuilder.AddChild<TutorialStage12>(t),
+            SceneBuilder.AddChild<TutorialStage13>(t), SceneBuilder.AddChild<TutorialStage14>(t), SceneBuilder.AddChild<TutorialStage15>(t),
+            SceneBuilder.AddChild<TutorialStage16>(t), SceneBuilder.AddChild<TutorialStage17>(t), SceneBuilder.AddChild<TutorialStage18>(t),
+            SceneBuilder.AddChild<TutorialStage19>(t), SceneBuilder.AddChild<TutorialStage20>(t) };
+        foreach (TutorialStage stage in b.Tutorial.Stages)
+        {
+            FieldInfo field = stage.GetType().GetField("Tooltip");
+            if (field == null) continue;
+            TooltipView tooltip = SceneBuilder.AddChild<TooltipView>(b.Tutorial.View.transform);
+            tooltip.gameObject.AddComponent<CanvasGroup>();
+            field.SetValue(stage, tooltip);
+        }
+
+        // The cheat buttons, on the main menu's view.
+        SceneBuilder.AddChild<CheatButtonsView>(b.MainMenu.MainMenuView.transform);
+
+        // The daily rewards: a body a day for a week, each locked until its day, with blank pictures.
+        UnlockableKey[] week = { UnlockableKey.DesertPlanet, UnlockableKey.OceanPlanet, UnlockableKey.SwampPlanet, UnlockableKey.TundraPlanet,
+            UnlockableKey.LavaPlanet, UnlockableKey.BlueGiant, UnlockableKey.WhiteDwarf };
+        b.Rewards.rewards = Array.ConvertAll(week, key => new DailyRewards { Key = key, Image = new Texture2D(1, 1) });
+        b.MainMenu.MainMenuView.DailyUnlockDescriptionText.text = "Daily reward: a new body to place!";
+
+        // The example game: a small system saved by the game itself, shipped beside the program, with a blank screenshot.
+        string example = Path.Combine(AppContext.BaseDirectory, "ExampleGame.json");
+        b.IO.ExampleSavedGames.Add(new ExampleSavedGame { File = new TextAsset(File.ReadAllText(example)), Screenshot = new Texture2D(1, 1) });
+    }
+}
