@@ -162,12 +162,15 @@ public static class SceneContent
         picker.ExtraBodiesView.gameObject.SetActive(false);
         picker.ExtraSpecialBodiesView.gameObject.SetActive(false);
 
-        // The camera's zoom range, the edit view's arrows cycling the bodies, the move handles touchable.
+        // The camera's zoom range, the edit view's arrows cycling the bodies, the HUD's time button
+        // sliding its drawer, the move handles touchable.
         game.CameraController.MaximumRadius = 1000;
         EditModeView edit = game.HeadsUpDisplay.EditModeView;
         edit.NextButton.onClick.AddListener(edit.CycleNextBody);
         edit.PreviousButton.onClick.AddListener(edit.CyclePreviousBody);
         edit.AttributesScroller.content.gameObject.AddComponent<MultiLayoutParent>();
+        HeadsUpDisplayView hud = game.HeadsUpDisplay.HeadsUpDisplayView;
+        hud.TimeDrawerButton.onClick.AddListener(SceneBuilder.AddChild<Drawer>(hud.transform).ToggleOpen);
         game.HeadsUpDisplay.MoveModeController.MoveButton.gameObject.AddComponent<SphereCollider>();
         game.HeadsUpDisplay.MoveModeController.VelocityButton.gameObject.AddComponent<SphereCollider>();
 
