@@ -182,7 +182,7 @@ public static class Program
                 Input.SetMouse(to, false);
                 return FramesPerCommand;
             case "click":
-                object target = w[1].Split('.').Aggregate((object)bootstrap, Member);
+                object target = Find(bootstrap, w[1]);
                 Button button = target as Button ?? ((Component)target).GetComponent<Button>();
                 // A part with no Button (a Switch) gets the pointer click it handles.
                 GameObject clicked = ((Component)target).gameObject;
@@ -197,10 +197,10 @@ public static class Program
                 return FramesPerCommand;
             case "scroll":
                 // As the game scrolls to a tapped item: the scroller moves there in its Update and says what it selects.
-                ((Component)w[1].Split('.').Aggregate((object)bootstrap, Member)).GetComponent<ScrollSnap>().ScrollTo(int.Parse(w[2]), 0.5f);
+                ((Component)Find(bootstrap, w[1])).GetComponent<ScrollSnap>().ScrollTo(int.Parse(w[2]), 0.5f);
                 return FramesPerCommand;
             case "set":
-                Component part = (Component)w[1].Split('.').Aggregate((object)bootstrap, Member);
+                Component part = (Component)Find(bootstrap, w[1]);
                 Slider slider = part.GetComponent<Slider>();
                 InputField field = part.GetComponent<InputField>();
                 string value = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)[2];
@@ -243,6 +243,12 @@ public static class Program
                 return -1;
         }
         throw new ArgumentException("unknown command");
+    }
+
+    // The part at a field path from the root, e.g. `MainMenu.MainMenuView.SettingsButton`.
+    private static object Find(Component root, string path)
+    {
+        return path.Split('.').Aggregate((object)root, Member);
     }
 
     private static object Member(object target, string name)

@@ -14,7 +14,6 @@ using uk.co.brirodex.pocketuniverse.resources;
 using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.ui;
-using uk.co.lorririo.components;
 using UnityEngine;
 using UnityEngine.UI;
 using Type = System.Type;

@@ -9,7 +9,6 @@ using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.io;
 using uk.co.brirodex.pocketuniverse.panels.view;
 using uk.co.brirodex.pocketuniverse.loadgamemenu.view;
-using uk.co.brirodex.pocketuniverse.progress;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.statemachine;
 using UnityEngine;

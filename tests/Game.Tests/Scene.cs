@@ -1,19 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
-using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.graphicassetcreator;
-using uk.co.brirodex.pocketuniverse.loadgamemenu.view;
 using uk.co.brirodex.pocketuniverse.progress;
-using uk.co.brirodex.pocketuniverse.resources;
-using uk.co.brirodex.pocketuniverse.resources.prefabs;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
-using uk.co.brirodex.pocketuniverse.resources.prefabs.ui;
 using uk.co.brirodex.pocketuniverse.statemachine;
-using uk.co.lorririo.components;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
