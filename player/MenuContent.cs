@@ -1,5 +1,5 @@
 // What the engine's scene holds for the menus: the main menu's backdrop, the tutorial's stages, the
-// cheat buttons, the daily rewards and the example game.
+// rate prompt's buttons, the cheat buttons, the daily rewards and the example game.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +13,7 @@ using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
 using uk.co.brirodex.pocketuniverse.tutorial.stage;
 using uk.co.brirodex.pocketuniverse.tutorial.view;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class MenuContent
 {
@@ -29,8 +30,17 @@ public static class MenuContent
         backdrop.MoonBodyPrefab = Array.Find(bodies, p => p is MoonBodyPrefab);
         backdrop.GasGiantBodyPrefab = Array.Find(bodies, p => p is GasGiantBodyPrefab);
 
-        // The tutorial's twenty stages in order under it, and each stage's tooltip of its own on the
-        // tutorial's view (faded by its canvas group).
+        // The tutorial's twenty stages in order under it, and each stage's tooltip of its own under it (shown
+        // with its stage, faded by its canvas group), with a line of what the stage asks; the first four
+        // stages speak through the message box.
+        string[] tips = { "Tap the bodies button to pick a body to place.", "Swipe the list to find a star.",
+            "Look at the star's details here.", "Tap Select to take the star.", "Tap the screen to place the star.",
+            "Drag two fingers to move the camera.", "Tap this button to switch between moving and rotating.",
+            "Drag two fingers to rotate the camera.", "Drag from a point and let go to launch a body.",
+            "Pinch to zoom in and out.", "Double tap a body to follow it.", "Tap edit to change the body you follow.",
+            "Change the body's settings here.", "Tap play to go back to the game.", "Tap the clock to open the time controls.",
+            "Speed time up or slow it down here." };
+        int tip = 0;
         Transform t = b.Tutorial.transform;
         b.Tutorial.Stages = new List<TutorialStage> {
             SceneBuilder.AddChild<TutorialStage1>(t), SceneBuilder.AddChild<TutorialStage2>(t), SceneBuilder.AddChild<TutorialStage3>(t),
@@ -44,10 +54,15 @@ public static class MenuContent
         {
             FieldInfo field = stage.GetType().GetField("Tooltip");
             if (field == null) continue;
-            TooltipView tooltip = SceneBuilder.AddChild<TooltipView>(b.Tutorial.View.transform);
+            TooltipView tooltip = SceneBuilder.AddChild<TooltipView>(stage.transform);
             tooltip.gameObject.AddComponent<CanvasGroup>();
+            tooltip.MessageText.text = tips[tip++];
             field.SetValue(stage, tooltip);
         }
+
+        // The rate prompt's rate and dismiss buttons (`RateMyApp.AlertWindow.0` and `.1`).
+        SceneBuilder.AddChild<Button>(b.RateMyApp.AlertWindow.transform).onClick.AddListener(b.RateMyApp.OpenStorePage);
+        SceneBuilder.AddChild<Button>(b.RateMyApp.AlertWindow.transform).onClick.AddListener(b.RateMyApp.Hide);
 
         // The cheat buttons, on the main menu's view.
         SceneBuilder.AddChild<CheatButtonsView>(b.MainMenu.MainMenuView.transform);

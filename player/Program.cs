@@ -14,6 +14,7 @@ using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.lorririo.components;
 using uk.co.brirodex.pocketuniverse.panels;
 using uk.co.brirodex.pocketuniverse.panels.view;
+using uk.co.brirodex.pocketuniverse.resources;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -21,6 +22,8 @@ using UnityEngine.UI;
 public static class Program
 {
     private const int FramesPerCommand = 60;
+    // After a tap or a touch, a quarter second: two typed one after the other fall inside the game's half-second double tap.
+    private const int FramesAfterTap = 15;
 
     // sceneData, when given, sets what only the scene would hold before the scene is activated.
     public static Bootstrap BuildMainScene(Action<Bootstrap> sceneData = null)
@@ -121,6 +124,18 @@ public static class Program
         planetSettings.LandSeaRatio = 0.9f;
         planetSettings.Islands = 1;
         SceneBuilder.AddChild<MoonTextureSettings>(generator.TextureSettingsContainer);
+        // Two palettes of each, with as many colours as each preview reads: a planet's ocean, land,
+        // highland and atmosphere, a moon's two, a ring's pair; the converter's source map, twice as
+        // wide as high, as a cylindrical map is.
+        ConstantsContainer c = planet.Constants;
+        c.DefaultAlienColors = c.DefaultTerraColors = c.DefaultRockyColors = c.DefaultDesertColors = c.DefaultTundraColors =
+            c.DefaultOceanColors = c.DefaultSwampColors = SceneContent.Colors(new[] { Color.blue, Color.green, Color.gray, new Color(0.5f, 0.8f, 1f) },
+            new[] { Color.red, Color.yellow, Color.white, new Color(1f, 0.6f, 0.4f) });
+        c.DefaultMoonColors = c.DefaultGasGiantColors = c.DefaultRingColors = SceneContent.Colors(new[] { Color.gray, Color.white },
+            new[] { Color.red, Color.black });
+        c.DefaultYellowStarColors = c.DefaultRedGiantColors = c.DefaultBlueGiantColors = c.DefaultWhiteDwarfColors =
+            SceneContent.Colors(new[] { Color.yellow }, new[] { Color.red });
+        converter.OriginalHeightMap.texture = new Texture2D(256, 128);
         creator.NameInputField.text = "Asset";
         creator.WidthInputField.text = creator.HeightInputField.text = "512";
         if (sceneData != null) sceneData(creator);
@@ -152,6 +167,8 @@ public static class Program
                 Console.WriteLine("Cannot do '" + line + "': " + e.Message);
             }
         }
+        // The application quits: the engine destroys the scene (OnDisable, OnDestroy).
+        Engine.DestroyAll();
         return 0;
     }
 
@@ -168,18 +185,35 @@ public static class Program
                 Input.SetMouse(at, true);
                 Engine.Step(w.Length > 3 ? int.Parse(w[3]) : 1);
                 Input.SetMouse(at, false);
-                return FramesPerCommand;
+                return FramesAfterTap;
             case "drag":
+                // With the left button (0), else the one given: 1 right, 2 middle.
                 Vector3 from = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
                 Vector3 to = new Vector3(float.Parse(w[3]), float.Parse(w[4]), 0);
-                Input.SetMouse(from, true);
+                int pressed = w.Length > 5 ? int.Parse(w[5]) : 0;
+                Input.SetMouse(from, true, pressed);
                 Engine.Step();
                 for (int i = 1; i <= 10; i++)
                 {
-                    Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+                    Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true, pressed);
                     Engine.Step();
                 }
-                Input.SetMouse(to, false);
+                Input.SetMouse(to, false, pressed);
+                return FramesPerCommand;
+            case "wheel":
+                Input.SetScroll(new Vector2(0, float.Parse(w[1])));
+                return FramesPerCommand;
+            case "touch":
+                // One finger: a tap held N frames (ten by default: a touch places a body after a tenth of a second), or a drag.
+                Vector2 down = new Vector2(float.Parse(w[1]), float.Parse(w[2]));
+                Vector2 up = w.Length > 4 ? new Vector2(float.Parse(w[3]), float.Parse(w[4])) : down;
+                Touch(new[] { down }, new[] { up }, w.Length == 4 ? int.Parse(w[3]) : 10);
+                return FramesAfterTap;
+            case "fingers":
+                // Two fingers side by side, D1 apart about the first point, moved to D2 apart about the second.
+                Vector2 centre = new Vector2(float.Parse(w[1]), float.Parse(w[2])), centre2 = new Vector2(float.Parse(w[3]), float.Parse(w[4]));
+                Vector2 half = new Vector2(float.Parse(w[5]) / 2, 0), half2 = new Vector2(float.Parse(w[6]) / 2, 0);
+                Touch(new[] { centre - half, centre + half }, new[] { centre2 - half2, centre2 + half2 }, 1);
                 return FramesPerCommand;
             case "click":
                 object target = Find(bootstrap, w[1]);
@@ -203,7 +237,8 @@ public static class Program
                 Component part = (Component)Find(bootstrap, w[1]);
                 Slider slider = part.GetComponent<Slider>();
                 InputField field = part.GetComponent<InputField>();
-                string value = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)[2];
+                string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                string value = words.Length > 2 ? words[2] : "";
                 float number = slider != null ? float.Parse(value) : 0;
                 // A slider fires its change on set; a field its change, then its end of editing, as typing and leaving it would.
                 try
@@ -232,6 +267,19 @@ public static class Program
                         Console.WriteLine("  Option: " + (option.Prefab != null ? option.Prefab.Name : option.Type.ToString())
                             + (option.LockedOverlay.activeSelf ? " (locked)" : ""));
                 }
+                else
+                    // The creator's previews: the colours set on each renderer's materials, and the middle of a colour ramp.
+                    foreach (MeshRenderer renderer in bootstrap.GetComponentsInChildren<MeshRenderer>())
+                        foreach (Material m in renderer.sharedMaterials)
+                        {
+                            Texture2D ramp = m.GetTexture("_MainTex") as Texture2D;
+                            string shown = string.Join(" ", new[] { "_Color", "_AltColor", "_AtmosphereColor" }.Where(m.HasProperty)
+                                .Select(name => name + " " + m.GetColor(name))) + (ramp != null ? " _MainTex " + ramp.GetPixel(0, ramp.height / 2) : "");
+                            if (shown != "") Console.WriteLine("  " + renderer.transform.parent.name + "." + renderer.name + ": " + shown.Trim());
+                        }
+                CameraController camera = bootstrap is Bootstrap ? ((Bootstrap)bootstrap).Game.CameraController : bootstrap.GetComponentInChildren<CameraController>();
+                Console.WriteLine("  Camera: radius " + camera.Radius.ToString("F2") + " at " + camera.transform.position
+                    + (camera.FollowedObject != null ? " following " + camera.FollowedObject.GetComponent<SimpleBody>().Name : ""));
                 foreach (GameObject go in Engine.AllObjects())
                 {
                     Text text = go.GetComponent<Text>();
@@ -269,11 +317,39 @@ public static class Program
         return value;
     }
 
+    // Fingers pressed at their first points, held still for the given frames, moved over ten frames to
+    // their last points (if elsewhere), lifted.
+    private static void Touch(Vector2[] from, Vector2[] to, int hold)
+    {
+        Input.SetTouches(Fingers(from, to, 0, TouchPhase.Began));
+        Engine.Step();
+        Input.SetTouches(Fingers(from, to, 0, TouchPhase.Stationary));
+        Engine.Step(hold - 1);
+        for (int i = 1; i <= 10 && !from.SequenceEqual(to); i++)
+        {
+            Input.SetTouches(Fingers(from, to, i / 10f, TouchPhase.Moved));
+            Engine.Step();
+        }
+        Input.SetTouches(Fingers(from, to, 1, TouchPhase.Ended));
+        Engine.Step();
+        Input.SetTouches();
+    }
+
+    // Each finger's touch, the given part of its way along, in the phase (a moving finger moves a tenth of its way a frame).
+    private static Touch[] Fingers(Vector2[] from, Vector2[] to, float along, TouchPhase phase)
+    {
+        return Enumerable.Range(0, from.Length).Select(f => new Touch(f, phase, Vector2.Lerp(from[f], to[f], along),
+            phase == TouchPhase.Moved ? (to[f] - from[f]) / 10 : Vector2.zero)).ToArray();
+    }
+
     private static void Run(Component bootstrap, int frames, ref object state)
     {
         for (int i = 0; i < frames && !Engine.QuitRequested; i++)
         {
             Engine.Step();
+            // The share intent's calls, printed as OpenURL prints its link (the stand-in for the share sheet).
+            foreach (string call in AndroidJavaObject.Requests) Console.WriteLine("Android: " + call);
+            AndroidJavaObject.Requests.Clear();
             object now = bootstrap is Bootstrap ? ((Bootstrap)bootstrap).StateMachine.CurrentStateKey : null;
             if (!Equals(now, state)) Console.WriteLine("State: " + now);
             state = now;

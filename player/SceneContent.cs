@@ -47,9 +47,9 @@ public static class SceneContent
 
         // Effects and body models.
         BodyPrefabsContainer p = b.Resources.Prefabs.BodyPrefabs;
-        p.PlanetDestructionParticles = Asset<ParticleSystem>().gameObject;
-        p.GasGiantDestructionParticles = Asset<ParticleSystem>().gameObject;
-        p.SatelliteDestructionParticles = Asset<ParticleSystem>().gameObject;
+        p.PlanetDestructionParticles = Debris<DestructionParticleManipulator>(Asset<ParticleSystem>().gameObject);
+        p.GasGiantDestructionParticles = Debris<GasGiantDestructionParticleManipulator>(Asset<ParticleSystem>().gameObject);
+        p.SatelliteDestructionParticles = Debris<DestructionParticleManipulator>(Asset<ParticleSystem>().gameObject);
         p.SparkleParticles = Asset<ParticleSystem>().gameObject;
         p.ChristmasParticles = Asset<ParticleSystem>().gameObject;
         p.Trail = Asset<TrailRenderer>().gameObject;
@@ -62,6 +62,11 @@ public static class SceneContent
         cloud.startLifetime = 60f;
         p.Nebula.GetComponent<ParticleSystem>().Emit(100);
         p.GoldilocksZoneVisualizer = Asset<GoldilocksZoneVisualizer>(typeof(MeshRenderer)).gameObject;
+        // A supernova's burst, which fades when its particles have aged away.
+        ParticleSystem nova = Asset<Supernova>(typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        nova.Emit(100);
+        nova.Stop();
+        p.Supernova = nova.gameObject;
         b.Resources.Prefabs.HeatRayVisualizer = Asset<HeatRayVisualizer>().gameObject;
         b.Resources.Prefabs.ColdRayVisualizer = Asset<HeatRayVisualizer>().gameObject;
 
@@ -71,6 +76,7 @@ public static class SceneContent
         StarAppearanceController star = Asset<StarAppearanceController>(typeof(StarBody), typeof(BodySpin), typeof(SphereCollider));
         star.MeshRenderer.sharedMaterials = new[] { new Material(Shader.Find("Star")), new Material(Shader.Find("Glow")) };
         star.Light = star.gameObject.AddComponent<Light>();
+        Debris<StarDestructionParticleManipulator>(star.DestructionParticles.gameObject);
         p.StarBodyModels = new[] { star.gameObject };
         BlackHoleAppearanceController hole = Asset<BlackHoleAppearanceController>(typeof(SimpleBody), typeof(BodySpin), typeof(SphereCollider));
         hole.GetComponent<SimpleBody>().Type = BodyType.BlackHole;
@@ -116,7 +122,14 @@ public static class SceneContent
             Body<AsteroidPainterPowerPrefab>(p, "Asteroid Painter", UnlockableKey.AsteroidToolPower, 0, BodyType.Power)
         };
         ((GasGiantBodyPrefab)Array.Find(p.FullList, x => x is GasGiantBodyPrefab)).Layers = 4;
-        ((AsteroidPainterPowerPrefab)Array.Find(p.FullList, x => x is AsteroidPainterPowerPrefab)).MeteorPrefab = p.FullList[1];
+        // The painter sprays as often as its Amount spinner shows (5) before the spinner is touched.
+        AsteroidPainterPowerPrefab painter = (AsteroidPainterPowerPrefab)Array.Find(p.FullList, x => x is AsteroidPainterPowerPrefab);
+        painter.MeteorPrefab = p.FullList[1];
+        painter.Count = 5;
+        // A star's orbiting planets and moons are made from the planets' prefabs, and the gas giant's.
+        Func<BodyType, GameObject[]> ofType = type => Array.ConvertAll(Array.FindAll(p.FullList, x => x.Type == type), x => x.gameObject);
+        p.PlanetPrefabs = ofType(BodyType.Planet);
+        p.GasGiantPrefabs = ofType(BodyType.GasGiant);
 
         UIPrefabsContainer ui = b.Resources.Prefabs.UIPrefabs;
         ui.BodySelectionOption = UI<BodyOptionView>();
@@ -194,6 +207,17 @@ public static class SceneContent
         return Array.ConvertAll(options, o => new ColorArray { Colors = o });
     }
 
+    // Destruction particles with the manipulator of their kind and a masker: a small burst that lasts a second.
+    private static GameObject Debris<T>(GameObject particles) where T : DestructionParticleManipulator
+    {
+        particles.AddComponent<T>();
+        particles.AddComponent<DestructionParticles>();
+        ParticleSystem.MainModule burst = particles.GetComponent<ParticleSystem>().main;
+        burst.maxParticles = 50;
+        burst.startLifetime = 1f;
+        return particles;
+    }
+
     // A body prefab with the picker options that suit its kind, in the picker and in edit mode.
     private static T Body<T>(BodyPrefabsContainer p, string name, UnlockableKey key, float mass, BodyType type, SubType subType = SubType.None)
         where T : SimpleBodyPrefab
@@ -218,7 +242,12 @@ public static class SceneContent
         if (colored != null) colored.ColorModifierEnabled = colored.ColorEditModifierEnabled = true;
         prefab.RingColorModifierEnabled = type == BodyType.Planet || type == BodyType.GasGiant;
         StarBodyPrefab star = prefab as StarBodyPrefab;
-        if (star != null) star.LightIntensityModifierEnabled = star.LightIntensityEditModifierEnabled = true;
+        // The picker's one integer row holds a star's Orbiting Planets, so its light is set in edit mode (1 to 20).
+        if (star != null)
+        {
+            star.LightIntensityEditModifierEnabled = true;
+            star.LightIntensityModifier = 10;
+        }
         return prefab;
     }
 

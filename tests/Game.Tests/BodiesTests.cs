@@ -316,9 +316,11 @@ namespace Game.Tests
 
             Assert.True(Scene.Until(() => life.Stage == LifeStage.Animals, 700));
             Assert.True(Scene.Until(() => life.Stage == LifeStage.LateSentientLife, 1000));
-            Engine.Step(120);
+            string log = Scene.Output(() => Engine.Step(720));
             Assert.NotEmpty(planet.GetComponentsInChildren<SatelliteHandler>());
             Assert.False(b.Progress.IsLocked(UnlockableKey.Satellite1));
+            // A satellite in orbit has no Rigidbody: its collider is its planet's, so the two never meet.
+            Assert.DoesNotContain("Exception", log);
         }
 
         [Fact]
@@ -357,8 +359,6 @@ namespace Game.Tests
         {
             StarBodyPrefab star = Scene.Star(s, 3000);
             star.PositionLocked = true;
-            star.LightIntensityModifier = 10;
-            star.LightIntensityEditModifierEnabled = true;
             return star;
         }
 
@@ -366,15 +366,7 @@ namespace Game.Tests
         public void AStarLaunchedWithOrbitingPlanetsSpawnsThemInOrbitAndShines()
         {
             StarBodyPrefab prefab = null;
-            Bootstrap b = Scene.Play(s =>
-            {
-                prefab = StarWithOptions(s);
-                RockyPlanetBodyPrefab planets = Scene.Rocky(s, 1f);
-                GasGiantBodyPrefab giants = Scene.Prefab<GasGiantBodyPrefab>(s, UnlockableKey.GasGiant, 300f, 1f);
-                giants.Layers = 8;
-                s.Resources.Prefabs.BodyPrefabs.PlanetPrefabs = new[] { planets.gameObject };
-                s.Resources.Prefabs.BodyPrefabs.GasGiantPrefabs = new[] { giants.gameObject };
-            });
+            Bootstrap b = Scene.Play(s => prefab = StarWithOptions(s));
             b.Game.HeadsUpDisplay.BodySelectionView.BodyConfigView.UpdateShownProperties(prefab);
             StarBody star = (StarBody)prefab.Pool.Peek();
             IntegerSpinner spinner = b.Resources.Prefabs.UIPrefabs.IntegerSpinnerContainer.GetComponent<IntegerSpinnerContainerView>().Spinner;
@@ -496,14 +488,11 @@ namespace Game.Tests
         [Fact]
         public void TheAsteroidPainterSpraysMeteorsAlongTheDrag()
         {
-            RockMeteorBodyPrefab meteors = null;
             AsteroidPainterPowerPrefab painter = null;
             Bootstrap b = Scene.Play(s =>
             {
-                meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f);
+                Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f);
                 painter = Scene.Prefab<AsteroidPainterPowerPrefab>(s, UnlockableKey.AsteroidToolPower, 0f, 0f);
-                painter.MeteorPrefab = meteors;
-                painter.Count = 5;
             });
 
             UsePower(b, painter, i => new Vector3(100 + i, 0, 0), 60);

@@ -173,56 +173,41 @@ namespace Game.Tests
         [Fact]
         public void PlanetPreviewPaintsTheChosenPaletteAndBodyType()
         {
-            Color[] a = { Color.blue, Color.green, Color.gray, Color.white };
-            Color[] b = { Color.red, Color.yellow, Color.black, new Color(0.2f, 0.4f, 0.6f, 1) };
-            Color[] c = { Color.black, Color.white, Color.gray, new Color(0.6f, 0.4f, 0.2f, 1) };
-            GraphicAssetCreatorController creator = Scene.Creator(sceneData =>
-            {
-                var p = Part<GraphicAssetCreatorPlanetPreview>(sceneData);
-                p.ColorArrayType = GraphicAssetCreatorPlanetPreview.Type.Terra;
-                p.Constants.DefaultTerraColors = SceneContent.Colors(a, b, c);
-                p.Constants.DefaultMoonColors = SceneContent.Colors(new[] { Color.black, Color.white });
-            });
-            var preview = Part<GraphicAssetCreatorPlanetPreview>(creator);
+            var preview = Part<GraphicAssetCreatorPlanetPreview>(Scene.Creator());
+            ColorArray[] palettes = preview.Constants.DefaultAlienColors;
             Material surface = preview.Renderer.materials[0], atmosphere = preview.Renderer.materials[1];
 
-            // No index chosen: the last palette.
-            AssertColor(new Color(0.6f, 0.4f, 0.2f, 0.9f), atmosphere.GetColor("_AtmosphereColor"));
-            // The spinner chooses palette 1: the ramp starts at its darkened ocean colour.
+            // No index chosen: the last palette, its atmosphere colour (the fourth) made 90% opaque.
+            AssertColor(palettes[1].Colors[3].SetA(0.9f), atmosphere.GetColor("_AtmosphereColor"));
+            // The spinner up and down chooses palette 0: the ramp starts at its darkened ocean colour.
             preview.IndexSpinner.PlusButton.onClick.Invoke();
+            preview.IndexSpinner.MinusButton.onClick.Invoke();
             Texture2D ramp = (Texture2D)surface.GetTexture("_MainTex");
-            AssertColor(LorriRioUtils.Color.Darken(Color.red, 0.15f), ramp.GetPixel(0, 0));
-            AssertColor(new Color(0.2f, 0.4f, 0.6f, 0.9f), atmosphere.GetColor("_AtmosphereColor"));
+            AssertColor(LorriRioUtils.Color.Darken(palettes[0].Colors[0], 0.15f), ramp.GetPixel(0, 0));
+            AssertColor(palettes[0].Colors[3].SetA(0.9f), atmosphere.GetColor("_AtmosphereColor"));
 
             // A moon: a plain ramp between its two colours and a clear atmosphere made 90% opaque.
             preview.ColorArrayType = GraphicAssetCreatorPlanetPreview.Type.Moon;
             preview.RefreshButton.onClick.Invoke();
-            ramp = (Texture2D)surface.GetTexture("_MainTex");
-            AssertColor(new Color(0.5f, 0.5f, 0.5f, 1), ramp.GetPixel(0, 64));
+            Color[] moon = preview.Constants.DefaultMoonColors[0].Colors;
+            AssertColor(Color.Lerp(moon[0], moon[1], 0.5f), ((Texture2D)surface.GetTexture("_MainTex")).GetPixel(0, 64));
             AssertColor(new Color(1, 1, 1, 0.9f), atmosphere.GetColor("_AtmosphereColor"));
         }
 
         [Fact]
         public void GasGiantRingAndStarPreviewsShowTheLastPalette()
         {
-            Color ringA = new Color(0.1f, 0.2f, 0.3f, 1), ringB = new Color(0.4f, 0.5f, 0.6f, 1);
-            Color gas = new Color(0.7f, 0.3f, 0.1f, 1), star = new Color(1f, 0.8f, 0.2f, 1);
-            GraphicAssetCreatorController creator = Scene.Creator(c =>
-            {
-                var constants = Part<GraphicAssetCreatorRingPreview>(c).Constants;
-                constants.DefaultRingColors = SceneContent.Colors(new[] { Color.red, Color.blue }, new[] { ringA, ringB });
-                constants.DefaultGasGiantColors = SceneContent.Colors(new[] { gas });
-                constants.DefaultYellowStarColors = SceneContent.Colors(new[] { star });
-            });
+            GraphicAssetCreatorController creator = Scene.Creator();
+            var constants = Part<GraphicAssetCreatorRingPreview>(creator).Constants;
 
             Material[] gasMaterials = Part<GraphicAssetCreatorGasGiantPreview>(creator).Renderer.materials;
-            AssertColor(new Color(0.7f, 0.3f, 0.1f, 0.9f), gasMaterials[1].GetColor("_AtmosphereColor"));
+            AssertColor(constants.DefaultGasGiantColors[1].Colors[0].SetA(0.9f), gasMaterials[1].GetColor("_AtmosphereColor"));
             Assert.Equal(128, ((Texture2D)gasMaterials[0].GetTexture("_MainTex")).height);
             Material ring = Part<GraphicAssetCreatorRingPreview>(creator).Renderers[0].material;
-            AssertColor(ringA, ring.GetColor("_Color"));
-            AssertColor(ringB, ring.GetColor("_AltColor"));
+            AssertColor(constants.DefaultRingColors[1].Colors[0], ring.GetColor("_Color"));
+            AssertColor(constants.DefaultRingColors[1].Colors[1], ring.GetColor("_AltColor"));
             var appearance = Part<GraphicAssetCreatorStarPreview>(creator).AppearanceController;
-            AssertColor(star, appearance.MeshRenderer.materials[0].GetColor("_Color"));
+            AssertColor(constants.DefaultYellowStarColors[1].Colors[0], appearance.MeshRenderer.materials[0].GetColor("_Color"));
         }
 
         [Fact]

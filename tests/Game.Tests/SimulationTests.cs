@@ -208,6 +208,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PaintedMeteorsAtZeroDegreesAndAStarKeepNumberedTemperaturesOnTheOctreePath()
+        {
+            StartGame();
+            SimpleBodyPrefab meteors = System.Array.Find(bootstrap.Resources.Prefabs.BodyPrefabs.FullList, p => p is RockMeteorBodyPrefab);
+            List<SimpleBody> bodies = new List<SimpleBody>();
+            for (int i = 0; i < 150; i++)
+                bodies.Add(Launch(meteors, new Vector3(30 + 3 * (i % 10), 0, 3 * (i / 10)), Vector3.zero));
+            Assert.Equal(0f, bodies[0].Temperature);
+            Launch(starPrefab, Vector3.zero, Vector3.zero);
+
+            Engine.Step(7);
+
+            Assert.All(bodies, m => Assert.False(float.IsNaN(m.Temperature)));
+            Assert.True(bodies[0].Temperature > 0f);
+        }
+
+        [Fact]
         public void NodeCentreOfHeatLiesBetweenItsBodies()
         {
             StartGame();
@@ -308,11 +325,11 @@ namespace Game.Tests
             SimpleBody far = Launch(planetPrefab, game.Camera.transform.position + new Vector3(0, 0, 20100), Vector3.zero);
             SimpleBody farther = Launch(planetPrefab, game.Camera.transform.position + new Vector3(0, 0, 30000), Vector3.zero);
 
-            // The check runs every 5 s of unscaled time.
+            // The check runs every 5 s of unscaled time; a body's object goes when its debris has aged away.
             Engine.Step(320);
 
             Assert.Equal(new[] { near }, game.Bodies);
-            Assert.True(far == null && farther == null);
+            Assert.True(Scene.Until(() => far == null && farther == null));
         }
 
         [Fact]

@@ -96,6 +96,14 @@ namespace UnityEngine
             inEndOfFrame = false;
         }
 
+        // Stand-in only: the application quits, and every object is destroyed as the engine does then (OnDisable, OnDestroy).
+        public static void DestroyAll()
+        {
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transformField.parentField == null) go.DestroyNow();
+            Compact();
+        }
+
         public static IEnumerable<GameObject> AllObjects()
         {
             return objects.Where(o => !o.destroyed).ToArray();

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Collider, SphereCollider, Rigidbody, Physics and RaycastHit (Unity engine):
-// sphere-overlap trigger events each fixed step (honouring the layer collision matrix) and ray casts against
-// sphere colliders; no dynamics.
+// sphere-overlap trigger events each fixed step (honouring the layer collision matrix; none between colliders of
+// one Rigidbody) and ray casts against sphere colliders; no dynamics.
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+        // Its own Rigidbody, else its nearest parent's: the colliders of one Rigidbody make one compound body.
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
     public class SphereCollider : Collider
@@ -88,7 +90,7 @@ namespace UnityEngine
         }
 
         // One fixed step's trigger events: OnTriggerEnter for new overlaps, OnTriggerExit for ended ones, sent to
-        // every MonoBehaviour on both objects; pairs need isTrigger on either collider.
+        // every MonoBehaviour on both objects; pairs need isTrigger on either collider, and not one Rigidbody for both.
         internal static void StepTriggers()
         {
             List<SphereCollider> live = new List<SphereCollider>();
@@ -96,7 +98,8 @@ namespace UnityEngine
             int n = live.Count;
             Vector3[] centers = new Vector3[n];
             float[] radii = new float[n];
-            for (int i = 0; i < n; i++) { centers[i] = live[i].WorldCenter; radii[i] = live[i].WorldRadius; }
+            Rigidbody[] bodies = new Rigidbody[n];
+            for (int i = 0; i < n; i++) { centers[i] = live[i].WorldCenter; radii[i] = live[i].WorldRadius; bodies[i] = live[i].attachedRigidbody; }
 
             Dictionary<long, SphereCollider[]> now = new Dictionary<long, SphereCollider[]>();
             List<SphereCollider[]> entered = new List<SphereCollider[]>();
@@ -105,6 +108,7 @@ namespace UnityEngine
                 {
                     if (!live[i].isTrigger && !live[j].isTrigger) continue;
                     if (ignored[live[i].gameObject.layer, live[j].gameObject.layer]) continue;
+                    if (bodies[i] != null && bodies[i] == bodies[j]) continue;
                     float r = radii[i] + radii[j];
                     if ((centers[i] - centers[j]).sqrMagnitude >= r * r) continue;
                     long key = Key(live[i], live[j]);

@@ -49,12 +49,13 @@ namespace uk.co.brirodex.pocketuniverse.game.physics
 				CenterOfMass *= 1/Mass;
 				
 				// The centre of heat is weighted by mass times temperature: the old sum is rebuilt
-				// from the old mass and Heat, and divided by the new ones.
+				// from the old mass and Heat, and divided by the new ones. With no heat to weigh
+				// (bodies at 0 degrees), it is the centre of mass.
 				CenterOfHeat *= (Mass - body.Mass) * Heat;
 				CenterOfHeat += body.Position * (body.Mass * body.Temperature);
 				// The blend weight is the smaller mass over the larger one.
 				Heat = Mathf.Lerp(Heat, body.Temperature, body.Mass > Mass ? 1 - Mass / body.Mass : body.Mass / Mass);
-				CenterOfHeat *= 1/(Mass * Heat);
+				CenterOfHeat = Mass * Heat == 0 ? CenterOfMass : CenterOfHeat / (Mass * Heat);
 			}
 		}
 	}
