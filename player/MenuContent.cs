@@ -1,5 +1,5 @@
 // What the engine's scene holds for the menus: the main menu's backdrop, the tutorial's stages, the
-// rate prompt's buttons, the cheat buttons, the daily rewards and the example game.
+// rate prompt's buttons and words, the cheat buttons, the daily rewards and the example game.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,9 +60,18 @@ public static class MenuContent
             field.SetValue(stage, tooltip);
         }
 
-        // The rate prompt's rate and dismiss buttons (`RateMyApp.AlertWindow.0` and `.1`).
-        SceneBuilder.AddChild<Button>(b.RateMyApp.AlertWindow.transform).onClick.AddListener(b.RateMyApp.OpenStorePage);
-        SceneBuilder.AddChild<Button>(b.RateMyApp.AlertWindow.transform).onClick.AddListener(b.RateMyApp.Hide);
+        // The rate prompt's rate and dismiss buttons (`RateMyApp.AlertWindow.0` and `.1`), each with its label, and its question.
+        Transform alert = b.RateMyApp.AlertWindow.transform;
+        Button rate = SceneBuilder.AddChild<Button>(alert), dismiss = SceneBuilder.AddChild<Button>(alert);
+        rate.onClick.AddListener(b.RateMyApp.OpenStorePage);
+        dismiss.onClick.AddListener(b.RateMyApp.Hide);
+        foreach (var (parent, name, words) in new[] { (alert, "RateQuestion", "Enjoying the game? Please take a moment to rate it."),
+            (rate.transform, "RateLabel", "Rate"), (dismiss.transform, "DismissLabel", "No thanks") })
+        {
+            Text text = SceneBuilder.AddChild<Text>(parent);
+            text.name = name;
+            text.text = words;
+        }
 
         // The cheat buttons, on the main menu's view.
         SceneBuilder.AddChild<CheatButtonsView>(b.MainMenu.MainMenuView.transform);

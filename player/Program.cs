@@ -216,14 +216,15 @@ public static class Program
                 Touch(new[] { centre - half, centre + half }, new[] { centre2 - half2, centre2 + half2 }, 1);
                 return FramesPerCommand;
             case "click":
-                object target = Find(bootstrap, w[1]);
-                Button button = target as Button ?? ((Component)target).GetComponent<Button>();
-                // A part with no Button (a Switch) gets the pointer click it handles.
-                GameObject clicked = ((Component)target).gameObject;
+                // As the event system: a part on screen takes the pointer click, in every handler on its object; a Button
+                // only while interactable (its own rule). A finger can't reach a hidden or disabled one.
+                GameObject clicked = ((Component)Find(bootstrap, w[1])).gameObject;
+                Button button = clicked.GetComponent<Button>();
+                if (!clicked.activeInHierarchy) throw new ArgumentException(w[1] + " is not on screen");
+                if (button != null && !(button.isActiveAndEnabled && button.interactable)) throw new ArgumentException(w[1] + " is not interactable");
                 try
                 {
-                    if (button != null) button.onClick.Invoke();
-                    else foreach (IPointerClickHandler handler in clicked.GetComponentsInChildren<IPointerClickHandler>(true)
+                    foreach (IPointerClickHandler handler in clicked.GetComponentsInChildren<IPointerClickHandler>()
                         .Where(h => ((Component)h).gameObject == clicked))
                         handler.OnPointerClick(new PointerEventData(EventSystem.current));
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using uk.co.brirodex.pocketuniverse;
+using uk.co.brirodex.pocketuniverse.progress;
 using uk.co.brirodex.pocketuniverse.settings;
 using uk.co.lorririo.components;
 using UnityEngine;
@@ -88,6 +89,18 @@ namespace Game.Tests
             Assert.Equal(Mathf.Sqrt(bodies[0].Mass / radius.magnitude), bodies[1].Velocity.magnitude, 0);
             // Round the star, not towards it (a dropped planet's velocity points at the star: -1).
             Assert.InRange(Vector3.Dot(radius.normalized, bodies[1].Velocity.normalized), -0.3f, 0.3f);
+        }
+
+        [Fact]
+        public void ClickReachesOnlyAButtonOnScreenAndInteractableSoALockedBodyIsNotPlacedAndTheClosedRatePromptUnlocksNothing()
+        {
+            string printed = NewGame("click RateMyApp.AlertWindow.0\nclick Game.HeadsUpDisplay.HeadsUpDisplayView.BodySelectButton\n"
+                + "scroll Game.HeadsUpDisplay.BodySelectionView.BodySelectionScroller 22\nclick Game.HeadsUpDisplay.BodySelectionView.SelectButton\n"
+                + "tap 540 960\nquit\n");
+            Assert.Contains("Cannot do 'click RateMyApp.AlertWindow.0': RateMyApp.AlertWindow.0 is not on screen", printed);
+            Assert.Contains("SelectButton is not interactable", printed);
+            Assert.Empty(Bootstrap.GetInstance().Game.Bodies);
+            Assert.True(Bootstrap.GetInstance().Progress.IsLocked(UnlockableKey.Earth));
         }
 
         [Fact]
