@@ -91,6 +91,10 @@ public class DOTweenMultiButton : Button
     {
         // If we don't have the required images, do nothing.
         if (NormalImages == null || HighlightImages == null || PressedImages == null || DisabledImages == null) return;
+
+        // Selected has no image set of its own, so it is shown as Normal.
+        if (state == SelectionState.Selected)
+            state = SelectionState.Normal;
         
         // If the previous transition hadn't completed, finish it.
         if (sequence != null && !sequence.IsComplete()) 
