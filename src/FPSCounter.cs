@@ -73,11 +73,11 @@ public class FPSCounter : MonoBehaviour
     public void Reset()
     {
         timeSinceLastUpdate = 0f;
-        // Called in Start, where unscaledDeltaTime may be 0, which makes the rate infinity.
-        currentFPS = 1f / Time.unscaledDeltaTime;
+        // Called in Start, where unscaledDeltaTime may be 0, so no rate is taken from such a frame.
+        currentFPS = Time.unscaledDeltaTime > 0f ? 1f / Time.unscaledDeltaTime : 0f;
         averageFPS = currentFPS;
         highestFPS = currentFPS;
-        lowestFPS = currentFPS;
+        lowestFPS = currentFPS > 0f ? currentFPS : float.PositiveInfinity;
         UpdateText();
     }
 
