@@ -95,6 +95,7 @@ public class MultiLayoutChild : MonoBehaviour
 
     public void SetOriginalLayout()
     {
+        if (rect == null) { Awake(); }
         // anchoredPosition is written again after the anchors, pivot and offsets change, because
         // changing those moves the rect. The final value matches the stored position's x and y.
         rect.anchoredPosition3D = OriginalLayoutConstraints.AnchoredPosition;
@@ -121,6 +122,7 @@ public class MultiLayoutChild : MonoBehaviour
 
     public void SetAlternativeLayout()
     {
+        if (rect == null) { Awake(); }
         rect.anchoredPosition3D = AlternativeLayoutConstraints.AnchoredPosition;
         rect.localScale = AlternativeLayoutConstraints.Scale;
         rect.localRotation = Quaternion.Euler(AlternativeLayoutConstraints.Rotation);
