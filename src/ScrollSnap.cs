@@ -119,7 +119,7 @@ public abstract class ScrollSnap : MonoBehaviour
             // Offset of the child centre from the viewport centre; the pivot term moves from pivot
             // to centre, e.g. pivot 0 with width 200 adds 100.
             var horizontalSnapPointDistance = childRT.anchoredPosition.x + childRT.rect.size.x * (-childRT.pivot.x + 0.5f) - ScrollRect.viewport.rect.width * 0.5f;
-            var verticalSnapPointDistance = childRT.anchoredPosition.y - childRT.rect.size.y * (-childRT.pivot.y + 0.5f) + ScrollRect.viewport.rect.height * 0.5f;
+            var verticalSnapPointDistance = childRT.anchoredPosition.y + childRT.rect.size.y * (-childRT.pivot.y + 0.5f) + ScrollRect.viewport.rect.height * 0.5f;
 
             // Normalized against scrollable range; an axis with zero range gets 0. Vertical is 1 +
             // offset because y grows downward in the content while normalized y is 1 at the top.
@@ -182,7 +182,7 @@ public abstract class ScrollSnap : MonoBehaviour
         for (var childIndex = 0; childIndex < ScrollRect.content.childCount; childIndex++)
         {
             // snapIndex counts only active children, matching the order snapPoints was built in.
-            if (snapPoints[snapIndex] == nearestSnapPoint && ScrollRect.content.GetChild(childIndex).gameObject.activeSelf)
+            if (ScrollRect.content.GetChild(childIndex).gameObject.activeSelf && snapIndex < snapPoints.Length && snapPoints[snapIndex] == nearestSnapPoint)
             {
                 return childIndex;
             }
