@@ -21,9 +21,9 @@ public class StarParticleManipulator : ParticleManipulator {
 		for( int i = 0; i < particleCount; i++ ) {
 			Vector3 position = particles[i].position - transform.position;
 
-			float df = (Mathf.Abs( position.y ) - fieldRadius);
+			float df = Mathf.Max( Mathf.Abs( position.y ) - fieldRadius, 0f );
 
-			// If |y| is 0 then fieldRadius + df is 0 and the force divides by zero.
+			// Inside the band df is 0, so the force holds its peak value there.
 			float force = forceAmp*2*Mathf.Pow( fieldRadius, 3 )/ Mathf.Pow( fieldRadius+df, 3 );
 
 			float lat = Vector3.Angle( Vector3.up, position );
