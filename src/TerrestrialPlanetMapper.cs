@@ -106,6 +106,11 @@ public class TerrestrialPlanetMapper {
         // been Applied.
         tex.ApplySideTexture(0, 0);
         tex.Textures[0].Apply();
+        foreach (CubeSphereSideTexture s in tex.Sides) {
+            foreach (Texture2D t in s.Textures) {
+                UnityEngine.Object.Destroy(t);
+            }
+        }
 
         // Writes into the texture it reads from, so neighbours to the left and below already hold
         // normal values in red and green. Only blue, which still holds the height, is read.
