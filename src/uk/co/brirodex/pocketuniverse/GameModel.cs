@@ -77,7 +77,7 @@ namespace uk.co.brirodex.pocketuniverse
             obj.AddField("TotalCollisions", TotalCollisions);
             obj.AddField("LifeInstances", LifeInstances);
             obj.AddField("ExtinctionEvents", ExtinctionEvents);
-            obj.AddField("CreatedAt", DateTime.Now.Ticks);
+            obj.AddField("CreatedAt", CreatedAt);
             obj.AddField("CameraPosition", CameraPosition.ToJSON());
             obj.AddField("CameraFocusPosition", CameraFocusPosition.ToJSON());
             // The bodies string is parsed back into a JSON object so it nests as structure, not as
