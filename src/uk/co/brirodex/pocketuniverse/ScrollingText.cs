@@ -87,7 +87,7 @@ namespace uk.co.brirodex.pocketuniverse
         {
             // Finishes the running sequence so the text snaps back to its start position before
             // the new text is measured.
-            sequence.Complete();
+            sequence?.Complete();
             Text.text = text;
             if (gameObject.activeInHierarchy)
             {
@@ -108,13 +108,14 @@ namespace uk.co.brirodex.pocketuniverse
 
         private void SetUpTween()
         {
-            // Text that fits needs no tween. Overflow stays false after this, so Init will not
+            // Text that fits needs no tween. Overflow stays false while it fits, so Init will not
             // play any sequence built earlier.
             if (textRect.rect.width <= rect.rect.width)
             {
                 overflow = false;
                 return;
             }
+            overflow = true;
 
             if (sequence != null)
             {
