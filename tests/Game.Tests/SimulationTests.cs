@@ -315,6 +315,14 @@ namespace Game.Tests
             Assert.Equal(3f, Time.timeScale);
             Assert.False(hud.TimeSpeed3Button.interactable);
             Assert.NotEqual(paused, planet.Position);
+
+            // A speed pressed while the aim holds time ends that pause, so the pause menu stops time again.
+            Pick(planetPrefab);
+            game.BodyController.InitiateBodyLaunch();
+            hud.TimeSpeed2Button.onClick.Invoke();
+            hud.PauseMenuButton.onClick.Invoke();
+            Engine.Step(30);
+            Assert.Equal(0f, Time.timeScale);
         }
 
         [Fact]

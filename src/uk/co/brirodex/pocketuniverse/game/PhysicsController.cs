@@ -251,11 +251,15 @@ namespace uk.co.brirodex.pocketuniverse.game
 
 		public float CalculateHeat(SimpleBody body, float heat, Vector3 center) {
 			Vector3 directionFromRelativeCenter = center - body.Position;
-			// The unit vector is added so that the squared length is at least 1 even at zero
-			// distance, which keeps the division finite. At distance 10 with Goldilocks 0.2, the
-			// length is 2 + 1 = 3 and the divisor is 9.
+			// The unit vector is added so that the squared length is at least 1 at any non-zero
+			// distance. At zero distance the normalized vector is zero, so no heat is given. At
+			// distance 10 with Goldilocks 0.2, the length is 2 + 1 = 3 and the divisor is 9.
 			Vector3 goldenVector = directionFromRelativeCenter * Goldilocks + directionFromRelativeCenter.normalized;
 			float distanceSqrMag = goldenVector.sqrMagnitude;
+			if (distanceSqrMag == 0)
+			{
+				return 0;
+			}
 
 			return (TemperatureMultiplier * heat) / distanceSqrMag;
 		}
@@ -308,6 +312,7 @@ namespace uk.co.brirodex.pocketuniverse.game
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed2Button.interactable = true;
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed3Button.interactable = true;
 			Time.timeScale = 0.5f;
+			IsTimePaused = false;
 		}
 
 		public void SetTimeSpeed2()
@@ -317,6 +322,7 @@ namespace uk.co.brirodex.pocketuniverse.game
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed2Button.interactable = false;
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed3Button.interactable = true;
 			Time.timeScale = 1;
+			IsTimePaused = false;
 		}
 
 		public void SetTimeSpeed3()
@@ -326,6 +332,7 @@ namespace uk.co.brirodex.pocketuniverse.game
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed2Button.interactable = true;
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.TimeSpeed3Button.interactable = false;
 			Time.timeScale = 3;
+			IsTimePaused = false;
 		}
 	}
 }
