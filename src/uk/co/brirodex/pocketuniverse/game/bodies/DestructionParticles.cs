@@ -25,10 +25,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             this.target = target;
 
             // Passing the same body as both arguments means a self-destruction. The offset is then
-            // the absolute position, not relative, and Update adds the target position again.
+            // zero, so Update places the emitter on the body itself.
             if (body == target)
             {
-                poi = body.transform.position;
+                poi = Vector3.zero;
             }
             else
             {
