@@ -73,6 +73,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 			if (initialize)
 			{
 				this.gradient = gradient;
+				this.gradientBlender.Initialize(gradient);
 			}
 
 			// Render gradient to texture.
@@ -224,6 +225,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 			if (initialize)
 			{
 				this.heatPoint1Influence = influence;
+				this.heatPoint1InfluenceBlender.Initialize(influence);
 			}
 			this.surfaceMaterial.SetFloat("_HP1Influence", influence);
 		}
@@ -246,6 +248,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 			if (initialize)
 			{
 				this.heatPoint2Influence = influence;
+				this.heatPoint2InfluenceBlender.Initialize(influence);
 			}
 			this.surfaceMaterial.SetFloat("_HP2Influence", influence);
 		}
@@ -358,7 +361,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 			CustomOpaqueGradient newGradient = new CustomOpaqueGradient(new GradientColorKey[0]);
 			for (int i = 0; i < layers; i++)
 			{
-				float fi = (float) i / (float) (layers - 1);
+				float fi = layers > 1 ? (float) i / (float) (layers - 1) : 0.5f;
 				// This cubic maps 0 to 0.125, 0.5 to 0.5 and 1 to 0.875. Its slope is 0.3 at the
 				// middle and 1.65 at the ends, so keys crowd toward the centre band.
 				float time = 0.3f * (6 * Mathf.Pow(fi - 0.5f, 3) + (fi - 0.5f)) + 0.5f;
@@ -392,7 +395,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 			CustomOpaqueGradient newGradient = new CustomOpaqueGradient(new GradientColorKey[0]);
 			for (int i = 0; i < layers; i++)
 			{
-				float fi = (float) i / (float) (layers - 1);
+				float fi = layers > 1 ? (float) i / (float) (layers - 1) : 0.5f;
 				float time = 0.3f * (6 * Mathf.Pow(fi - 0.5f, 3) + (fi - 0.5f)) + 0.5f;
 				Color color = this.colorArray.Colors.Random();
 				if (UnityEngine.Random.Range(0f, 1f) > 0.5)
@@ -424,6 +427,11 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 
 			this.gradientBlender.Update();
 			this.temperatureBlender.Update();
+			this.atmosphereColorBlender.Update();
+			this.turbulenceBlender.Update();
+			this.turbulenceSpeedBlender.Update();
+			this.heatPoint1InfluenceBlender.Update();
+			this.heatPoint2InfluenceBlender.Update();
 		}
 
 		public override void OnLaunch ()
@@ -486,8 +494,8 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 
 			// These write straight to the material with no blend, so both spots flash to full
 			// strength.
-			SetHeatPoint1Influence(1f);
-			SetHeatPoint2Influence(1f);
+			SetHeatPoint1Influence(1f, true);
+			SetHeatPoint2Influence(1f, true);
 
 		}
 	}
