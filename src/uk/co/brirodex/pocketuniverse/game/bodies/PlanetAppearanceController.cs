@@ -521,9 +521,11 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies{
 			if(craterIndex == 0){
 				this.surfaceMaterial.SetVector("_HeatPoint1", vector);
 				this.heatPoint1InfluenceBlender.Initialize(1.0f);
+				this.heatPoint1Influence = 1.0f;
 			}else if(craterIndex == 1){
 				this.surfaceMaterial.SetVector("_HeatPoint2", vector);
 				this.heatPoint2InfluenceBlender.Initialize(1.0f);
+				this.heatPoint2Influence = 1.0f;
 			}
 		
 			craterIndex++;
