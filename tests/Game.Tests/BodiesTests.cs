@@ -329,9 +329,15 @@ namespace Game.Tests
             RockMeteorBodyPrefab meteors = null;
             Bootstrap b;
             SimpleBody planet = LivingPlanet(out b, s => meteors = Scene.Prefab<RockMeteorBodyPrefab>(s, UnlockableKey.RockMeteor, 0.001f, 0.001f));
-            Launch(meteors, new Vector3(104, 0, 0), new Vector3(-3, 0, 0));
+            SimpleBody small = Launch(meteors, new Vector3(104, 0, 0), new Vector3(-3, 0, 0));
 
+            // Impact size matters: a meteor of a thousandth of the planet's mass leaves its life be.
             PlanetLifeHandler life = planet.GetComponent<PlanetLifeHandler>();
+            Assert.True(Scene.Until(() => small == null));
+            Assert.NotEqual(LifeStage.Extinct, life.Stage);
+
+            meteors.Mass = 0.9f;
+            Launch(meteors, planet.Position + new Vector3(4, 0, 0), new Vector3(-3, 0, 0));
             Assert.True(Scene.Until(() => life.Stage == LifeStage.Extinct));
             Assert.Equal(ExtinctEvent.Collision, life.ExtinctionType);
             Assert.Equal(0, b.Game.ActiveGameModel.LifeInstances);

@@ -177,7 +177,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 			PlanetLifeHandler lifeHandler = GetComponent<PlanetLifeHandler>();
 			// Life is removed only while still alive, so extinction counters are not changed
 			// twice.
-			if(lifeHandler != null && Body.Mass > body1.Mass * 0.5f && lifeHandler.Stage != LifeStage.Extinct) {
+			if(lifeHandler != null && body2.Mass > body1.Mass * 0.5f && lifeHandler.Stage != LifeStage.Extinct) {
 
 				lifeHandler.DestroyLife(ExtinctEvent.Collision);
 			}
@@ -203,7 +203,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 
 			// destroy possible planet life (randomly on impact size matters)
 			PlanetLifeHandler lifeHandler = GetComponent<PlanetLifeHandler>();
-			if(lifeHandler != null && Body.Mass > body1.Mass * 0.5f && lifeHandler.Stage != LifeStage.Extinct) {
+			if(lifeHandler != null && body2.Mass > body1.Mass * 0.5f && lifeHandler.Stage != LifeStage.Extinct) {
 				
 				lifeHandler.DestroyLife(ExtinctEvent.Collision);
 			}
