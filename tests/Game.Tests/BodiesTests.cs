@@ -321,6 +321,18 @@ namespace Game.Tests
             Assert.False(b.Progress.IsLocked(UnlockableKey.Satellite1));
             // A satellite in orbit has no Rigidbody: its collider is its planet's, so the two never meet.
             Assert.DoesNotContain("Exception", log);
+
+            // Saved and loaded, the life ages anew and goes on launching satellites.
+            GamesTests.SaveAndExit(b);
+            GamesTests.OpenLoadMenu(b).GetChild(0).GetComponent<uk.co.brirodex.pocketuniverse.loadgamemenu.view.SavedGameView>().LoadButton.onClick.Invoke();
+            Assert.True(Scene.Until(() => b.Game.Bodies.Exists(x => x.GetComponent<PlanetLifeHandler>() != null)));
+            planet = b.Game.Bodies.Find(x => x.GetComponent<PlanetLifeHandler>() != null);
+            b.Game.Physics.SetTimeSpeed3();
+            int satellites = planet.GetComponentsInChildren<SatelliteHandler>().Length;
+            log = Scene.Output(() => Scene.Until(() => planet.GetComponentsInChildren<SatelliteHandler>().Length > satellites, 2000));
+            Assert.Equal(LifeStage.LateSentientLife, planet.GetComponent<PlanetLifeHandler>().Stage);
+            Assert.True(planet.GetComponentsInChildren<SatelliteHandler>().Length > satellites);
+            Assert.DoesNotContain("Exception", log);
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace Game.Tests
         }
 
         // Pause menu, exit, "yes" to saving: back at the main menu with the game saved.
-        private static void SaveAndExit(Bootstrap b)
+        internal static void SaveAndExit(Bootstrap b)
         {
             Pause(b);
             b.Panels.PauseMenuView.ExitToMenuButton.onClick.Invoke();
@@ -71,7 +71,7 @@ namespace Game.Tests
             Engine.Step(120);
         }
 
-        private static Transform OpenLoadMenu(Bootstrap b)
+        internal static Transform OpenLoadMenu(Bootstrap b)
         {
             b.MainMenu.MainMenuView.LoadGameButton.onClick.Invoke();
             Engine.Step(120);

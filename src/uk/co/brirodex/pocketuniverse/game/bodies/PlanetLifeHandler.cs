@@ -314,6 +314,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 			Initialized = true;
 			
 			Body = gameObject.GetComponent<SimpleBody>();
+			satellites = new List<GameObject>();
 			// After loading, the reference temperature is the current one, not the saved start
 			// value.
 			StartTemperature = Body.Temperature;
