@@ -181,8 +181,13 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
                     // value.
                     this.SetTemperature(value);
 
-                    // Temperature is read from mass, not from the field that was just set, so this
-                    // comparison can come out equal even after the spinner moves.
+                    // Temperature is read from mass and the multiplier, so the multiplier is set
+                    // to make the derived value match the spinner.
+                    float fromMass = this.Mass * Bootstrap.GetInstance().Resources.Constants.StarTemperatureFromMassMultiplier;
+                    if (fromMass != 0) {
+                        this.TemperatureMultiplier = value / fromMass;
+                    }
+
                     if (this.Temperature != previous) {
                         if (onChange != null) {
                             onChange();
