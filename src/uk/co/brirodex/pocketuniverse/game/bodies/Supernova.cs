@@ -65,6 +65,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             // The effect destroys its own object once the particle system reports it is no longer
             // alive.
             if (!this.particleSystem.IsAlive()) {
+                Supernova.Nebulas.Remove(this);
                 Destroy(this.gameObject);
             }
         }
