@@ -42,6 +42,7 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
 			// Meteors inherit a tenth of the pointer's movement in one update, e.g. a 10-unit move
 			// gives velocity 1.
 			Velocity = (worldPosition - PreviousWorldPosition) * 0.1f;
+			PreviousWorldPosition = worldPosition;
 
 			Bootstrap bootstrap = Bootstrap.GetInstance();
 			// Unscaled time keeps the spawn rate independent of the simulation's time scale.
