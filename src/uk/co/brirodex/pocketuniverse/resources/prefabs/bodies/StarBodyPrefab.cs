@@ -31,8 +31,7 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
             UnityEngine.Random.InitState(seed);
             ColorArray color = colors[0];
 
-            // The async path passes Mass as the temperature argument, while the immediate path
-            // passes Mass*10.
+            // The async path passes Mass*10 as the temperature argument, like the immediate path.
             BodyGenerator.GenerateStarAsync(DateTime.Now.Ticks, false, NameGenerator.GeneratePlanetName(),
                 SimpleBody.BodyType.Star, SubType, MassModifierEnabled, Mass, MassEditModifierEnabled,
                 DensityModifierEnabled, Density, DensityEditModifierEnabled,
@@ -42,7 +41,7 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
                 RingColorModifierEnabled, RingColor, RingColorEditModifierEnabled,
                 colors, color,
                 ColorModifierEnabled, ColorEditModifierEnabled,
-                LightIntensityModifierEnabled, LightIntensityModifier, LightIntensityEditModifierEnabled, TemperatureModifierEnabled, Mass
+                LightIntensityModifierEnabled, LightIntensityModifier, LightIntensityEditModifierEnabled, TemperatureModifierEnabled, Mass*10
                 , TemperatureEditModifierEnabled, seed, RepulsiveGravityModifierEnabled, RepulsiveGravityEnabled, RepulsiveGravityEditModifierEnabled, callback);
         }
 
