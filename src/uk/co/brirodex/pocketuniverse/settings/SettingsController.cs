@@ -175,6 +175,9 @@ namespace uk.co.brirodex.pocketuniverse.settings
 
 					foreach (SimpleBody body in bootstrap.Game.Bodies)
 					{
+						if (body == null)
+							continue;
+
 						this.SetActivePlanetShader(body);
 
 						var blackHoleAppearanceController = body.GetComponent<BlackHoleAppearanceController>();
