@@ -100,6 +100,11 @@ public class MoonPlanetMapper {
 
 		texturer.ApplySideTexture(0, 0);
 		texturer.Textures[0].Apply();
+		foreach( var side in texturer.Sides ) {
+			foreach( Texture2D t in side.Textures ) {
+				UnityEngine.Object.Destroy(t);
+			}
+		}
 		for (int top_y = 0; top_y < texturer.Textures[0].height; top_y++) {
 			for (int top_x = 0; top_x < texturer.Textures[0].width; top_x++) {
 				Color col = texturer.Textures[0].GetPixel(top_x, top_y);
