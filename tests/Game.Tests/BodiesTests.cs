@@ -24,7 +24,7 @@ namespace Game.Tests
             return b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue.Exists(n => n.Title == title);
         }
 
-        // Job 9: collisions
+        // Collisions
 
         [Fact]
         public void PlanetsThatMeetMergeIntoTheHeavierWithTheMassMomentumAndTemperatureTheMergeComputes()
@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.Equal(305f, heavy.Mass + light.Mass, 2);
         }
 
-        // Job 10: transitions
+        // Transitions
 
         [Fact]
         public void MeteorsThatMergeBecomeAMoonInTheirPlace()
@@ -287,7 +287,7 @@ namespace Game.Tests
             Assert.False(b.Progress.IsLocked(UnlockableKey.BlackHole));
         }
 
-        // Job 11: life
+        // Life
 
         private static SimpleBody LivingPlanet(out Bootstrap b, Action<Bootstrap> sceneData = null)
         {
@@ -371,7 +371,7 @@ namespace Game.Tests
             Assert.Equal(ExtinctEvent.Heat, life.ExtinctionType);
         }
 
-        // Job 12: star options
+        // Star options
 
         private static StarBodyPrefab StarWithOptions(Bootstrap s)
         {
@@ -423,7 +423,7 @@ namespace Game.Tests
             Assert.Equal(habitable, zone.HabitableZoneTextMesh.transform.position.z - zone.transform.position.z, 3);
         }
 
-        // Job 13: powers
+        // Powers
 
         // Holds the selected power at a point for some frames, making the body controller calls
         // the mouse and touch input make: press, drag frames, release.
@@ -520,7 +520,7 @@ namespace Game.Tests
             Assert.All(b.Game.Bodies, m => Assert.InRange(m.Position.x, 99f, 161f));
         }
 
-        // Job 14: wormholes and satellites
+        // Wormholes and satellites
 
         [Fact]
         public void ABodyEnteringAWormholeLeavesByTheNearestOther()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using uk.co.brirodex.pocketuniverse;
 using uk.co.brirodex.pocketuniverse.game;
 using uk.co.brirodex.pocketuniverse.game.bodies;
+using uk.co.brirodex.pocketuniverse.game.hud;
 using uk.co.brirodex.pocketuniverse.game.hud.view;
 using uk.co.brirodex.pocketuniverse.progress;
 using uk.co.brirodex.pocketuniverse.resources.prefabs.bodies;
@@ -508,7 +509,7 @@ namespace Game.Tests
             Assert.True(body.Position.magnitude > 2f);
             Drag(Screen(b, move.VelocityButton.transform.position), Screen(b, Vector3.zero));
             Vector3 surface = body.Position - body.Position.normalized * body.transform.localScale.x * 0.5f;
-            Assert.True((body.Velocity - (Vector3.zero - surface) * 0.1f).magnitude < 0.01f);
+            Assert.True((body.Velocity - (Vector3.zero - surface) * MoveModeController.VelocityScaleFactor).magnitude < 0.01f);
         }
 
         [Fact]

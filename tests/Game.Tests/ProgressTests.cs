@@ -62,7 +62,7 @@ namespace Game.Tests
             return shown;
         }
 
-        // Job 2: daily reward
+        // Daily reward
 
         private static void DayPasses()
         {
@@ -113,7 +113,7 @@ namespace Game.Tests
             Assert.DoesNotContain(b.Rewards.rewards, r => Shows(b, r));
         }
 
-        // Job 22: unlocking
+        // Unlocking
 
         [Fact]
         public void UnlocksSurviveARestartShowInThePickerAndAResetFromTheSettingsLocksThemAgain()
@@ -177,7 +177,7 @@ namespace Game.Tests
             Assert.False(b.Progress.IsLocked(UnlockableKey.AlienPlanet));
         }
 
-        // Job 26: settings
+        // Settings
 
         [Fact]
         public void SettingsAcceptStoresAndAppliesEachValueAndARestartKeepsThem()
@@ -262,7 +262,7 @@ namespace Game.Tests
             Assert.True(rocky.transform.localScale.x > size * 2);
         }
 
-        // Job 21: achievements
+        // Achievements
 
         [Fact]
         public void MovingFarAwayCompletesItsAchievementOnceNotifiesAndTheMenuListsIt()
@@ -334,7 +334,7 @@ namespace Game.Tests
             Assert.True(b.Achievements.List.TrueForAll(a => !a.IsComplete));
         }
 
-        // Job 20: notifications
+        // Notifications
 
         [Fact]
         public void NotificationsShowOneAtATimeEachForItsDuration()
@@ -355,7 +355,7 @@ namespace Game.Tests
             Assert.Empty(b.Game.HeadsUpDisplay.HeadsUpDisplayView.NotificationsView.queue);
         }
 
-        // Job 19: journal
+        // Journal
 
         [Fact]
         public void TheJournalListsEachBodyWithTheUniverseCountsAndFollowAndEditGoToTheBody()

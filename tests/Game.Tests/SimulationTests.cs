@@ -64,7 +64,7 @@ namespace Game.Tests
             bodies.Add(Launch(planetPrefab, far, Vector3.zero));
             for (int i = 0; i < 97; i++)
                 bodies.Add(Launch(planetPrefab, new Vector3(-350 + 25 * (i % 5), 25 * (i / 5 % 5), 25 * (i / 25)), Vector3.zero));
-            Assert.Equal(100, game.Bodies.Count);
+            Assert.Equal(PhysicsController.MaxBodiesForSimpleForceCalculation, game.Bodies.Count);
             return bodies;
         }
 
