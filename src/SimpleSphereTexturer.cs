@@ -9,8 +9,8 @@ public class SimpleSphereTexturer : SphereMeshTexturer {
     // the appropriate cartesian coord just needs converting
     public override Vector3 GetCartesianCoordinate(int index, int x, int y) {
 
-        Vector3 polarCoord = new Vector3((float)x / ((Texture)textures[index]).width * 360f,
-                                         ((float)y / ((Texture)textures[index]).height- 0.5f)  * 180f,
+        Vector3 polarCoord = new Vector3((float)x / textures[index].width * 360f,
+                                         ((float)y / textures[index].height- 0.5f)  * 180f,
                                          0.5f);
 
 

@@ -16,7 +16,7 @@ namespace uk.co.brirodex.pocketuniverse.game {
 
             // Instantiate body trail
 
-            GameObject trailObject = (GameObject)Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.Trail);
+            GameObject trailObject = Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.Trail);
             trailObject.transform.SetParent(transform, false);
             Trail = trailObject.GetComponent<TrailRenderer>();
 

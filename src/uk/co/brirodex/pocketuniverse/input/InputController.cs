@@ -49,7 +49,7 @@ namespace uk.co.brirodex.pocketuniverse.input
 			SimpleBody body = gameObject.GetComponent<SimpleBody>();
 
 			Bootstrap.GetInstance().Game.BodyController.EditingBody = body;
-			Bootstrap.GetInstance().StateMachine.TransitionToState((object)GameState.EditMode);
+			Bootstrap.GetInstance().StateMachine.TransitionToState(GameState.EditMode);
 		}
 		
 		/// <summary>

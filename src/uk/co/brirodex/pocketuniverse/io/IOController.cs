@@ -499,7 +499,7 @@ namespace uk.co.brirodex.pocketuniverse.io
                 case SimpleBody.BodyType.BlackHole:
                     // Black holes are built by hand from the prefab rather than through
                     // BodyGenerator.
-                    var blackHoleInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.BlackHole) as GameObject;
+                    var blackHoleInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.BlackHole);
 
                     var appearanceController = blackHoleInstance.GetComponent<BlackHoleAppearanceController>();
                     // The prefab holds no handlers (BlackHoleBodyPrefab adds them too), so they are added here.
@@ -555,7 +555,7 @@ namespace uk.co.brirodex.pocketuniverse.io
                     break;
                 case SimpleBody.BodyType.Satellite:
                     // Always uses the prefab at index 1 of Satellites.
-                    var satInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.Satellites[1]) as GameObject;
+                    var satInstance = Object.Instantiate(bootstrap.Resources.Prefabs.BodyPrefabs.Satellites[1]);
 
                     var appearanceControllerSat = satInstance.GetComponent<SatelliteAppearanceController>();
                     // The destruction and event handlers are added here rather than taken from the
@@ -607,7 +607,7 @@ namespace uk.co.brirodex.pocketuniverse.io
 
                     break;
                 case SimpleBody.BodyType.WormHole:
-                    var wormholeInstance = Object.Instantiate(Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.WormHole) as GameObject;
+                    var wormholeInstance = Object.Instantiate(Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.WormHole);
                     var worm = wormholeInstance.GetComponent<WormholeBody>();
                     // The wormhole is moved to "Body Pool" here, and the callback later sets it to
                     // "Default".
@@ -668,7 +668,7 @@ namespace uk.co.brirodex.pocketuniverse.io
                     // With an index of 0, no body is created and the callback does not run.
                     if (extraSpecialBodyIndex > 0)
                     {
-                        var specialBodyInstance = Object.Instantiate(Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.ExtraSpecialBodies[extraSpecialBodyIndex - 1]) as GameObject;
+                        var specialBodyInstance = Object.Instantiate(Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.ExtraSpecialBodies[extraSpecialBodyIndex - 1]);
                         var specialBody = specialBodyInstance.GetComponent<SimpleBody>();
 
                         specialBody.Name = name;

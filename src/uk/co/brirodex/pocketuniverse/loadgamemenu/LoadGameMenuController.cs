@@ -62,7 +62,7 @@ namespace uk.co.brirodex.pocketuniverse.loadgamemenu
             List<GameModel> savedGames = Bootstrap.GetInstance().IO.SavedGames;
             for (int i = 0; i < savedGames.Count; i++)
             {
-                GameObject obj = (GameObject) Instantiate(Bootstrap.GetInstance().Resources.Prefabs.UIPrefabs.SavedGameView);
+                GameObject obj = Instantiate(Bootstrap.GetInstance().Resources.Prefabs.UIPrefabs.SavedGameView);
                 obj.transform.SetParent(SavedGamesScroller.ScrollRect.content, false);
                 uk.co.brirodex.pocketuniverse.loadgamemenu.view.SavedGameView view = obj.GetComponent<uk.co.brirodex.pocketuniverse.loadgamemenu.view.SavedGameView>();
                 view.Initialize(savedGames[i]);
@@ -81,7 +81,7 @@ namespace uk.co.brirodex.pocketuniverse.loadgamemenu
             List<GameModel> exampleGames = Bootstrap.GetInstance().IO.ExampleGameModels;
             for (int i = 0; i < exampleGames.Count; i++)
             {
-                GameObject obj = (GameObject) Instantiate(Bootstrap.GetInstance().Resources.Prefabs.UIPrefabs.ExampleSavedGameView);
+                GameObject obj = Instantiate(Bootstrap.GetInstance().Resources.Prefabs.UIPrefabs.ExampleSavedGameView);
                 obj.transform.SetParent(ExampleGamesScroller.ScrollRect.content, false);
                 uk.co.brirodex.pocketuniverse.loadgamemenu.view.ExampleSavedGameView view = obj.GetComponent<uk.co.brirodex.pocketuniverse.loadgamemenu.view.ExampleSavedGameView>();
                 view.Initialize(exampleGames[i]);

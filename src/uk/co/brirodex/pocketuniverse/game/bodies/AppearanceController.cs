@@ -55,7 +55,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
         public virtual void CalculateSize(float duration = 1f)
         {
             //Calculate size
-            float newSize = (float)Mathf.Pow((3 * body.Mass) / (4 * body.Density), 1.0f / 3.0f);
+            float newSize = Mathf.Pow((3 * body.Mass) / (4 * body.Density), 1.0f / 3.0f);
 
             //Transition
             if (duration > 0)
@@ -77,7 +77,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
                 {
                     // PlanetSize 1 keeps the raw size and 10 uses 5.3·ln(10(v+1)); values between
                     // mix the two linearly.
-                    this.body.GameObject.transform.localScale = Vector3.one * Mathf.Lerp(value, Mathf.Log(10 * (value + 1)) * 5.3f, ((float)Bootstrap.GetInstance().Settings.PlanetSize - 1) / 9f);
+                    this.body.GameObject.transform.localScale = Vector3.one * Mathf.Lerp(value, Mathf.Log(10 * (value + 1)) * 5.3f, (Bootstrap.GetInstance().Settings.PlanetSize - 1) / 9f);
                 }
             }
             else

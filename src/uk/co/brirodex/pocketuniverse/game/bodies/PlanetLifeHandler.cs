@@ -251,7 +251,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 			// new object holder
 			GameObject[] satellites = Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.Satellites;
 			
-			GameObject o = (GameObject)Instantiate(satellites.Random());
+			GameObject o = Instantiate(satellites.Random());
 			SatelliteHandler view = o.GetComponent<SatelliteHandler>();
 			
 			// held inside a container that mimics the planet
@@ -325,7 +325,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 			string type = obj.GetField("Type").str;
 			Type = (SentientLifeType)Enum.Parse (typeof(SentientLifeType), type, true);
 			
-			StartDate = (long)obj.GetField("StartDate").i;
+			StartDate = obj.GetField("StartDate").i;
 		}
 		#endregion
 	}

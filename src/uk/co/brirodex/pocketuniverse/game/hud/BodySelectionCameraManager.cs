@@ -45,7 +45,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
                 // pointed at a preview camera later.
                 body.CameraSpaceTransform = go.transform;
                 if (body.RenderedObject != null) {
-                    GameObject renderedObject = (GameObject)Instantiate(body.RenderedObject);
+                    GameObject renderedObject = Instantiate(body.RenderedObject);
                     renderedObject.transform.SetParent(body.CameraSpaceTransform, false);
                 }
 

@@ -70,7 +70,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
         /// </summary>
         public SimpleBody NextBody()
         {
-            GameObject prefab = (GameObject)Instantiate(Selected.Prefab);
+            GameObject prefab = Instantiate(Selected.Prefab);
             SimpleBody body = prefab.GetComponent<SimpleBody>();
             return body;
         }
