@@ -133,9 +133,9 @@ public class DOTweenMultiButton : Button
 
             if (Texts != null)
             {
-                foreach (var image in Texts)
+                foreach (var text in Texts)
                 {
-                    sequence.Join(DOTween.To(() => image.color, x => image.color = x, NormalColor, HoverAnimationDuration).SetUpdate(true));
+                    sequence.Join(DOTween.To(() => text.color, x => text.color = x, NormalColor, HoverAnimationDuration).SetUpdate(true));
                 }
             }
             
@@ -219,9 +219,9 @@ public class DOTweenMultiButton : Button
 
             if (Texts != null)
             {
-                foreach (var image in Texts)
+                foreach (var text in Texts)
                 {
-                    sequence.Join(DOTween.To(() => image.color, x => image.color = x, HighlightColor, HoverAnimationDuration).SetUpdate(true));
+                    sequence.Join(DOTween.To(() => text.color, x => text.color = x, HighlightColor, HoverAnimationDuration).SetUpdate(true));
                 }
             }
             
@@ -322,9 +322,9 @@ public class DOTweenMultiButton : Button
 
             if (Texts != null)
             {
-                foreach (var image in Texts)
+                foreach (var text in Texts)
                 {
-                    sequence.Join(DOTween.To(() => image.color, x => image.color = x, PressedColor, PressAnimationDuration).SetUpdate(true));
+                    sequence.Join(DOTween.To(() => text.color, x => text.color = x, PressedColor, PressAnimationDuration).SetUpdate(true));
                 }
             }
             
@@ -422,9 +422,9 @@ public class DOTweenMultiButton : Button
 
             if (Texts != null)
             {
-                foreach (var image in Texts)
+                foreach (var text in Texts)
                 {
-                    sequence.Join(DOTween.To(() => image.color, x => image.color = x, DisabledColor, PressAnimationDuration).SetUpdate(true));
+                    sequence.Join(DOTween.To(() => text.color, x => text.color = x, DisabledColor, PressAnimationDuration).SetUpdate(true));
                 }
             }
             

@@ -72,7 +72,7 @@ public class PointerInputHandler
 		{
 			// Every recognizer is updated each frame while none is locked in, so each keeps its
 			// own pointer state current.
-			int active = 0;
+			int activeCount = 0;
 
 			foreach(GestureRecognizer recognizer in recognizers)
 			{
@@ -81,13 +81,13 @@ public class PointerInputHandler
 				if (recognizer.IsActive())
 				{
 					activeRecognizer = recognizer;
-					active++;
+					activeCount++;
 				}
 			}
 
 			// If more than one recognizer claims the input in the same frame, none is chosen and
 			// no event fires; selection is retried next frame.
-			if (active > 1)
+			if (activeCount > 1)
 			{
 				activeRecognizer = null;
 			}

@@ -54,8 +54,8 @@ namespace uk.co.brirodex.pocketuniverse
             // The whole-number digit count minus one. 250 gives 2, so the step is 10^1 * 5 = 50.
             // For 0 to 9 the step is 1; the log of 0 gives negative infinity, which Max turns into
             // 1.
-            float exponentSquared = (int)Mathf.Log10(Mathf.Abs(Value) + increment);
-            Step = (int)Mathf.Max((int)Mathf.Pow(10, exponentSquared - 1) * 5f, 1);
+            float exponent = (int)Mathf.Log10(Mathf.Abs(Value) + increment);
+            Step = (int)Mathf.Max((int)Mathf.Pow(10, exponent - 1) * 5f, 1);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace uk.co.brirodex.pocketuniverse
         /// Seconds per unit of text width, scaled by Speed. A 400-wide text at Speed 1 takes 400 *
         /// 0.0025 = 1 second to slide.
         /// </summary>
-        private const float GoldenRatio = 0.0025f;
+        private const float SecondsPerUnitWidth = 0.0025f;
 
         public Text Text;
         public float Speed = 1f;
@@ -127,7 +127,7 @@ namespace uk.co.brirodex.pocketuniverse
             // units.
             float x = initialX - (textRect.rect.width - rect.rect.width);
             Vector2 newAnchoredPos = new Vector2(x, textRect.anchoredPosition.y);
-            float dur = Speed * GoldenRatio * textRect.rect.width;
+            float dur = Speed * SecondsPerUnitWidth * textRect.rect.width;
             
             var translateTween = textRect.DOAnchorPos(newAnchoredPos, dur).SetUpdate(true).SetEase(Ease.Linear);
             // Returning takes a quarter of the outward time.

@@ -121,9 +121,9 @@ namespace uk.co.lorririo.components {
 
 		Vector3? originalFollowCameraPosition;
 
-		public void FollowObject(GameObject Object) {
-			followedObject = Object;
-			PanToPosition(Object.transform.position);
+		public void FollowObject(GameObject target) {
+			followedObject = target;
+			PanToPosition(target.transform.position);
 			TransformSmoothly();
 			Bootstrap.GetInstance().Game.HeadsUpDisplay.HeadsUpDisplayView.EditButton.gameObject.SetActive(true);
 			// Stored after the pan so the follow animation lerps from where the camera was when

@@ -61,14 +61,14 @@ namespace uk.co.brirodex.pocketuniverse.game {
                     ((PowerPrefab) bodyPrefab).OnPowerUpdate(this.CurrentPosition);
                 }
                 else {
-                    SimpleBody followedBodyController = null;
+                    SimpleBody followedBody = null;
 
                     if (Bootstrap.GetInstance().Game.CameraController.FollowedObject != null) {
-                        followedBodyController = Bootstrap.GetInstance().Game.CameraController.FollowedObject.GetComponent<SimpleBody>();
+                        followedBody = Bootstrap.GetInstance().Game.CameraController.FollowedObject.GetComponent<SimpleBody>();
                     }
 
-                    if (followedBodyController != null) {
-                        this.launchVelocity += followedBodyController.Velocity;
+                    if (followedBody != null) {
+                        this.launchVelocity += followedBody.Velocity;
                     }
 
                     // A zero velocity, no selected body or a locked position removes the predicted

@@ -57,12 +57,12 @@ namespace uk.co.brirodex.pocketuniverse.game {
             float sfade = fadeOut;
             float lfade = fadeIn;
 
-            float angleMultiplier = Mathf.Abs(CameraController.ZYRotation);
+            float tiltAngle = Mathf.Abs(CameraController.ZYRotation);
 
             // Both levels fade out as the camera tilt approaches the cutoff and disappear below
             // it, near edge-on.
-            sfade *= Mathf.InverseLerp(AngleCutoff, AngleCutoff * 2.0f, angleMultiplier);
-            lfade *= Mathf.InverseLerp(AngleCutoff, AngleCutoff * 2.0f, angleMultiplier);
+            sfade *= Mathf.InverseLerp(AngleCutoff, AngleCutoff * 2.0f, tiltAngle);
+            lfade *= Mathf.InverseLerp(AngleCutoff, AngleCutoff * 2.0f, tiltAngle);
 
             float lineWidth = LineWidth * Mathf.Lerp(1, CellDivisions * 0.5f, fade);
 

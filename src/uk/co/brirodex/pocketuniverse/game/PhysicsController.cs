@@ -106,17 +106,17 @@ namespace uk.co.brirodex.pocketuniverse.game
 						{
 							// The octree sum starts from zero, so 500 is subtracted here to match
 							// the simple path, which starts its heat total at -500.
-							float targetTemperature = result.Heat - body.Temperature - 500;
+							float temperatureGap = result.Heat - body.Temperature - 500;
 							// Bodies warm quickly, taking half the gap, and cool slowly, taking a
 							// twentieth. A gap of +100 adds 50, while a gap of -100 removes only
 							// 5.
-							if(targetTemperature > 0)
+							if(temperatureGap > 0)
 							{
-								body.Temperature += targetTemperature * 0.5f;
+								body.Temperature += temperatureGap * 0.5f;
 							}
 							else
 							{
-								body.Temperature += targetTemperature * 0.05f;
+								body.Temperature += temperatureGap * 0.05f;
 							}
 						}
 					}
@@ -168,14 +168,14 @@ namespace uk.co.brirodex.pocketuniverse.game
 				}
 
 				if (bootstrap.Settings.TemperatureEnabled && timeSinceTemperatureUpdate >= TimeBetweenTemperatureUpdates) {
-					float targetTemperature = heat - A.Temperature;
-					if(targetTemperature > 0)
+					float temperatureGap = heat - A.Temperature;
+					if(temperatureGap > 0)
 					{
-						A.Temperature += targetTemperature * 0.5f;
+						A.Temperature += temperatureGap * 0.5f;
 					}
 					else
 					{
-						A.Temperature += targetTemperature * 0.05f;
+						A.Temperature += temperatureGap * 0.05f;
 					}
 				}
 			}

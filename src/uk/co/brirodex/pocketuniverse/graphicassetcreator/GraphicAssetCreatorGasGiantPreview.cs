@@ -61,7 +61,7 @@ namespace uk.co.brirodex.pocketuniverse.graphicassetcreator {
                 // A cubic curve centred on 0.5 that crowds stops toward the middle. Position 0
                 // maps to 0.3*(-0.75-0.5)+0.5 = 0.125, and position 1 maps to 0.875, so the ramp
                 // ends are flat.
-                float triplet = ( 6 * Mathf.Pow( position - 0.5f, 3 ) + ( position - 0.5f ) ) * 0.3f + 0.5f;
+                float keyTime = ( 6 * Mathf.Pow( position - 0.5f, 3 ) + ( position - 0.5f ) ) * 0.3f + 0.5f;
                 Color next = pallette.Colors.Random();
                 if( Random.Range( 0f, 1f ) > 0.5f ) {
                     next = LorriRioUtils.Color.Brighten( next, Random.Range( 0, 0.8f ) );
@@ -69,7 +69,7 @@ namespace uk.co.brirodex.pocketuniverse.graphicassetcreator {
                 else {
                     next = LorriRioUtils.Color.Darken( next, Random.Range( 0, 0.8f ) );
                 }
-                gradient.AddColorKey( new GradientColorKey( next, triplet ) );
+                gradient.AddColorKey( new GradientColorKey( next, keyTime ) );
             }
             atmosphereColor = pallette.Colors[0];
             for( int i = 0; i < texture.height; i++ ) {

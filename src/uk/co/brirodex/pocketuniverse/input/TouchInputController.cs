@@ -205,12 +205,12 @@ namespace uk.co.brirodex.pocketuniverse.input {
                     float dirDot = Vector3.Dot(touch0Direction, touch1Direction);
 
                     // Check direction vector dot product to determine which input to activate
-                    Vector3? midPointLastWorld = input.ScreenToWorldPosition(midPointCurr);
+                    Vector3? midPointCurrWorld = input.ScreenToWorldPosition(midPointCurr);
                     if (dirDot > 0.2f) {
                         // Handle camera panning
-                        Vector3? worldPosition = input.ScreenToWorldPosition(midPointPrev);
-                        if (worldPosition != null && midPointLastWorld != null) {
-                            Vector3 worldPositionDelta = (Vector3) worldPosition - (Vector3) midPointLastWorld;
+                        Vector3? midPointPrevWorld = input.ScreenToWorldPosition(midPointPrev);
+                        if (midPointPrevWorld != null && midPointCurrWorld != null) {
+                            Vector3 worldPositionDelta = (Vector3) midPointPrevWorld - (Vector3) midPointCurrWorld;
 
                             cc.Pan(worldPositionDelta);
 

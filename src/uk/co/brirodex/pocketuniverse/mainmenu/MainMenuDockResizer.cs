@@ -11,13 +11,11 @@ namespace uk.co.brirodex.pocketuniverse.mainmenu
         {
             RectTransform rect = GetComponent<RectTransform>();
             RectTransform parentRect = rect.parent as RectTransform;
-            // The names are swapped: width holds the parent's height and height holds the parent's
-            // width.
-            float width = parentRect.rect.height;
-            float height = parentRect.rect.width;
+            float parentHeight = parentRect.rect.height;
+            float parentWidth = parentRect.rect.width;
             // For a 1920x1080 parent, r = (1920 - 1080) / 2 = 420, so the dock extends 420 beyond
             // each vertical edge.
-            float r = height - width;
+            float r = parentWidth - parentHeight;
             r = r * 0.5f;
             rect.offsetMin = new Vector2(rect.offsetMin.x, -r);
             rect.offsetMax = new Vector2(rect.offsetMax.x, r);

@@ -114,7 +114,7 @@ namespace uk.co.brirodex.pocketuniverse.panels {
 
 		/// <summary>
 		/// Mirror of ForwardTween: the outgoing screen leaves to the right and the incoming one
-		/// arrives from the left, despite the variable names.
+		/// arrives from the left.
 		/// </summary>
 		public override Sequence BackTween (GameObject enter, GameObject exit) {
 
@@ -123,10 +123,10 @@ namespace uk.co.brirodex.pocketuniverse.panels {
 			RectTransform rectIn = enter.GetComponent<RectTransform>();
 			RectTransform rectOut = exit.GetComponent<RectTransform>();
 
-			Vector2 offScreenLeft = new Vector2(2048, 0);
-			Vector2 offScreenRight = new Vector2(-2048, 0);
+			Vector2 offScreenRight = new Vector2(2048, 0);
+			Vector2 offScreenLeft = new Vector2(-2048, 0);
 
-			Tween exitTween = DOTween.To(() => rectOut.anchoredPosition, x => rectOut.anchoredPosition = x, offScreenLeft, this.ExitDuration).SetEase(Ease.OutQuad);
+			Tween exitTween = DOTween.To(() => rectOut.anchoredPosition, x => rectOut.anchoredPosition = x, offScreenRight, this.ExitDuration).SetEase(Ease.OutQuad);
 			Tween enterTween = DOTween.To(() => rectIn.anchoredPosition, x => rectIn.anchoredPosition = x, Vector2.zero, this.EnterDuration).SetEase(Ease.OutQuad);
 
 			Tweener outDepthTween = rectOut.DOScale(Vector3.one * 0.8f, this.ExitDuration).SetUpdate(true);
@@ -137,7 +137,7 @@ namespace uk.co.brirodex.pocketuniverse.panels {
 				rectOut.anchoredPosition = Vector2.zero;
 				rectOut.localScale = Vector3.one;
 				rectIn.localScale = Vector3.one * 0.8f;
-				rectIn.anchoredPosition = offScreenRight;
+				rectIn.anchoredPosition = offScreenLeft;
 			});
 
 			animation.Append(exitTween);

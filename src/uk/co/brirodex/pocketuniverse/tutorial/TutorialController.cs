@@ -89,9 +89,9 @@ namespace uk.co.brirodex.pocketuniverse.tutorial
         private bool IsFirstLaunch()
         {
             // Returns true only on the first call ever, because the flag is written on every call.
-            bool didLaunch = PlayerPrefs.GetInt("Tutorial/FirstLaunch", 0) == 0;
+            bool isFirstLaunch = PlayerPrefs.GetInt("Tutorial/FirstLaunch", 0) == 0;
             PlayerPrefs.SetInt("Tutorial/FirstLaunch", 1);
-            return didLaunch;
+            return isFirstLaunch;
         }
 
         public void NextStep()

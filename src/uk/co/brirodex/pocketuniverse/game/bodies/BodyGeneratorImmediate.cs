@@ -23,10 +23,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             spin.RotationSpace = Space.Self;
             // Radius 0.5 fits a unit-diameter mesh at scale 1, so the trigger grows with the
             // transform's scale.
-            SphereCollider headCollider = go.AddComponent<SphereCollider>();
-            headCollider.radius = 0.5f;
+            SphereCollider collider = go.AddComponent<SphereCollider>();
+            collider.radius = 0.5f;
             // This is a trigger, so it reports overlaps but never pushes other bodies physically.
-            headCollider.isTrigger = true;
+            collider.isTrigger = true;
             go.AddComponent<MeshRenderer>();
             go.AddComponent<MeshFilter>();
             go.AddComponent<JournalEntryHandler>();
@@ -215,16 +215,16 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             planetBody.Color = color;
 
             // A 1 by 512 texture goes in list slot 0 and is bound to _MainTex.
-            Texture2D bumpTexture = new Texture2D(1, 512);
+            Texture2D mainTexture = new Texture2D(1, 512);
             Texture2D baseTexture = resources.Textures.Moon.Random();
             Texture2D detailTexture = resources.Textures.Detail[0];
 
             BodyTexturer texturer = go.AddComponent<BodyTexturer>();
             texturer.Initialize(BodyTexturer.CoordinateMapping.CubeSphereMapped);
-            // List order fixes the indices used by ApplyTexture: 0 is the bump texture, 1 the base
+            // List order fixes the indices used by ApplyTexture: 0 is the main texture, 1 the base
             // texture, 2 the detail texture. Reordering these Add calls changes which texture each
             // shader property gets.
-            texturer.Textures.Add(bumpTexture);
+            texturer.Textures.Add(mainTexture);
             texturer.Textures.Add(baseTexture);
             texturer.Textures.Add(detailTexture);
             texturer.ApplyTexture(renderer.materials[0], "_MainTex", 0);
@@ -320,7 +320,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             planetBody.Colors = colors;
             planetBody.Color = color;
 
-            Texture2D bumpTexture = new Texture2D(1, 512);
+            Texture2D mainTexture = new Texture2D(1, 512);
             // The base texture set depends on subType, and the choice within it depends on the
             // seed.
             Texture2D baseTexture = GetPlanetTextureArray(subType).Random();
@@ -329,7 +329,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             BodyTexturer texturer = go.AddComponent<BodyTexturer>();
             // Cube-sphere mapping matches the CubeSphere mesh assigned in Generate(bool).
             texturer.Initialize(BodyTexturer.CoordinateMapping.CubeSphereMapped);
-            texturer.Textures.Add(bumpTexture);
+            texturer.Textures.Add(mainTexture);
             texturer.Textures.Add(baseTexture);
             texturer.Textures.Add(detailTexture);
             texturer.ApplyTexture(renderer.materials[0], "_MainTex", 0);
@@ -427,14 +427,14 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             gasGiant.LayersModifierEnabled = layersModifierEnabled;
             gasGiant.LayersEditModifierEnabled = layersEditModifierEnabled;
 
-            Texture2D bumpTexture = new Texture2D(1, 512);
+            Texture2D mainTexture = new Texture2D(1, 512);
             Texture2D baseTexture = resources.Textures.GasGiant.Random();
 
             BodyTexturer texturer = go.AddComponent<BodyTexturer>();
-            // Only two textures are used here: bump at index 0 and base at index 1. There is no
+            // Only two textures are used here: main at index 0 and base at index 1. There is no
             // detail texture.
             texturer.Initialize(BodyTexturer.CoordinateMapping.SimpleSphereMapped);
-            texturer.Textures.Add(bumpTexture);
+            texturer.Textures.Add(mainTexture);
             texturer.Textures.Add(baseTexture);
             texturer.ApplyTexture(renderer.materials[0], "_MainTex", 0);
             texturer.ApplyTexture(renderer.materials[0], "_SecondaryTex", 1);

@@ -544,24 +544,24 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             }
 
             // create blackhole, complete with its handlers, as the black hole body prefab builds it
-            var simple = System.Array.Find(bootstrap.Resources.Prefabs.BodyPrefabs.FullList, p => p is resources.prefabs.bodies.BlackHoleBodyPrefab).GenerateImmediately();
-            var hole = simple.gameObject;
+            var blackHole = System.Array.Find(bootstrap.Resources.Prefabs.BodyPrefabs.FullList, p => p is resources.prefabs.bodies.BlackHoleBodyPrefab).GenerateImmediately();
+            var hole = blackHole.gameObject;
             BriroDexExtensions.SetLayerRecursively(hole, "Default");
 
             // transfer star properties to the blackhole
-            simple.Mass = body.Mass;
-            simple.Position = body.transform.position;
-            simple.transform.position = body.transform.position;
-            simple.Velocity = body.Velocity;
+            blackHole.Mass = body.Mass;
+            blackHole.Position = body.transform.position;
+            blackHole.transform.position = body.transform.position;
+            blackHole.Velocity = body.Velocity;
             // The size is zeroed before launch and then calculated from the inherited mass
             // afterwards.
-            simple.AppearanceController.SetSize(0);
-            simple.OnLaunch();
-            simple.AppearanceController.CalculateSize(1.0f);
+            blackHole.AppearanceController.SetSize(0);
+            blackHole.OnLaunch();
+            blackHole.AppearanceController.CalculateSize(1.0f);
 
             // add blackhole into the game
-            simple.transform.SetParent(bootstrap.Game.Universe, false);
-            bootstrap.Game.Bodies.Add(simple);
+            blackHole.transform.SetParent(bootstrap.Game.Universe, false);
+            bootstrap.Game.Bodies.Add(blackHole);
 
             // decimate the star to a point
             body.Mass = 1f;
@@ -575,7 +575,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 
             if (wasTracking)
             {
-                Bootstrap.GetInstance().Game.CameraController.FollowObject(simple.gameObject);
+                Bootstrap.GetInstance().Game.CameraController.FollowObject(blackHole.gameObject);
             }
         }
 

@@ -261,10 +261,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             #endregion
             #region SimpleBody component
             //Add body component
-            GasGiantBody ogPlanet = gameObject.AddComponent<GasGiantBody>();
+            GasGiantBody gasGiant = gameObject.AddComponent<GasGiantBody>();
 
             //Initialize body
-            ogPlanet.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
+            gasGiant.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
             #endregion
             #region Initialize components + Roche Limit
             //Instantiate and initialize roche limit handler
@@ -272,68 +272,68 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             RocheLimitHandler rocheLimitHandler = rocheLimitObj.GetComponent<RocheLimitHandler>();
             // The destruction handler is initialized before the event handler here; the planet
             // builder does the reverse.
-            destructionHandler.Initialize(ogPlanet, destructionParticles, rocheLimitHandler);
+            destructionHandler.Initialize(gasGiant, destructionParticles, rocheLimitHandler);
 
             //Initialize event and destruction handlers
-            eventHandler.Initialize(ogPlanet);
+            eventHandler.Initialize(gasGiant);
             #endregion
             #region General body modifier settings
             //Set General body properties
 
-            ogPlanet.Name = Name;
-            ogPlanet.IsLaunched = false;
+            gasGiant.Name = Name;
+            gasGiant.IsLaunched = false;
             // The ring color index must be valid for SpecialBodyRingColors.
-            ogPlanet.CreatedAt = System.DateTime.Now.Ticks; ogPlanet.Type = Type;
-            ogPlanet.SubType = SubType;
+            gasGiant.CreatedAt = System.DateTime.Now.Ticks; gasGiant.Type = Type;
+            gasGiant.SubType = SubType;
 
             //Mass
-            ogPlanet.MassModifierEnabled = false;
-            ogPlanet.MassEditModifierEnabled = false;
-            ogPlanet.Mass = Mass;
+            gasGiant.MassModifierEnabled = false;
+            gasGiant.MassEditModifierEnabled = false;
+            gasGiant.Mass = Mass;
 
             //Density
-            ogPlanet.DensityModifierEnabled = false;
-            ogPlanet.DensityEditModifierEnabled = false;
-            ogPlanet.Density = Density;
+            gasGiant.DensityModifierEnabled = false;
+            gasGiant.DensityEditModifierEnabled = false;
+            gasGiant.Density = Density;
 
             //PositionLocked
-            ogPlanet.PositionLockedModifierEnabled = false;
-            ogPlanet.PositionLockedEditModifierEnabled = true;
-            ogPlanet.IsPositionLocked = PositionLocked;
+            gasGiant.PositionLockedModifierEnabled = false;
+            gasGiant.PositionLockedEditModifierEnabled = true;
+            gasGiant.IsPositionLocked = PositionLocked;
 
             //SpinSpeed
-            ogPlanet.SpinSpeedModifierEnabled = false;
-            ogPlanet.SpinSpeedEditModifierEnabled = true;
-            ogPlanet.SpinSpeed = SpinSpeed;
+            gasGiant.SpinSpeedModifierEnabled = false;
+            gasGiant.SpinSpeedEditModifierEnabled = true;
+            gasGiant.SpinSpeed = SpinSpeed;
 
             //SpinAngle
-            ogPlanet.SpinAngleModifierEnabled = false;
-            ogPlanet.SpinAngleEditModifierEnabled = false;
-            ogPlanet.SpinAngle = SpinAngle;
+            gasGiant.SpinAngleModifierEnabled = false;
+            gasGiant.SpinAngleEditModifierEnabled = false;
+            gasGiant.SpinAngle = SpinAngle;
 
             //Ring color
-            ogPlanet.RingColorModifierEnabled = false;
-            ogPlanet.RingColorEditModifierEnabled = false;
-            ogPlanet.RingColor = resources.Constants.SpecialBodyRingColors[SpecialBodyRingColorIndex];
+            gasGiant.RingColorModifierEnabled = false;
+            gasGiant.RingColorEditModifierEnabled = false;
+            gasGiant.RingColor = resources.Constants.SpecialBodyRingColors[SpecialBodyRingColorIndex];
 
             //Seed
-            ogPlanet.Seed = 0;
+            gasGiant.Seed = 0;
 
             //Special texture
-            ogPlanet.SpecialBodyTextureIndex = SecondaryTextureIndex;
+            gasGiant.SpecialBodyTextureIndex = SecondaryTextureIndex;
             #endregion
             #region Body color modifier settings
             //Main planet color, to be used later for colour interpolation
-            ogPlanet.ColorModifierEnabled = false;
-            ogPlanet.ColorEditModifierEnabled = false;
-            ogPlanet.Colors = Colors;
-            ogPlanet.Color = Colors[0];
+            gasGiant.ColorModifierEnabled = false;
+            gasGiant.ColorEditModifierEnabled = false;
+            gasGiant.Colors = Colors;
+            gasGiant.Color = Colors[0];
             #endregion
             #region Special body modifier settings
             // Fixed to a single layer with no modifiers, so the special texture stays as authored.
-            ogPlanet.Layers = 1;
-            ogPlanet.LayersModifierEnabled = false;
-            ogPlanet.LayersEditModifierEnabled = false;
+            gasGiant.Layers = 1;
+            gasGiant.LayersModifierEnabled = false;
+            gasGiant.LayersEditModifierEnabled = false;
 
             #endregion
             #region Body texture modifier settings
@@ -353,10 +353,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             textures.ApplyTexture(rend.materials[0], "_MainTex", 0);
             textures.ApplyTexture(rend.materials[0], "_SecondaryTex", 1);
 
-            appearanceController.Initialize(ogPlanet, textures, 0);
+            appearanceController.Initialize(gasGiant, textures, 0);
 
             //Temperature
-            ogPlanet.Temperature = Temperature;
+            gasGiant.Temperature = Temperature;
 
             //Color array
             appearanceController.ColorArray = Colors[0];
@@ -394,61 +394,61 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             #endregion
             #region SimpleBody component
             //Get body component
-            SimpleBody ogStar = gameObject.GetComponent<SimpleBody>();
+            SimpleBody body = gameObject.GetComponent<SimpleBody>();
 
             //Initialize body
-            ogStar.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
+            body.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
             #endregion
             #region Initialize components + Roche Limit
             //Instantiate and initialize roche limit handler
             GameObject rocheLimitObj = Instantiate(resources.Prefabs.BodyPrefabs.RocheHandler);
             RocheLimitHandler rocheLimitHandler = rocheLimitObj.GetComponent<RocheLimitHandler>();
-            destructionHandler.Initialize(ogStar, destructionParticles, rocheLimitHandler);
+            destructionHandler.Initialize(body, destructionParticles, rocheLimitHandler);
 
             //Initialize event and destruction handlers
-            eventHandler.Initialize(ogStar);
+            eventHandler.Initialize(body);
             #endregion
             #region General body modifier settings
             //Set General body properties
-            ogStar.Name = Name;
-            ogStar.IsLaunched = false;
-            ogStar.CreatedAt = System.DateTime.Now.Ticks;
-            ogStar.Type = Type;
-            ogStar.SubType = SubType;
+            body.Name = Name;
+            body.IsLaunched = false;
+            body.CreatedAt = System.DateTime.Now.Ticks;
+            body.Type = Type;
+            body.SubType = SubType;
             //Mass
-            ogStar.MassModifierEnabled = false;
-            ogStar.MassEditModifierEnabled = false;
-            ogStar.Mass = Mass;
+            body.MassModifierEnabled = false;
+            body.MassEditModifierEnabled = false;
+            body.Mass = Mass;
             //Density
-            ogStar.DensityModifierEnabled = false;
-            ogStar.DensityEditModifierEnabled = false;
-            ogStar.Density = Density;
+            body.DensityModifierEnabled = false;
+            body.DensityEditModifierEnabled = false;
+            body.Density = Density;
             //PositionLocked
-            ogStar.PositionLockedModifierEnabled = false;
-            ogStar.PositionLockedEditModifierEnabled = true;
-            ogStar.IsPositionLocked = PositionLocked;
+            body.PositionLockedModifierEnabled = false;
+            body.PositionLockedEditModifierEnabled = true;
+            body.IsPositionLocked = PositionLocked;
             //SpinSpeed
-            ogStar.SpinSpeedModifierEnabled = false;
-            ogStar.SpinSpeedEditModifierEnabled = true;
-            ogStar.SpinSpeed = SpinSpeed;
+            body.SpinSpeedModifierEnabled = false;
+            body.SpinSpeedEditModifierEnabled = true;
+            body.SpinSpeed = SpinSpeed;
             //SpinAngle
-            ogStar.SpinAngleModifierEnabled = false;
-            ogStar.SpinAngleEditModifierEnabled = false;
-            ogStar.SpinAngle = SpinAngle;
+            body.SpinAngleModifierEnabled = false;
+            body.SpinAngleEditModifierEnabled = false;
+            body.SpinAngle = SpinAngle;
             //Special color
-            ogStar.RingColorModifierEnabled = false;
+            body.RingColorModifierEnabled = false;
             // Unlike planets and gas giants, the ring color stays editable.
-            ogStar.RingColorEditModifierEnabled = true;
-            ogStar.RingColor = resources.Constants.DefaultRingColors[SpecialBodyRingColorIndex];
+            body.RingColorEditModifierEnabled = true;
+            body.RingColor = resources.Constants.DefaultRingColors[SpecialBodyRingColorIndex];
             //Seed
-            ogStar.Seed = 0;
+            body.Seed = 0;
             //special body texture
-            ogStar.SpecialBodyTextureIndex = SecondaryTextureIndex;
+            body.SpecialBodyTextureIndex = SecondaryTextureIndex;
 
-            appearanceController.Initialize(ogStar, 0);
+            appearanceController.Initialize(body, 0);
 
             //Temperature
-            ogStar.Temperature = Temperature;
+            body.Temperature = Temperature;
             #endregion
 
             LorriRioUtils.SetLayerRecursively(this.gameObject, "Body Pool");
@@ -481,62 +481,62 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
             #endregion
             #region SimpleBody component
             //Get body component
-            SimpleBody ogStar = gameObject.GetComponent<SimpleBody>();
+            SimpleBody body = gameObject.GetComponent<SimpleBody>();
 
             //Initialize body
-            ogStar.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
+            body.Initialize(appearanceController, eventHandler, destructionHandler, gameObject.GetComponent<BodySpin>());
             #endregion
             #region Initialize components + Roche Limit
             //Instantiate and initialize roche limit handler
             GameObject rocheLimitObj = Instantiate(resources.Prefabs.BodyPrefabs.RocheHandler);
             RocheLimitHandler rocheLimitHandler = rocheLimitObj.GetComponent<RocheLimitHandler>();
-            destructionHandler.Initialize(ogStar, destructionParticles, rocheLimitHandler);
+            destructionHandler.Initialize(body, destructionParticles, rocheLimitHandler);
 
             //Initialize event and destruction handlers
-            eventHandler.Initialize(ogStar);
+            eventHandler.Initialize(body);
             #endregion
             #region General body modifier settings
             //Set General body properties
-            ogStar.Name = Name;
-            ogStar.IsLaunched = false;
-            ogStar.CreatedAt = System.DateTime.Now.Ticks;
-            ogStar.Type = Type;
-            ogStar.SubType = SubType;
+            body.Name = Name;
+            body.IsLaunched = false;
+            body.CreatedAt = System.DateTime.Now.Ticks;
+            body.Type = Type;
+            body.SubType = SubType;
             //Mass
-            ogStar.MassModifierEnabled = false;
-            ogStar.MassEditModifierEnabled = false;
-            ogStar.Mass = Mass;
+            body.MassModifierEnabled = false;
+            body.MassEditModifierEnabled = false;
+            body.Mass = Mass;
             //Density
-            ogStar.DensityModifierEnabled = false;
-            ogStar.DensityEditModifierEnabled = false;
-            ogStar.Density = Density;
+            body.DensityModifierEnabled = false;
+            body.DensityEditModifierEnabled = false;
+            body.Density = Density;
             //PositionLocked
-            ogStar.PositionLockedModifierEnabled = false;
-            ogStar.PositionLockedEditModifierEnabled = true;
-            ogStar.IsPositionLocked = PositionLocked;
+            body.PositionLockedModifierEnabled = false;
+            body.PositionLockedEditModifierEnabled = true;
+            body.IsPositionLocked = PositionLocked;
             //SpinSpeed
-            ogStar.SpinSpeedModifierEnabled = false;
-            ogStar.SpinSpeedEditModifierEnabled = true;
-            ogStar.SpinSpeed = SpinSpeed;
+            body.SpinSpeedModifierEnabled = false;
+            body.SpinSpeedEditModifierEnabled = true;
+            body.SpinSpeed = SpinSpeed;
             //SpinAngle
-            ogStar.SpinAngleModifierEnabled = false;
-            ogStar.SpinAngleEditModifierEnabled = false;
-            ogStar.SpinAngle = SpinAngle;
+            body.SpinAngleModifierEnabled = false;
+            body.SpinAngleEditModifierEnabled = false;
+            body.SpinAngle = SpinAngle;
             //Special color
-            ogStar.RingColorModifierEnabled = false;
-            ogStar.RingColorEditModifierEnabled = true;
-            ogStar.RingColor = resources.Constants.DefaultRingColors[SpecialBodyRingColorIndex];
+            body.RingColorModifierEnabled = false;
+            body.RingColorEditModifierEnabled = true;
+            body.RingColor = resources.Constants.DefaultRingColors[SpecialBodyRingColorIndex];
             //Seed
-            ogStar.Seed = 0;
+            body.Seed = 0;
             //special body texture
-            ogStar.SpecialBodyTextureIndex = SecondaryTextureIndex;
+            body.SpecialBodyTextureIndex = SecondaryTextureIndex;
             // Only this builder passes ExtraSpecialBodyIndex to the body.
-            ogStar.ExtraSpecialBodyIndex = ExtraSpecialBodyIndex;
+            body.ExtraSpecialBodyIndex = ExtraSpecialBodyIndex;
 
-            appearanceController.Initialize(ogStar, 0);
+            appearanceController.Initialize(body, 0);
 
             //Temperature
-            ogStar.Temperature = Temperature;
+            body.Temperature = Temperature;
 
             #endregion
 

@@ -49,7 +49,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
                 template.Spinner.DefaultValue = this.Layers;
                 template.Spinner.OnValueChanged.AddListener((value) =>
                 {
-                    float temp = this.Layers;
+                    float previous = this.Layers;
                     // The field is written directly, so the gradient can be rebuilt immediately
                     // below instead of waiting for the setter's deferred path.
                     this.layers = value;
@@ -63,7 +63,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 
                     // The previous value is held as a float, and the comparison against the new
                     // int still detects any real change.
-                    if (value != temp && onChange != null)
+                    if (value != previous && onChange != null)
                     {
                         onChange.Invoke();
                     }

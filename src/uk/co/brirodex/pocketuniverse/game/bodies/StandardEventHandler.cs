@@ -14,26 +14,25 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
         /// <param name="body2">The body2.</param>
         protected override void OnCollide(SimpleBody body1, SimpleBody body2)
         {
-            // The more massive body is called smaller and the less massive one larger; on equal
-            // mass body1 stays smaller.
-            var smaller = body1;
-            var larger = body2;
+            // On equal mass body1 stays the larger.
+            var larger = body1;
+            var smaller = body2;
             if (body2.Mass > body1.Mass)
             {
-                smaller = body2;
-                larger = body1;
+                larger = body2;
+                smaller = body1;
             }
             // The less massive body is destroyed and absorbed into the more massive one.
-            larger.DestructionHandler.TriggerDestruction(smaller);
+            smaller.DestructionHandler.TriggerDestruction(larger);
             // A small explosion plays only when the destroyed body has at most a third of the
             // survivor's mass.
-            if (larger.Mass <= smaller.Mass * 0.3333f)
+            if (smaller.Mass <= larger.Mass * 0.3333f)
             {
-                larger.PlayAudioClip(Bootstrap.GetInstance().Audio.SmallExplosions.Random());
+                smaller.PlayAudioClip(Bootstrap.GetInstance().Audio.SmallExplosions.Random());
             }
             else
             {
-                larger.PlayAudioClip(Bootstrap.GetInstance().Audio.LargeExplosions.Random());
+                smaller.PlayAudioClip(Bootstrap.GetInstance().Audio.LargeExplosions.Random());
             }
         }
     }

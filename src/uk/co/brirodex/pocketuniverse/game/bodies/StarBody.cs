@@ -205,8 +205,8 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
              * Once launched, offer a toggle to show the habitable zone
              */
             if (this.IsLaunched) {
-                GameObject spam = resource.ShowHabitableZoneContainer;
-                ShowHabitableZoneContainerView toggleContainerView = spam.GetComponent<ShowHabitableZoneContainerView>();
+                GameObject toggle = resource.ShowHabitableZoneContainer;
+                ShowHabitableZoneContainerView toggleContainerView = toggle.GetComponent<ShowHabitableZoneContainerView>();
 
                 toggleContainerView.Label.text = "Show Habitable Zone";
 
@@ -234,8 +234,8 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
              * choose how many planets will orbit the star
              */
             if (!this.IsLaunched) {
-                GameObject spam = resource.IntegerSpinnerContainer;
-                IntegerSpinnerContainerView spinnerContainerView = spam.GetComponent<IntegerSpinnerContainerView>();
+                GameObject spinner = resource.IntegerSpinnerContainer;
+                IntegerSpinnerContainerView spinnerContainerView = spinner.GetComponent<IntegerSpinnerContainerView>();
 
                 spinnerContainerView.Label.text = "Orbiting Planets";
 

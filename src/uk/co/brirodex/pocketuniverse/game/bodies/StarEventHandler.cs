@@ -16,41 +16,39 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
         /// <param name="body2">The body2.</param>
         protected override void OnCollide(SimpleBody body1, SimpleBody body2)
         {
-            var smaller = body1;
-            var larger = body2;
             // Dispatch is on the other body's type; any type not listed causes no destruction,
             // only the sound below.
             switch (body2.Type)
             {
                 case SimpleBody.BodyType.Meteor:
-                    MeteorCollision(smaller, larger);
+                    MeteorCollision(body1, body2);
                     break;
 
                 case SimpleBody.BodyType.Moon:
-                    MoonCollision(smaller, larger);
+                    MoonCollision(body1, body2);
                     break;
 
                 case SimpleBody.BodyType.Planet:
-                    PlanetCollision(smaller, larger);
+                    PlanetCollision(body1, body2);
                     break;
 
                 case SimpleBody.BodyType.GasGiant:
-                    GasGiantCollision(smaller, larger);
+                    GasGiantCollision(body1, body2);
                     break;
 
                 case SimpleBody.BodyType.Star:
-                    StarCollision(smaller, larger);
+                    StarCollision(body1, body2);
                     break;
             }
             // The small-explosion sound is used only when the other body is not a star and has at
             // most a third of body1's mass.
-            if (larger.Mass <= smaller.Mass * 0.3333f && larger.GetComponent<StarBody>() == null)
+            if (body2.Mass <= body1.Mass * 0.3333f && body2.GetComponent<StarBody>() == null)
             {
-                larger.PlayAudioClip(Bootstrap.GetInstance().Audio.SmallExplosions.Random());
+                body2.PlayAudioClip(Bootstrap.GetInstance().Audio.SmallExplosions.Random());
             }
             else
             {
-                larger.PlayAudioClip(Bootstrap.GetInstance().Audio.StarExplosions.Random());
+                body2.PlayAudioClip(Bootstrap.GetInstance().Audio.StarExplosions.Random());
             }
         }
 
@@ -110,14 +108,14 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
         /// <param name="body2">The body2.</param>
         private void StarCollision(SimpleBody body1, SimpleBody body2)
         {
-            var smaller = body1;
-            var larger = body2;
+            var first = body1;
+            var second = body2;
             // When subtypes differ, the star with the higher subtype survives; with equal subtypes
             // body1 survives.
-            if (smaller.SubType != larger.SubType)
+            if (first.SubType != second.SubType)
             {
-                body1 = smaller.SubType <= larger.SubType ? larger : smaller;
-                body2 = smaller.SubType <= larger.SubType ? smaller : larger;
+                body1 = first.SubType <= second.SubType ? second : first;
+                body2 = first.SubType <= second.SubType ? first : second;
             }
             ((StarAppearanceController)body1.AppearanceController).Blend((StarBody)body1, (StarBody)body2, body2.Mass / body1.Mass);
             CalculateResultantProperties(body1, body2);

@@ -11,7 +11,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
     public class Supernova : MonoBehaviour {
         #region Private Static Fields
 
-        private static List<Supernova> nebulas;
+        private static List<Supernova> supernovas;
         #endregion
 
         #region Public Fields
@@ -27,13 +27,13 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 
         #region Private Static Properties
 
-        private static List<Supernova> Nebulas {
+        private static List<Supernova> Supernovas {
             get {
-                if (nebulas == null) {
-                    nebulas = new List<Supernova>();
+                if (supernovas == null) {
+                    supernovas = new List<Supernova>();
                 }
 
-                return nebulas;
+                return supernovas;
             }
         }
 
@@ -46,12 +46,12 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 
             // When a fourth instance is added, the oldest one is destroyed, so no more than three
             // exist at once.
-            Supernova.Nebulas.Add(this);
+            Supernova.Supernovas.Add(this);
 
-            if (Supernova.Nebulas.Count > 3) {
-                Supernova oldest = Supernova.Nebulas[0];
+            if (Supernova.Supernovas.Count > 3) {
+                Supernova oldest = Supernova.Supernovas[0];
 
-                Supernova.Nebulas.Remove(oldest);
+                Supernova.Supernovas.Remove(oldest);
 
                 Destroy(oldest.gameObject);
             }
@@ -65,7 +65,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
             // The effect destroys its own object once the particle system reports it is no longer
             // alive.
             if (!this.particleSystem.IsAlive()) {
-                Supernova.Nebulas.Remove(this);
+                Supernova.Supernovas.Remove(this);
                 Destroy(this.gameObject);
             }
         }

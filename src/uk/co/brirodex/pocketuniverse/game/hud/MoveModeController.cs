@@ -65,10 +65,10 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
         public void UpdateVelocity (Vector3 position) {
             // Update velocity of blob if not fixed
             if (!Body.IsPositionLocked) {
-                SphereCollider sc = MoveButton.GetComponent<SphereCollider>();
+                SphereCollider moveCollider = MoveButton.GetComponent<SphereCollider>();
                 // A release inside the move handle's radius counts as zero velocity.
-                Vector3 positionDifference = sc.transform.position + sc.center - position;
-                if (positionDifference.magnitude < sc.radius) {
+                Vector3 positionDifference = moveCollider.transform.position + moveCollider.center - position;
+                if (positionDifference.magnitude < moveCollider.radius) {
                     Body.Velocity = Vector3.zero;
                 }else{
                     Vector3 diff = VelocityButton.transform.position - MoveButton.transform.position;
@@ -109,8 +109,8 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
         public void CalculateColiderSize () {
             CameraController cc = Bootstrap.GetInstance().Game.CameraController;
 
-            SphereCollider sc = VelocityButton.GetComponent<SphereCollider>();
-            SphereCollider sc2 = MoveButton.GetComponent<SphereCollider>();
+            SphereCollider velocityCollider = VelocityButton.GetComponent<SphereCollider>();
+            SphereCollider moveCollider = MoveButton.GetComponent<SphereCollider>();
 
             // Handle radius grows with zoom but stays at least 5 percent larger than the body. The
             // move handle is 75 percent of it, so the two handles stay distinct.
@@ -118,8 +118,8 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             if (radius < Body.transform.localScale.x/2.0f) {
                 radius = Body.transform.localScale.x/2.0f * 1.05f;
             }
-            sc2.radius = radius * 0.75f;
-            sc.radius = radius;
+            moveCollider.radius = radius * 0.75f;
+            velocityCollider.radius = radius;
         }
 
         /// <summary>

@@ -70,17 +70,17 @@ namespace uk.co.brirodex.pocketuniverse.game.physics
             
             var timestep = Timestep;
             Vector3 gravForce = Vector3.zero;
-            Vector3 oldGravForce = gravForce;
-            Vector3 tempAccel = oldGravForce;
+            Vector3 oldAcceleration = gravForce;
+            Vector3 newAcceleration = oldAcceleration;
             for (int i = 0; i < iterations; i++)
             {
                 gravForce = CalculateForce(mass, position, radius);
-                oldGravForce = gravForce / mass;
-                position = position + timestep * (velocity + timestep * oldGravForce / 2.0f);
+                oldAcceleration = gravForce / mass;
+                position = position + timestep * (velocity + timestep * oldAcceleration / 2.0f);
 
                 gravForce = CalculateForce(mass, position, radius);
-                tempAccel = gravForce / mass;
-                velocity = velocity + timestep * (oldGravForce + tempAccel) / 2.0f;
+                newAcceleration = gravForce / mass;
+                velocity = velocity + timestep * (oldAcceleration + newAcceleration) / 2.0f;
 
                 lineVertices.Add(position);
                 // The flag is set by CalculateForce when a body is touched; it is reset here so

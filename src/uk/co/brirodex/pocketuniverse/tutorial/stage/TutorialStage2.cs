@@ -107,7 +107,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 		{
 			Bootstrap bootstrap = Bootstrap.GetInstance();
 
-			DG.Tweening.TweenCallback destroyString = delegate
+			DG.Tweening.TweenCallback destroyBodies = delegate
 			{
 				TutorialController controller = Bootstrap.GetInstance().Tutorial;
 
@@ -117,7 +117,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 			// If we're skipping the tutorial, then just cleanup quickly.
 			if (bootstrap.Tutorial.IsSkippingTutorial)
 			{
-				destroyString();
+				destroyBodies();
 			}
 			else
 			{
@@ -129,7 +129,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 				Tweener anim = bootstrap.Panels.ScreenBlackOut.DOFade(1f, 0.25f).SetUpdate(true);
 
 				// Bodies are destroyed only once the screen is black, so the removal isn't seen.
-				anim.OnComplete(destroyString);
+				anim.OnComplete(destroyBodies);
 
 				anim.Play();
 			}

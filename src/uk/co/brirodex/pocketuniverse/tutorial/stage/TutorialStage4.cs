@@ -139,7 +139,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 		{
 			Bootstrap bootstrap = Bootstrap.GetInstance();
 
-			TweenCallback destroyString = delegate
+			TweenCallback destroyBodies = delegate
 			{
 				TutorialController controller = Bootstrap.GetInstance().Tutorial;
 
@@ -160,7 +160,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 			// If we're skipping the tutorial, then just cleanup quickly.
 			if (bootstrap.Tutorial.IsSkippingTutorial)
 			{
-				destroyString();
+				destroyBodies();
 			}
 			else
 			{
@@ -169,7 +169,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage
 
 				Tweener anim = bootstrap.Panels.ScreenBlackOut.DOFade(1f, 0.25f).SetUpdate(true);
 
-				anim.OnComplete(destroyString);
+				anim.OnComplete(destroyBodies);
 
 				anim.Play();
 			}

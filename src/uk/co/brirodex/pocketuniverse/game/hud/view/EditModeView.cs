@@ -126,10 +126,10 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
             cameraController.OrbitRotateToAnglesDegrees(30f, cameraController.XZRotation);
 
             float canvasWidth = gameCanvasRectTransform.rect.width;
-            float fullWidth = canvasWidth - SidePanelRect.rect.width;
+            float uncoveredWidth = canvasWidth - SidePanelRect.rect.width;
             // This is the screen fraction at the middle of the uncovered area. For example, canvas
             // 1000 with panel 300 gives (1000 - 350)/1000 = 0.65.
-            float viewportPointX = (canvasWidth - fullWidth * 0.5f) / canvasWidth;
+            float viewportPointX = (canvasWidth - uncoveredWidth * 0.5f) / canvasWidth;
             Vector3 viewportPoint = new Vector3(viewportPointX, 0.5f, 0);
             Ray ray = camera.ViewportPointToRay(viewportPoint);
             Vector3 projectedPoint = ray.GetPoint(cameraController.Radius);

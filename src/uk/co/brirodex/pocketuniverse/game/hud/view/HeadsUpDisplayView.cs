@@ -73,9 +73,9 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
 
             ObservationModeButton.onClick.AddListener(delegate
             {
-                Bootstrap game = Bootstrap.GetInstance();
+                Bootstrap bootstrap = Bootstrap.GetInstance();
                 // Observation mode is a toggle flip, so every click reverses the current state.
-                game.Game.IsObservationModeEnabled = !game.Game.IsObservationModeEnabled;
+                bootstrap.Game.IsObservationModeEnabled = !bootstrap.Game.IsObservationModeEnabled;
             });
         }
 

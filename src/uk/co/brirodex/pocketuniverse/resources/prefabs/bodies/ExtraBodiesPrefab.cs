@@ -27,9 +27,9 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.bodies
             // Selected must be set before this call, otherwise accessing Prefab throws. The
             // instance is returned as the prefab configured it, without the modifier fields set
             // here.
-            GameObject newSun = Object.Instantiate(gameController.HeadsUpDisplay.BodySelectionView.ExtraBodiesView.Selected.Prefab);
+            GameObject newBody = Object.Instantiate(gameController.HeadsUpDisplay.BodySelectionView.ExtraBodiesView.Selected.Prefab);
 
-            return newSun.GetComponent<SimpleBody>();
+            return newBody.GetComponent<SimpleBody>();
         }
     }
 }

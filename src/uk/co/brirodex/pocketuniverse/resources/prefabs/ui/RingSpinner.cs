@@ -20,16 +20,16 @@ namespace uk.co.brirodex.pocketuniverse.resources.prefabs.ui
 		{
 			// A null value, or any count other than exactly two colours, shows the text instead of
 			// the two-colour image.
-			bool isUrl = value == null || value.Colors.Length != 2;
+			bool showText = value == null || value.Colors.Length != 2;
 
-			if (!isUrl)
+			if (!showText)
 			{
 				this.ValueImage.material.SetColor("_Color", value.Colors[0]);
 				this.ValueImage.material.SetColor("_AltColor", value.Colors[1]);
 			}
 
-			this.ValueImage.gameObject.SetActive(!isUrl);
-			this.ValueText.gameObject.SetActive(isUrl);
+			this.ValueImage.gameObject.SetActive(!showText);
+			this.ValueText.gameObject.SetActive(showText);
 		}
 	}
 }
