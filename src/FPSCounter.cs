@@ -88,7 +88,6 @@ public class FPSCounter : MonoBehaviour
             return;
         }
 
-        string text = OutputTextPrefix + " " + (int)currentFPS;
-        OutputText.text = text;
+        OutputText.text = OutputTextPrefix + " " + (int)currentFPS;
     }
 }

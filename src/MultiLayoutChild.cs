@@ -67,11 +67,10 @@ public class MultiLayoutChild : MonoBehaviour
         switch (Dependancy)
         {
             case Type.WidthDependent:
-                var parentWidth = Parent.Size.width;
                 // The comparison is inclusive, so a size equal to Threshold uses the alternative
                 // layout. For example, with Threshold 600, a width of 600 gives the alternative
                 // layout and 601 gives the original.
-                if (parentWidth <= this.Threshold)
+                if (Parent.Size.width <= this.Threshold)
                 {
                     this.SetAlternativeLayout();
                 }

@@ -129,8 +129,7 @@ public class PointerInputHandler
 			return; 
         }
 
-		Pointer newPointer = new Pointer(touch);
-        pointers.Add(newPointer);
+        pointers.Add(new Pointer(touch));
 
         if (Debug.isDebugBuild)
             Debug.Log("Touch Registered");

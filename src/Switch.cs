@@ -124,8 +124,7 @@ public class Switch : MonoBehaviour, IPointerClickHandler
 
     void ForceInitialize()
     {
-		var handleGO = Handle.gameObject;
-		handle = handleGO.AddComponent<SwitchHandle>();
+		handle = Handle.gameObject.AddComponent<SwitchHandle>();
 		handle.Switch = this;
 		
 		// Re-enters Initialize, but initialized is already true so there is no recursion.

@@ -37,8 +37,7 @@ namespace SimpleSpritePacker
 					//for png source we use rect for calculation
 					if (source is Sprite)
 					{
-						Rect rectRead = (source as Sprite).rect;
-						return rectRead.size;
+						return (source as Sprite).rect.size;
 					}
 				}
 				else if (targetSprite != null)

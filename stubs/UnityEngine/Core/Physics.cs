@@ -83,8 +83,7 @@ namespace UnityEngine
                 if (disc < 0f) continue;
                 float t = -b - (float)Math.Sqrt(disc);
                 if (t < 0f) continue;
-                Vector3 p = ray.GetPoint(t);
-                hits.Add(new RaycastHit { m_Collider = c, point = p, distance = t });
+                hits.Add(new RaycastHit { m_Collider = c, point = ray.GetPoint(t), distance = t });
             }
             return hits.ToArray();
         }

@@ -19,9 +19,7 @@ namespace uk.co.brirodex.pocketuniverse.game {
         public float AngleCutoff = 10.0f;
 
         void Awake () {
-            GameController gc = Bootstrap.GetInstance().Game;
-
-            this.CameraController = gc.CameraController;
+            this.CameraController = Bootstrap.GetInstance().Game.CameraController;
         }
 
         void Update () {

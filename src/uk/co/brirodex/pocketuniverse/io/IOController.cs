@@ -381,8 +381,7 @@ namespace uk.co.brirodex.pocketuniverse.io
                 var originalBodyType = obj.GetField("OriginalBodyType").str;
                 // Throws when OriginalBodyType is missing or unknown. Inside an async generator
                 // callback, this is outside the try/catch in LoadUniverseCoroutine.
-                var origionalId = (SimpleBody.BodyType)System.Enum.Parse(typeof(SimpleBody.BodyType), originalBodyType, true);
-                body.OrigionalBodyType = origionalId;
+                body.OrigionalBodyType = (SimpleBody.BodyType)System.Enum.Parse(typeof(SimpleBody.BodyType), originalBodyType, true);
 
                 // Passing false keeps the local transform. The world position is then set
                 // explicitly below.

@@ -545,8 +545,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 
             // create blackhole, complete with its handlers, as the black hole body prefab builds it
             var blackHole = System.Array.Find(bootstrap.Resources.Prefabs.BodyPrefabs.FullList, p => p is resources.prefabs.bodies.BlackHoleBodyPrefab).GenerateImmediately();
-            var hole = blackHole.gameObject;
-            BriroDexExtensions.SetLayerRecursively(hole, "Default");
+            BriroDexExtensions.SetLayerRecursively(blackHole.gameObject, "Default");
 
             // transfer star properties to the blackhole
             blackHole.Mass = body.Mass;

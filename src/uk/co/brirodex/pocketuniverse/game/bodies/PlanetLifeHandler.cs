@@ -249,9 +249,7 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies {
 		IEnumerator LaunchSatelliteSequence() {
 			
 			// new object holder
-			GameObject[] satellites = Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.Satellites;
-			
-			GameObject o = Instantiate(satellites.Random());
+			GameObject o = Instantiate(Bootstrap.GetInstance().Resources.Prefabs.BodyPrefabs.Satellites.Random());
 			SatelliteHandler view = o.GetComponent<SatelliteHandler>();
 			
 			// held inside a container that mimics the planet

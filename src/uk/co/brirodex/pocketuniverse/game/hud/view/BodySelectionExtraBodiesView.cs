@@ -70,9 +70,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
         /// </summary>
         public SimpleBody NextBody()
         {
-            GameObject prefab = Instantiate(Selected.Prefab);
-            SimpleBody body = prefab.GetComponent<SimpleBody>();
-            return body;
+            return Instantiate(Selected.Prefab).GetComponent<SimpleBody>();
         }
     }
 }

@@ -103,9 +103,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud.view
         {
             InputController input = Bootstrap.GetInstance().Input;
             // On selects free camera movement and off selects orbiting.
-            CameraMovementMode CameraMode = isOn ? CameraMovementMode.Pan : CameraMovementMode.Rotate;
-
-            input.CameraMoveMode = CameraMode;
+            input.CameraMoveMode = isOn ? CameraMovementMode.Pan : CameraMovementMode.Rotate;
         }
 
         /// <summary>
