@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An abstract base class for particle manipulatos. Particle manipulators differ from particle effectors (shurikn) as they
+/// An abstract base class for particle manipulatos. Particle manipulators differ from particle effectors (Shuriken) as they
 /// directly manipulate the particles' properties each frame instead of adjusting forces in the particle system.
 /// </summary>
 [RequireComponent(typeof(ParticleSystem))]

@@ -44,7 +44,7 @@ namespace uk.co.brirodex.pocketuniverse.tutorial.stage {
 
 			RectTransform rect = GestureIcon.GetComponent<RectTransform>();
 			
-			// connect these to a D-Tween function
+			// connect these to a DOTween function
 			Bootstrap bootstrap = Bootstrap.GetInstance();
 			CameraController cameraController = bootstrap.Game.CameraController;
 
