@@ -50,5 +50,10 @@ namespace uk.co.brirodex.pocketuniverse.game.bodies
 				this.SetTemperature(value);
 			});
 		}
+
+		public override void OnUpdate()
+		{
+			this.temperatureBlender.Update();
+		}
 	}
 }
