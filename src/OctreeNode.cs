@@ -145,8 +145,9 @@ public class OctreeNode<T> where T : OctreeNodeData, new()
         // add the new elmenet (will clear the previous element)
         data.RegisterElement(element);
 
-        // if we only have 1 element now, return
-        if (data.Count == 1)
+        // if we only have 1 element now, or no level is left below to split into, return: the
+        // node's data already holds every element registered here
+        if (data.Count == 1 || recursionLevel == 1)
             return true;
 
         // otherwise clear the element ref for this node
@@ -179,8 +180,8 @@ public class OctreeNode<T> where T : OctreeNodeData, new()
                 break;
 
         }
-        // The result reports only the new element. If the previous element fits no child, for
-        // example because the recursion level ran out, it is dropped from the tree.
+        // The result reports only the new element; the previous one was already inside this
+        // node's region, which the children cover.
         return hasRegisteredNew;
     }
 

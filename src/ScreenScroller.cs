@@ -129,12 +129,12 @@ public class ScreenScroller : MonoBehaviour
     public void RemoveScreen(GameObject screen)
     {
         int currentIndex = GetCurrentIndex();
-        if (currentIndex < 0)
+        if (currentIndex < 0 || !screens.Remove(screen))
             return;
 
-        // Removes the current screen by index; the screen argument is not used to pick what is
-        // removed.
-        screens.RemoveAt(currentIndex);
+        // Only when the current screen itself was removed does another take its place.
+        if (screens.Contains(GetSelectedScreen()))
+            return;
 
         int nextIndex = currentIndex;
         // When the last item was removed, the previous item becomes the one shown.

@@ -271,12 +271,12 @@ namespace Game.Tests
         }
 
         // A bundled example (the scene's text asset and screenshot): an unreadable body, then a holiday body as the
-        // game writes bodies.
+        // game writes bodies, seen from below.
         private static ExampleSavedGame Example(Bootstrap b)
         {
             SimpleBody snowman = UnityEngine.Object.Instantiate(b.Resources.Prefabs.BodyPrefabs.ExtraSpecialBodies[0]).GetComponent<SimpleBody>();
             snowman.Position = new Vector3(10, 0, 0);
-            string json = "{\"FileName\":\"Holiday\",\"Name\":\"Holiday\",\"CreatedAt\":1,\"CameraPosition\":{\"x\":0,\"y\":20,\"z\":-20},"
+            string json = "{\"FileName\":\"Holiday\",\"Name\":\"Holiday\",\"CreatedAt\":1,\"CameraPosition\":{\"x\":0,\"y\":-20,\"z\":-20},"
                 + "\"CameraFocusPosition\":{\"x\":0,\"y\":0,\"z\":0},\"Bodies\":[{\"Type\":\"Comet\"}," + snowman.ToJSON() + "]}";
             UnityEngine.Object.Destroy(snowman.gameObject);
             return new ExampleSavedGame { File = new TextAsset(json), Screenshot = new Texture2D(8, 8) };
@@ -332,7 +332,8 @@ namespace Game.Tests
             Assert.Equal(2f, snowman.Mass);
             Assert.Equal(new Vector3(10, 0, 0), snowman.Position);
             Assert.Equal("Holiday", b.Game.ActiveGameModel.Name);
-            Assert.Equal(new Vector3(0, 20, -20), b.Game.Camera.transform.position);
+            Engine.Step(2);
+            Assert.True((b.Game.Camera.transform.position - new Vector3(0, -20, -20)).magnitude < 0.01f);
         }
 
         [Fact]

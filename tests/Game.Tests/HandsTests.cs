@@ -490,6 +490,7 @@ namespace Game.Tests
             Engine.Step(70);
             var move = b.Game.HeadsUpDisplay.MoveModeController;
             Vector3 position = body.Position;
+            Assert.Null(SimulationTests.PredictedPath(b.Game));
             Drag(Screen(b, move.MoveButton.transform.position), Screen(b, position + new Vector3(3, 0, 2)));
             Assert.True((body.transform.position - position).magnitude > 1f);
 
@@ -526,6 +527,13 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, body.Velocity);
             Assert.False(move.VelocityButton.gameObject.activeSelf);
             Assert.True(view.GiveVelocityButton.gameObject.activeSelf);
+            Engine.Step();
+            Assert.Null(SimulationTests.PredictedPath(b.Game));
+            view.AcceptButton.onClick.Invoke();
+            Engine.Step(70);
+            b.Game.HeadsUpDisplay.EditModeView.MoveButton.onClick.Invoke();
+            Engine.Step(70);
+            Assert.True(move.VelocityButton.gameObject.activeSelf);
 
             view.GiveVelocityButton.onClick.Invoke();
             Assert.Equal(new Vector3(body.transform.localScale.x / 4f, 0, 0), body.Velocity);

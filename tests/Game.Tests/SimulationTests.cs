@@ -83,7 +83,7 @@ namespace Game.Tests
             return force;
         }
 
-        private VectorLine PredictedPath()
+        internal static VectorLine PredictedPath(GameController game)
         {
             return (VectorLine)typeof(PathPredictor).GetField("curve", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Physics.PathPredictor);
         }
@@ -254,12 +254,12 @@ namespace Game.Tests
             controller.InitiateBodyLaunch();
 
             controller.LaunchVelocity = new Vector3(0, 0, 3);
-            List<Vector3> passing = PredictedPath().points3;
+            List<Vector3> passing = PredictedPath(game).points3;
             Assert.Equal(game.Physics.PathPredictor.Iterations + 1, passing.Count);
             Assert.True(passing[20].x < 95f);
 
             controller.LaunchVelocity = new Vector3(-10, 0, 0);
-            List<Vector3> falling = PredictedPath().points3;
+            List<Vector3> falling = PredictedPath(game).points3;
             Assert.True(falling.Count < 20);
             Assert.True(falling[falling.Count - 1].magnitude < 13.1f / 2 + 1f);
         }
@@ -276,11 +276,11 @@ namespace Game.Tests
             Pick(planetPrefab);
             controller.LaunchPosition = new Vector3(100, 0, 0);
             controller.LaunchVelocity = new Vector3(0, 0, 3);
-            Assert.Null(PredictedPath());
+            Assert.Null(PredictedPath(game));
 
             observation.onClick.Invoke();
             controller.LaunchVelocity = new Vector3(0, 0, 4);
-            Assert.NotNull(PredictedPath());
+            Assert.NotNull(PredictedPath(game));
         }
 
         [Fact]

@@ -114,8 +114,10 @@ namespace uk.co.lorririo.components {
 			Vector3 v = Camera.transform.position - focus;
 			// Angles are measured from Vector3.back because MoveCamera places the camera at
 			// (0,0,-radius) before rotating.
+			// Euler x comes back as 0 to 360, so a camera below the focus (270 to 360) is read as a
+			// negative pitch.
 			var rotation = Quaternion.FromToRotation(Vector3.back, v);
-			zy = rotation.eulerAngles.x;
+			zy = rotation.eulerAngles.x > 180 ? rotation.eulerAngles.x - 360 : rotation.eulerAngles.x;
 			xz = rotation.eulerAngles.y;
 		}
 

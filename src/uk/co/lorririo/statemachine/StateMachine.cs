@@ -194,10 +194,12 @@ namespace uk.co.lorririo.statemachine
 			if (history.Count == 0)
 				return false;
 
-            // The entry is removed even if the transition that follows fails, so a failed back
-            // step loses it.
+            // The entry is put back if the transition that follows is refused.
             object key = history.Pop();
-            return TransitionToState(key, false);
+            if (TransitionToState(key, false))
+                return true;
+            history.Push(key);
+            return false;
 		}
 
 		/// <summary>

@@ -30,6 +30,8 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             this.originalBodyPosition = Body.transform.position;
             MoveButton.transform.position = this.Body.transform.position;
 
+            // A handle hidden by RemoveVelocity in an earlier edit shows again.
+            this.VelocityButton.gameObject.SetActive(true);
             this.InitVelocityButton();
 
             if (!Body.IsPositionLocked) {
@@ -59,7 +61,9 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             Body.Position = position;
             Body.transform.position = position;
             this.InitVelocityButton();
-            this.PredictPath();
+            if (!Body.IsPositionLocked) {
+                this.PredictPath();
+            }
         }
 
         public void UpdateVelocity (Vector3 position) {
@@ -159,11 +163,13 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
 
         /// <summary>
         /// Colliders and the path are recomputed every frame because zoom and other bodies keep
-        /// changing.
+        /// changing; a locked body, or one whose velocity was removed, shows no path.
         /// </summary>
         void Update () {
             this.CalculateColiderSize();
-            this.PredictPath();
+            if (!Body.IsPositionLocked && this.VelocityButton.gameObject.activeSelf) {
+                this.PredictPath();
+            }
         }
 
         /// <summary>
