@@ -116,9 +116,9 @@ namespace uk.co.lorririo.components {
 			// (0,0,-radius) before rotating.
 			// Euler x comes back as 0 to 360, so a camera below the focus (270 to 360) is read as a
 			// negative pitch.
-			var rotation = Quaternion.FromToRotation(Vector3.back, v);
-			zy = rotation.eulerAngles.x > 180 ? rotation.eulerAngles.x - 360 : rotation.eulerAngles.x;
-			xz = rotation.eulerAngles.y;
+			Vector3 angles = Quaternion.FromToRotation(Vector3.back, v).eulerAngles;
+			zy = angles.x > 180 ? angles.x - 360 : angles.x;
+			xz = angles.y;
 		}
 
 		Vector3? originalFollowCameraPosition;

@@ -52,7 +52,13 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             VectorLine.Destroy(ref this.arrow);
         }
 
+        /// <summary>
+        /// A locked body does not move, so it shows no path.
+        /// </summary>
         public void PredictPath () {
+            if (Body.IsPositionLocked) {
+                return;
+            }
             PathPredictor pathPredictor = Bootstrap.GetInstance().Game.Physics.PathPredictor;
             pathPredictor.PredictPath(Body.Mass, Body.Position, Body.Velocity, Body.gameObject.transform.localScale.x * 0.5f);
         }
@@ -61,9 +67,7 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
             Body.Position = position;
             Body.transform.position = position;
             this.InitVelocityButton();
-            if (!Body.IsPositionLocked) {
-                this.PredictPath();
-            }
+            this.PredictPath();
         }
 
         public void UpdateVelocity (Vector3 position) {
@@ -163,11 +167,11 @@ namespace uk.co.brirodex.pocketuniverse.game.hud {
 
         /// <summary>
         /// Colliders and the path are recomputed every frame because zoom and other bodies keep
-        /// changing; a locked body, or one whose velocity was removed, shows no path.
+        /// changing; a body whose velocity was removed shows no path.
         /// </summary>
         void Update () {
             this.CalculateColiderSize();
-            if (!Body.IsPositionLocked && this.VelocityButton.gameObject.activeSelf) {
+            if (this.VelocityButton.gameObject.activeSelf) {
                 this.PredictPath();
             }
         }
